@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup that only shows a slogan line.
+/// </summary>
+public class PopupCardIntro : PopupBase {
+
+    public tk2dTextMesh m_sloganText;
+
+	public PopupCardIntro() { }
+
+    public void setSloganText(string _text) {
+        Util.Settk2dTextMesh(m_sloganText, _text);
+    }
+}

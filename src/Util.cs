@@ -1,0 +1,216 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using EvmeVanLitJson;
+using UnityEngine;
+
+/// <summary>
+/// Static helpers for sprites, numbers, hashing, weighted picks and JSON; every member is static.
+/// </summary>
+public class Util
+{
+	public static float m_baseWidth = 320f;
+
+	public static float m_baseHeight = 480f;
+
+	public static void setTexture(ref GameObject obj, string texture_name)
+	{
+		((MeshRenderer)obj.GetComponent(typeof(MeshRenderer))).material.mainTexture = Resources.Load("Texture/" + texture_name) as Texture2D;
+	}
+
+	public static void setTexture(ref GameObject obj, Texture2D texture)
+	{
+		((MeshRenderer)obj.GetComponent(typeof(MeshRenderer))).material.mainTexture = texture;
+	}
+
+	public static void setSize(ref GameObject obj, float w, float h)
+	{
+		obj.transform.localScale = new Vector3(w, h, 1f);
+	}
+
+	public static void setPosition(ref GameObject obj, float x, float y)
+	{
+		obj.transform.position = new Vector3(x, y, obj.transform.position.z);
+	}
+
+	public static int encryptInt(int _input)
+	{
+		// decryptInt undoes this: 5 becomes ~15 = -16, and ~(-16) - 10 gives 5. Unchecked overflow
+		// wraps both ways, so every int round-trips.
+		return ~(_input + 10);
+	}
+
+	public static int decryptInt(int _input)
+	{
+		return ~_input - 10;
+	}
+
+	public static string getMd5Hash(string input)
+	{
+		MD5 mD = new MD5CryptoServiceProvider();
+		byte[] array = mD.ComputeHash(Encoding.Default.GetBytes(input));
+		StringBuilder stringBuilder = new StringBuilder();
+		for (int i = 0; i < array.Length; i++)
+		{
+			// Two lowercase hex digits per byte give 32 characters; verifyMd5Hash ignores case
+			// when comparing.
+			stringBuilder.Append(array[i].ToString("x2"));
+		}
+		return stringBuilder.ToString();
+	}
+
+	public static bool verifyMd5Hash(string input, string hash)
+	{
+		string md5Hash = getMd5Hash(input);
+		StringComparer ordinal = StringComparer.OrdinalIgnoreCase;
+		if (ordinal.Compare(md5Hash, hash) == 0)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	public static Vector3 Gettk2dSpriteSize(GameObject go)
+	{
+		return go.GetComponent<tk2dBaseSprite>().GetBounds().size;
+	}
+
+	public static Vector3 Gettk2dSpriteScale(GameObject go)
+	{
+		return go.GetComponent<tk2dBaseSprite>().scale;
+	}
+
+	public static void Settk2dTextMesh(tk2dTextMesh t, string v)
+	{
+		t.text = v;
+		t.maxChars = t.text.Length;
+	}
+
+	public static bool IsOnInspectorChangedOnly
+	{
+		get
+		{
+			return Application.isEditor && !Application.isPlaying;
+		}
+	}
+
+	public static float FloatUpdate(float currentValue, float targetValue, float speed)
+	{
+		float num = targetValue - currentValue;
+		// Each call closes a speed * deltaTime share of the gap; once that share reaches 1 the
+		// value overshoots.
+		currentValue += num * speed * Time.deltaTime;
+		return currentValue;
+	}
+
+	public static long LongUpdate(long currentValue, long targetValue, float speed)
+	{
+		long num = (long)((float)(targetValue - currentValue) * Time.deltaTime * speed);
+		// A step truncated to 0 becomes 1, so the value changes on every call, even at or past the
+		// target.
+		num = ((num != 0) ? num : 1);
+		currentValue += num;
+		return currentValue;
+	}
+
+	public static Vector3 FishSpriteScaleRatio(tk2dBaseSprite m_fishMainSprite, float r = 2.8f)
+	{
+		float num = r;
+		float num2 = num / m_fishMainSprite.GetUntrimmedBounds().size.x;
+		Vector3 one = Vector3.one;
+		// Only shrinks: a width of 5.6 with r 2.8 gives 0.5, and widths up to r keep scale one.
+		if (num2 < 1f)
+		{
+			one = new Vector3(num2, num2, 1f);
+		}
+		return one;
+	}
+
+	public static Vector3 FishSpriteScaleRatioY(tk2dBaseSprite m_fishMainSprite, float r = 2f)
+	{
+		float num = r;
+		float num2 = num / m_fishMainSprite.GetBounds().size.y;
+		Vector3 one = Vector3.one;
+		if (num2 < 1f)
+		{
+			one = new Vector3(num2, num2, 1f);
+		}
+		return one;
+	}
+
+	public static void RemoveAt<T>(ref T[] arr, int index)
+	{
+		for (int i = index; i < arr.Length - 1; i++)
+		{
+			arr[i] = arr[i + 1];
+		}
+		Array.Resize(ref arr, arr.Length - 1);
+	}
+
+	public static int Choose(float[] probs)
+	{
+		float num = 0f;
+		foreach (float num2 in probs)
+		{
+			num += num2;
+		}
+		// Weights need not sum to 1: {1, 3} picks index 0 a quarter of the time.
+		float num3 = UnityEngine.Random.value * num;
+		for (int j = 0; j < probs.Length; j++)
+		{
+			if (num3 < probs[j])
+			{
+				return j;
+			}
+			num3 -= probs[j];
+		}
+		// Reached when Random.value is exactly 1; an empty array returns -1.
+		return probs.Length - 1;
+	}
+
+	public static int Choose(int[] probs)
+	{
+		int num = 0;
+		foreach (int num2 in probs)
+		{
+			num += num2;
+		}
+		int num3 = (int)(UnityEngine.Random.value * (float)num);
+		for (int j = 0; j < probs.Length; j++)
+		{
+			if (num3 < probs[j])
+			{
+				return j;
+			}
+			num3 -= probs[j];
+		}
+		return probs.Length - 1;
+	}
+
+	public static void PrintJson(string json)
+	{
+		JsonReader jsonReader = new JsonReader(json);
+		Console.WriteLine("{0,14} {1,10} {2,16}", "Token", "Value", "Type");
+		Console.WriteLine(new string('-', 42));
+		while (jsonReader.Read())
+		{
+			string text = (jsonReader.Value != null) ? jsonReader.Value.GetType().ToString() : string.Empty;
+			Console.WriteLine("{0,14} {1,10} {2,16}", jsonReader.Token, jsonReader.Value, text);
+		}
+	}
+
+	public static T[] readData<T>(string _json)
+	{
+		T[] result = null;
+		try
+		{
+			// Only JsonException is caught, and then null is returned.
+			result = JsonMapper.ToObject<T[]>(_json);
+		}
+		catch (JsonException ex)
+		{
+			Debug.LogError(ex);
+		}
+		return result;
+	}
+}

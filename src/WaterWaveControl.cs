@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class WaterWaveControl : Singleton<WaterWaveControl> 
+{
+	/// <summary>
+	/// These fields are declared here but not used by any method shown.
+	/// </summary>
+	private float[] newHeight;
+	private float[] velocity;
+	private Vector2[] vertex;
+	private int size;
+	
+	public float velocityDamping = 0.999999f;
+	public float timeScale = 80f;
+	
+	// Use this for initialization
+	void Start () 
+	{
+	}
+	
+	void WaterWaveRepeatRate()
+	{
+	}
+	
+	void Update()
+	{
+	}
+	
+	public void SetWaveScale(float scale, float posX)
+	{
+	}
+}
