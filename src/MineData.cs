@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalDefination;
+using static GlobalDefination;
 
 /// <summary>
 /// Holds a mine's power type and level; the parameterless constructor leaves both at their enum

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using GlobalDefination;
+using static GlobalDefination;
 
 /// <summary>
 /// Expandable row that shows an upgrade level with lamps, a rank needed to unlock, or a max tag.

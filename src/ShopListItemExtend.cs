@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using GlobalDefination;
+using static GlobalDefination;
 
 /// <summary>
 /// Row that toggles between a short and a tall layout. Background height and collider size change

@@ -37,6 +37,7 @@ public class Util
 	{
 		// decryptInt undoes this: 5 becomes ~15 = -16, and ~(-16) - 10 gives 5. Unchecked overflow
 		// wraps both ways, so every int round-trips.
+		// Reversed by decryptInt: 7 maps to ~17 = -18, and ~(-18) - 10 gives 7 again.
 		return ~(_input + 10);
 	}
 
@@ -48,6 +49,8 @@ public class Util
 	public static string getMd5Hash(string input)
 	{
 		MD5 mD = new MD5CryptoServiceProvider();
+		// The bytes come from the platform's default encoding, so non-ASCII input can hash
+		// differently across platforms.
 		byte[] array = mD.ComputeHash(Encoding.Default.GetBytes(input));
 		StringBuilder stringBuilder = new StringBuilder();
 		for (int i = 0; i < array.Length; i++)
@@ -63,6 +66,7 @@ public class Util
 	{
 		string md5Hash = getMd5Hash(input);
 		StringComparer ordinal = StringComparer.OrdinalIgnoreCase;
+		// Ignores case, so an uppercase hex hash also matches.
 		if (ordinal.Compare(md5Hash, hash) == 0)
 		{
 			return true;
@@ -108,6 +112,8 @@ public class Util
 		long num = (long)((float)(targetValue - currentValue) * Time.deltaTime * speed);
 		// A step truncated to 0 becomes 1, so the value changes on every call, even at or past the
 		// target.
+		// Truncation toward zero can give 0, e.g. a gap of 30 with deltaTime 0.016 and speed 2
+		// gives 0.96; the step is then forced to 1.
 		num = ((num != 0) ? num : 1);
 		currentValue += num;
 		return currentValue;
@@ -119,6 +125,8 @@ public class Util
 		float num2 = num / m_fishMainSprite.GetUntrimmedBounds().size.x;
 		Vector3 one = Vector3.one;
 		// Only shrinks: a width of 5.6 with r 2.8 gives 0.5, and widths up to r keep scale one.
+		// Downscale only: a sprite 5.6 wide gives 0.5 with r = 2.8; a zero width gives infinity
+		// and keeps scale one.
 		if (num2 < 1f)
 		{
 			one = new Vector3(num2, num2, 1f);
@@ -144,6 +152,7 @@ public class Util
 		{
 			arr[i] = arr[i + 1];
 		}
+		// The other elements keep their order; Resize allocates a new array.
 		Array.Resize(ref arr, arr.Length - 1);
 	}
 
@@ -175,6 +184,8 @@ public class Util
 		{
 			num += num2;
 		}
+		// Weights {2, 3} give rolls 0 to 4, plus 5 when Random.value is 1, which falls through to
+		// the last index.
 		int num3 = (int)(UnityEngine.Random.value * (float)num);
 		for (int j = 0; j < probs.Length; j++)
 		{
@@ -209,6 +220,7 @@ public class Util
 		}
 		catch (JsonException ex)
 		{
+			// Null is returned on JsonException; other exceptions propagate.
 			Debug.LogError(ex);
 		}
 		return result;

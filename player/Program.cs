@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The start: does the engine's part for the game's scripts. Builds the first scene, runs frames of
+	/// 1/60 s, and reads lines from the keyboard or from the file given as the first argument:
+	///   Object.Method [arg]   sends that message to the named object, as a tapped button does
+	///   wait S                runs S seconds of frames
+	///   show                  prints the screen
+	///   quit                  quits the game (its data is saved)
+	/// After each line a second of frames runs and the screen is printed.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+			SceneBuilder.Start();
+			EngineHost.Run(1f);
+			Console.Write(Show());
+			string line;
+			while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				Console.WriteLine("> " + line);
+				if (line == "quit") { Application.Quit(); break; }
+				Console.Write(Execute(line));
+				EngineHost.Run(1f);
+				Console.Write(Show());
+			}
+			if (!EngineHost.QuitRequested) Application.Quit();
+			return 0;
+		}
+
+		/// <summary>Runs one typed line other than quit; returns what it has to say.</summary>
+		public static string Execute(string line)
+		{
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			if (parts[0] == "show") return string.Empty;
+			if (parts[0] == "wait")
+			{
+				float seconds;
+				if (parts.Length < 2 || !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+					return "wait needs a number of seconds\n";
+				EngineHost.Run(seconds);
+				return string.Empty;
+			}
+			int dot = parts[0].LastIndexOf('.');
+			if (dot <= 0 || dot == parts[0].Length - 1) return "Unknown line: " + line + " (Object.Method [arg], wait S, show, quit)\n";
+			string objectName = parts[0].Substring(0, dot), method = parts[0].Substring(dot + 1);
+			GameObject go = GameObject.Find(objectName);
+			if (go == null) return "No active object named " + objectName + "\n";
+			if (parts.Length > 1) go.SendMessage(method, parts[1]);
+			else go.SendMessage(method);
+			return string.Empty;
+		}
+
+		/// <summary>Every active object under the scene's roots, indented, with what it shows.</summary>
+		public static string Show()
+		{
+			var sb = new StringBuilder("--- screen at " + Time.unscaledTime.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " s\n");
+			foreach (var root in EngineHost.Roots().Where(r => r.activeSelf)) Describe(root.transform, 0, sb);
+			return sb.ToString();
+		}
+
+		static void Describe(Transform t, int depth, StringBuilder sb)
+		{
+			if (!t.gameObject.activeSelf) return;
+			sb.Append(' ', depth * 2).Append(t.name);
+			string shown = SceneBuilder.Shows(t.gameObject);
+			if (!string.IsNullOrEmpty(shown)) sb.Append("  ").Append(shown);
+			sb.Append('\n');
+			foreach (Transform child in t) Describe(child, depth + 1, sb);
+		}
+	}
+}
