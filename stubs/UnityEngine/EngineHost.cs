@@ -29,12 +29,31 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; private set; }
 
+		// Work that a stand-in SDK hands back to the game on a later frame, as its callbacks arrive.
+		static readonly List<KeyValuePair<Action, float>> s_posted = new List<KeyValuePair<Action, float>>();
+
+		public static void Post(Action action, float delay = 0f)
+		{
+			s_posted.Add(new KeyValuePair<Action, float>(action, Time.unscaledTime + delay));
+		}
+
+		static void RunPosted()
+		{
+			foreach (var p in s_posted.ToList())
+			{
+				if (Time.unscaledTime - p.Value < FrameTime * 0.5f) continue;
+				s_posted.Remove(p);
+				try { p.Key(); }
+				catch (Exception e) { Debug.LogException(e); }
+			}
+		}
+
 		// Clears the scene, time, the prefs cache and every pending call: a fresh start.
 		public static void Reset()
 		{
 			foreach (var c in s_components.ToArray()) c.m_destroyed = true;
 			foreach (var r in s_roots.ToArray()) r.m_destroyed = true;
-			s_roots.Clear(); s_components.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
+			s_roots.Clear(); s_components.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_posted.Clear();
 			s_pendingScene = null;
 			Time.Reset();
 			PlayerPrefs.Reload();
@@ -71,6 +90,7 @@ namespace UnityEngine
 			CallAll("FixedUpdate");
 			ResumeCoroutines(Wait.FixedUpdate);
 			foreach (var b in Live()) if (!b.m_started && b.isActiveAndEnabled) StartBehaviour(b);
+			RunPosted();
 			CallAll("Update");
 			ResumeCoroutines(Wait.Frame);
 			RunInvokes();

@@ -69,6 +69,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour) InitSerialized(c);
 			AttachSilently(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })

@@ -13,7 +13,12 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			InitSerialized(so);
+			return so;
+		}
 	}
 
 	public class TextAsset : Object
@@ -76,6 +81,7 @@ namespace UnityEngine
 					{
 						asset = ScriptableObject.CreateInstance(t);
 						JsonUtility.FromJsonOverwrite(json.ToString(), asset);
+						Object.InitSerialized(asset);
 					}
 				}
 			}
