@@ -182,6 +182,17 @@ public class BaseComponentTests : GameTest
 	}
 
 	[Fact]
+	public void AdsSettingsComeFromTheShippedAsset()
+	{
+		BannerData banner = GoogleAdsSettings.getBannerDataByName("Default");
+		Assert.Equal("android-banner-default", banner.AdId);
+		Assert.Equal(GoogleMobileAds.Api.AdPosition.Bottom, banner.m_bannerPosition);
+		Assert.Null(GoogleAdsSettings.getBannerDataByName("Missing"));
+		Assert.Null(GoogleAdsSettings.getInterstitialIdByName("Missing"));
+		Assert.Equal("android-video", GoogleAdsSettings.getVideoId());
+	}
+
+	[Fact]
 	public void LoginSettingLastsThroughPrefsAndRefusesOtherVersions()
 	{
 		var setting = new PFSetting();
