@@ -236,6 +236,9 @@ namespace UnityEngine
 			{
 				if (type.IsEnum) return Enum.Parse(type, s, true);
 				if (type == typeof(bool)) return bool.Parse(s);
+				// An object's name stands for the object, or for its component of the parameter's type.
+				if (type == typeof(GameObject)) return GameObject.Find(s);
+				if (typeof(Component).IsAssignableFrom(type)) { GameObject go = GameObject.Find(s); return go != null ? go.GetComponent(type) : null; }
 			}
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 		}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The page the main menu opens on.
+/// </summary>
+public enum MainMenuState
+{
+	MAP,
+	BOOST
+}
