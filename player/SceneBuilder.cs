@@ -26,6 +26,21 @@ namespace Player
 			camera.tag = "MainCamera";
 			camera.orthographicSize = 4.8f;
 
+			// The mask that closes over the screen before a scene change (the black backdrop then covers
+			// the load) and opens when the next scene comes; it starts hidden at its smallest.
+			Blanks.Object<CameraTransition>("CameraTransition", c =>
+			{
+				c.m_transitionTransform.SetParent(c.m_transitionObject.transform, false);
+				c.m_transitionBigScale = new Vector3(16f, 16f, 1f);
+				c.m_blackBg.SetActive(false);
+				c.m_transitionObject.SetActive(false);
+			}, camera.transform);
+			if (scene == ObmevelHunter.SceneManager.LOADING_SCENE)
+			{
+				Blanks.Object<SelfRotate>("LoadingIcon", c => c.velocity = 90f);
+				return;
+			}
+
 			// The water behind the menu: scrolling textures and a surface that ripples on a tap.
 			Blanks.Object<TextureOffsetControl>("WaterBackground", c =>
 			{
@@ -54,6 +69,14 @@ namespace Player
 					Blanks.Object<ParticleTimeAutoDestruct>("Spark" + i, s => s.GetComponent<ParticleSystem>().duration = 2f, c.transform);
 			});
 			Blanks.Object<ParticleAnimatorAutoDeactivateDuration>("Flash", c => c.m_time = 3f);
+
+			// A journey goal's row, which slides back into place and ticks its goal when the goal is met.
+			Blanks.Object<JourneyInGameTick>("JourneyTick", c =>
+			{
+				Object.DestroyImmediate(c.m_myTransform.gameObject);
+				c.m_myTransform = c.transform;
+				c.transform.localPosition = new Vector3(2f, -3f, 0f);
+			});
 		}
 
 		/// <summary>What an object shows on screen, for the player's screen print.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop (the engine can't be had here). The host (the player program,
-// or a test) steps frames of a fixed 1/60 s: FixedUpdate, Start, Update, coroutines and Invoke,
+// or a test) steps frames of a fixed 1/60 s: FixedUpdate, Start, Update, tweens, coroutines and Invoke,
 // LateUpdate, end of frame, then the objects destroyed in the frame go. It also keeps the scene's roots.
 using System;
 using System.Collections;
@@ -58,6 +58,7 @@ namespace UnityEngine
 			Time.Reset();
 			PlayerPrefs.Reload();
 			SceneManagement.SceneManager.Reset();
+			Holoville.HOTween.HOTween.Reset();
 			QuitRequested = false;
 			CreatingAssets = false;
 		}
@@ -92,6 +93,7 @@ namespace UnityEngine
 			foreach (var b in Live()) if (!b.m_started && b.isActiveAndEnabled) StartBehaviour(b);
 			RunPosted();
 			CallAll("Update");
+			Holoville.HOTween.HOTween.Update();
 			ResumeCoroutines(Wait.Frame);
 			RunInvokes();
 			CallAll("LateUpdate");
