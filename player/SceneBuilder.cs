@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -25,6 +27,19 @@ namespace Player
 			var camera = new GameObject("MainCamera").AddComponent<Camera>();
 			camera.tag = "MainCamera";
 			camera.orthographicSize = 4.8f;
+			Blanks.Object<ScreenManager>("ScreenManager");
+
+			// The sound systems, kept across scene loads; the mapper's lists as the editor fills them.
+			Blanks.Object<AudioMapper>("AudioManager", m =>
+			{
+				m.m_audioIds = (Audio[])Enum.GetValues(typeof(Audio));
+				m.m_audioPaths = AudioPaths(m.m_audioIds);
+				m.m_musicIds = (Music[])Enum.GetValues(typeof(Music));
+				m.m_musicPaths = AudioPaths(m.m_musicIds);
+				m.m_loopAudioIds = (LoopAudio[])Enum.GetValues(typeof(LoopAudio));
+				m.m_loopAudioPaths = AudioPaths(m.m_loopAudioIds);
+				m.gameObject.AddComponent<AudioManager>();
+			});
 
 			// The water behind the menu: scrolling textures and a surface that ripples on a tap.
 			Blanks.Object<TextureOffsetControl>("WaterBackground", c =>
@@ -44,6 +59,7 @@ namespace Player
 					for (int i = 0; i < 9; i++) vertices.Add(new Vector3(i * 0.8f - 3.2f, row, 0f));
 				c.gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = vertices.ToArray() };
 			});
+			Blanks.Object<WaterWaveControl>("WaterWave");
 			Blanks.Object<ParticleAnimatorIgnoreTimeScale>("Bubbles", c => c.gameObject.AddComponent<ParticleSystem>());
 			Blanks.Object<SelfRotate>("LoadingIcon", c => c.velocity = 90f);
 
@@ -56,9 +72,19 @@ namespace Player
 			Blanks.Object<ParticleAnimatorAutoDeactivateDuration>("Flash", c => c.m_time = 3f);
 		}
 
+		// "Audio/sfx_button_click.wav" for Audio.SFX_BUTTON_CLICK.
+		static string[] AudioPaths<T>(T[] ids)
+		{
+			return Array.ConvertAll(ids, id => "Audio/" + id.ToString().ToLowerInvariant() + ".wav");
+		}
+
 		/// <summary>What an object shows on screen, for the player's screen print.</summary>
 		public static string Shows(GameObject go)
 		{
+			var audio = go.GetComponent<AudioManager>();
+			if (audio != null)
+				return "music " + (audio.m_bgmOnOff ? "on" : "off") + ", sound " + (audio.m_sfxOnOff ? "on" : "off")
+					+ string.Concat(go.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => ", playing " + s.clip.name));
 			return string.Empty;
 		}
 	}
