@@ -18,6 +18,9 @@ namespace Player
 		public static void Start()
 		{
 			EngineHost.Reset();
+			// The project's own layers (Tags and Layers settings).
+			string[] layers = { "Creature", "Obstacle", "Player", "Item", "Wall" };
+			layers.CopyTo(LayerMask.LayerNames, 8);
 			EngineHost.SceneBuilder = Build;
 			Build(FirstScene);
 		}
@@ -28,6 +31,14 @@ namespace Player
 			camera.tag = "MainCamera";
 			camera.orthographicSize = 4.8f;
 			Blanks.Object<ScreenManager>("ScreenManager");
+			Blanks.Object<LayerManager>("LayerManager", c =>
+			{
+				c.m_creature = 1 << LayerMask.NameToLayer("Creature");
+				c.m_player = 1 << LayerMask.NameToLayer("Player");
+				c.m_obstacleCreature = 1 << LayerMask.NameToLayer("Obstacle");
+				c.m_itemCreature = 1 << LayerMask.NameToLayer("Item");
+				c.m_wallCreature = 1 << LayerMask.NameToLayer("Wall");
+			});
 
 			// The sound systems, kept across scene loads; the mapper's lists as the editor fills them.
 			Blanks.Object<AudioMapper>("AudioManager", m =>

@@ -116,12 +116,14 @@ public class CoreSystemTests : GameTest
 	[Fact]
 	public void SingletonFindsTheSceneInstanceAndDropsALaterCopy()
 	{
-		var wave = Find<WaterWaveControl>("WaterWave");
-		Assert.Same(wave, Singleton<WaterWaveControl>.Instance);
+		var layers = Find<LayerManager>("LayerManager");
+		Assert.Same(layers, Singleton<LayerManager>.Instance);
+		Assert.Equal(11, layers.ItemLayer);
+		Assert.Equal(1 << 12, layers.WallCreature.value);
 
-		var copy = new GameObject("WaterWave2").AddComponent<WaterWaveControl>();
+		var copy = new GameObject("LayerManager2").AddComponent<LayerManager>();
 		Run(0.1f);
 		Assert.True(copy == null);
-		Assert.Same(wave, WaterWaveControl.Instance);
+		Assert.Same(layers, LayerManager.Instance);
 	}
 }
