@@ -100,7 +100,7 @@ namespace Player
 			// A journey goal's row, which slides back into place and ticks its goal when the goal is met.
 			Blanks.Object<JourneyInGameTick>("JourneyTick", c =>
 			{
-				Object.DestroyImmediate(c.m_myTransform.gameObject);
+				UnityEngine.Object.DestroyImmediate(c.m_myTransform.gameObject);
 				c.m_myTransform = c.transform;
 				c.transform.localPosition = new Vector3(2f, -3f, 0f);
 			});
