@@ -22,7 +22,7 @@ namespace Player
 			string[] layers = { "Creature", "Obstacle", "Player", "Item", "Wall" };
 			layers.CopyTo(LayerMask.LayerNames, 8);
 			EngineHost.SceneBuilder = Build;
-			Build(FirstScene);
+			EngineHost.LoadFirstScene(FirstScene);
 		}
 
 		public static void Build(string scene)

@@ -21,7 +21,7 @@ public class TweenTests : GameTest
 		transition.BeginLoad();
 		Run(0.35f);
 		Assert.Equal(8.5f, mask.localScale.x, 2);
-		Assert.Equal("", SceneManager.GetActiveScene().name);
+		Assert.Equal("MAIN_MENU", SceneManager.GetActiveScene().name);
 		Run(0.4f);
 		Assert.Equal(Vector3.one, mask.localScale);
 		Assert.True(transition == null);

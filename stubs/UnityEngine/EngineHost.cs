@@ -383,7 +383,14 @@ namespace UnityEngine
 			s_pendingScene = null;
 			foreach (var root in s_roots.ToArray())
 				if (!root.m_keepOnLoad && !root.m_isAsset) DestroyNow(root);
+			LoadFirstScene(name);
+		}
+
+		// Builds a scene at once, as the engine loads the first one when the game starts.
+		public static void LoadFirstScene(string name)
+		{
 			if (SceneBuilder != null) SceneBuilder(name);
+			SceneManagement.SceneManager.Loaded(name);
 		}
 	}
 }
