@@ -1,0 +1,211 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The persistent root of the game, kept across scene loads: the banks, pausing, scene changes and
+/// the player's data. Scene changes with a transition close the camera's mask, pass through the
+/// loading scene, then open the mask over the new scene.
+/// </summary>
+public class GameSystem : MonoSingleton<GameSystem>
+{
+	public static GlobalDefination.ShopSelectionPage ShopSelectionPaging = GlobalDefination.ShopSelectionPage.NONE;
+
+	private static bool m_isPaused;
+
+	/// <summary>
+	/// A full-screen layer that takes every touch while something is being processed.
+	/// </summary>
+	public GameObject m_uiBlockLayer;
+
+	/// <summary>
+	/// Radius of the light around the mine in a level, in world units.
+	/// </summary>
+	public float m_lightAreaValue = 4f;
+
+	public bool m_isDataLoaded;
+
+	public MainMenuState MenuState { get; set; }
+
+	public GlobalDefination.GameScene CurrentScene { get; private set; }
+
+	public GameSave GameSave { get; private set; }
+
+	private GlobalDefination.GameScene m_nextScene;
+	private GlobalDefination.GameMap m_currentFishMap = GlobalDefination.GameMap.CORALBAY;
+
+	protected override void init()
+	{
+		DontDestroyOnLoad(gameObject);
+		m_isPaused = false;
+		GameSave = new GameSave();
+		GameDataManager.Load();
+		m_isDataLoaded = true;
+		SceneManager.sceneLoaded += onSceneLoaded;
+	}
+
+	public static bool IsPaused
+	{
+		get { return m_isPaused; }
+	}
+
+	/// <summary>
+	/// Pauses the game; with _stopTime the scaled clock stops too.
+	/// </summary>
+	public static void setPause(bool _stopTime)
+	{
+		m_isPaused = true;
+		if(_stopTime)
+		{
+			Time.timeScale = 0f;
+		}
+	}
+
+	public static void setResume(bool _startTime)
+	{
+		m_isPaused = false;
+		if(_startTime)
+		{
+			Time.timeScale = 1f;
+		}
+	}
+
+	public static void setTimeScaleResume()
+	{
+		setResume(true);
+	}
+
+	public static LifeToolkit LifeBank
+	{
+		get { return FindObjectOfType<LifeToolkit>(); }
+	}
+
+	/// <summary>
+	/// Adds to the gold bank (capped at MAX_COIN) and shows it on every gold widget; with _save the
+	/// data is written at once.
+	/// </summary>
+	public static void AddGoldToGoldBank(int _amount, bool _save = false)
+	{
+		GameDataManager.GoldEarnBank += _amount;
+		foreach(GoldBankToolkit bank in FindObjectsOfType<GoldBankToolkit>())
+		{
+			bank.UpdateGoldBank();
+		}
+		if(_save)
+		{
+			Instance.GameSave.SaveGame();
+		}
+	}
+
+	public static void AddGemToGemBank(int _amount, bool _save = false)
+	{
+		GameDataManager.GemEarnBank += _amount;
+		foreach(GemToolkit bank in FindObjectsOfType<GemToolkit>())
+		{
+			bank.UpdateText();
+		}
+		if(_save)
+		{
+			Instance.GameSave.SaveGame();
+		}
+	}
+
+	/// <summary>
+	/// Pays gems for an item; refused, with the bank unchanged, when there are too few.
+	/// </summary>
+	public static bool BuyItemWithGameGem(int _price, bool _save = false)
+	{
+		if(!GameDataManager.isEnoughGem(_price))
+		{
+			return false;
+		}
+		AddGemToGemBank(-_price, _save);
+		return true;
+	}
+
+	public void LoadScene(GlobalDefination.GameScene _scene, bool _transition = false)
+	{
+		m_nextScene = _scene;
+		CameraTransition transition = FindObjectOfType<CameraTransition>();
+		if(_transition && transition != null)
+		{
+			transition.BeginLoad();
+		}
+		else
+		{
+			SceneManager.LoadScene(_scene.ToString());
+		}
+	}
+
+	private void onSceneLoaded(Scene _scene, LoadSceneMode _mode)
+	{
+		if(_scene.name == ObmevelHunter.SceneManager.LOADING_SCENE && m_nextScene != GlobalDefination.GameScene.LOADING)
+		{
+			SceneManager.LoadScene(m_nextScene.ToString());
+			return;
+		}
+
+		CurrentScene = (GlobalDefination.GameScene)System.Enum.Parse(typeof(GlobalDefination.GameScene), _scene.name);
+		m_nextScene = CurrentScene;
+		if((int)CurrentScene <= (int)GlobalDefination.GameMap.BLUEHOLE)
+		{
+			m_currentFishMap = (GlobalDefination.GameMap)CurrentScene;
+		}
+		else if(CurrentScene == GlobalDefination.GameScene.JOURNEY)
+		{
+			m_currentFishMap = GlobalDefination.GameMap.JOURNEY;
+		}
+		else if(CurrentScene == GlobalDefination.GameScene.TUTORIAL)
+		{
+			m_currentFishMap = GlobalDefination.GameMap.TUTORIAL;
+		}
+
+		CameraTransition transition = FindObjectOfType<CameraTransition>();
+		if(transition != null)
+		{
+			transition.LoadLevel(CurrentScene);
+		}
+		MonoSingleton<AudioManager>.Instance.PlayBGM(isLevelScene(CurrentScene) ? Music.BGM_IN_GAME : Music.BGM_MAIN_MENU);
+	}
+
+	private static bool isLevelScene(GlobalDefination.GameScene _scene)
+	{
+		return (int)_scene <= (int)GlobalDefination.GameScene.BLUEHOLE || _scene == GlobalDefination.GameScene.JOURNEY || _scene == GlobalDefination.GameScene.TUTORIAL;
+	}
+
+	/// <summary>
+	/// The map of the level being played, or of the last one.
+	/// </summary>
+	public GlobalDefination.GameMap GetCurrentFishMap()
+	{
+		return m_currentFishMap;
+	}
+
+	public float GetLightAreaValue
+	{
+		get { return m_lightAreaValue; }
+	}
+
+	public string GetTailSpriteNameByPowerLevel(GlobalDefination.PowerLevel _level)
+	{
+		return "mine_tail_" + ((int)_level + 1);
+	}
+
+	public void ShowUIBlockProcessingLayer(bool _show)
+	{
+		m_uiBlockLayer.SetActive(_show);
+	}
+
+	/// <summary>
+	/// Switches the language, then loads the scene again so that every text is set in it.
+	/// </summary>
+	public IEnumerator resetLanguage(LanguageCode _code)
+	{
+		ShowUIBlockProcessingLayer(true);
+		Language.SwitchLanguage(_code);
+		yield return null;
+		LoadScene(CurrentScene);
+		yield return null;
+		ShowUIBlockProcessingLayer(false);
+	}
+}
