@@ -56,6 +56,8 @@ namespace Player
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+					// A stand-in's private fields are its own state (a sprite's collection, say), set by its editor tools.
+					if (!f.IsPublic && t.Assembly == typeof(GameObject).Assembly) continue;
 					bool isGameObject = f.FieldType == typeof(GameObject);
 					Type type = Concrete(f.FieldType);
 					bool isComponent = type != null && typeof(Component).IsAssignableFrom(type);

@@ -10,6 +10,8 @@ namespace Player
 	/// The start: does the engine's part for the game's scripts. Builds the first scene, runs frames of
 	/// 1/60 s, and reads lines from the keyboard or from the file given as the first argument:
 	///   Object.Method [arg]   sends that message to the named object, as a tapped button does
+	///   tap Object            a finger taps the object's tk2d UI item: it is pressed, held 0.1 s and
+	///                         lifted, so the item's events and messages go out as on a phone
 	///   wait S                runs S seconds of frames
 	///   show                  prints the screen
 	///   quit                  quits the game (its data is saved)
@@ -43,6 +45,7 @@ namespace Player
 		{
 			string[] parts = line.Split(new[] { ' ' }, 2);
 			if (parts[0] == "show") return string.Empty;
+			if (parts[0] == "tap") return parts.Length < 2 ? "tap needs an object\n" : Tap(parts[1].Trim());
 			if (parts[0] == "wait")
 			{
 				float seconds;
@@ -52,12 +55,33 @@ namespace Player
 				return string.Empty;
 			}
 			int dot = parts[0].LastIndexOf('.');
-			if (dot <= 0 || dot == parts[0].Length - 1) return "Unknown line: " + line + " (Object.Method [arg], wait S, show, quit)\n";
+			if (dot <= 0 || dot == parts[0].Length - 1) return "Unknown line: " + line + " (Object.Method [arg], tap Object, wait S, show, quit)\n";
 			string objectName = parts[0].Substring(0, dot), method = parts[0].Substring(dot + 1);
 			GameObject go = GameObject.Find(objectName);
 			if (go == null) return "No active object named " + objectName + "\n";
 			if (parts.Length > 1) go.SendMessage(method, parts[1]);
 			else go.SendMessage(method);
+			return string.Empty;
+		}
+
+		/// <summary>How long a finger stays on a tapped item.</summary>
+		public const float TapHold = 0.1f;
+
+		/// <summary>
+		/// A finger on the object's tk2d UI item: pressed, held, lifted. A switched-off collider, or the UI
+		/// manager's input switched off, keeps the finger from reaching it.
+		/// </summary>
+		static string Tap(string objectName)
+		{
+			GameObject go = GameObject.Find(objectName);
+			if (go == null) return "No active object named " + objectName + "\n";
+			tk2dUIItem item = go.GetComponent<tk2dUIItem>();
+			if (item == null) return objectName + " has no tk2d UI item to tap\n";
+			Collider collider = go.GetComponent<Collider>();
+			if ((collider != null && !collider.enabled) || !tk2dUIManager.Instance.InputEnabled) return objectName + " takes no touch now\n";
+			item.Press();
+			EngineHost.Run(TapHold);
+			item.Release();
 			return string.Empty;
 		}
 

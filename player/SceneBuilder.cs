@@ -54,12 +54,146 @@ namespace Player
 					Blanks.Object<ParticleTimeAutoDestruct>("Spark" + i, s => s.GetComponent<ParticleSystem>().duration = 2f, c.transform);
 			});
 			Blanks.Object<ParticleAnimatorAutoDeactivateDuration>("Flash", c => c.m_time = 3f);
+
+			BuildMenuUI();
+		}
+
+		/// <summary>The UI's sprites (the art itself can't be had here): names and sizes in pixels.</summary>
+		public static tk2dSpriteCollectionData UISprites { get; private set; }
+
+		// The menu's tk2d UI: a pixel camera for the UI, with anchors at the screen's top and bottom
+		// edges, the buttons on them, the collection's scroll lists and a shop row.
+		static void BuildMenuUI()
+		{
+			UISprites = EngineHost.CreateAsset("UISprites", typeof(tk2dSpriteCollectionData)).GetComponent<tk2dSpriteCollectionData>();
+			UISprites.spriteDefinitions = new[]
+			{
+				Sprite("ui_btn_play", 200, 80), Sprite("ui_icon_hint", 48, 48), Sprite("ui_btn_music", 64, 64), Sprite("ui_icon_off", 64, 64),
+				Sprite("ui_badge_appstore", 120, 40), Sprite("ui_badge_googleplay", 120, 40), Sprite("ui_card_frame", 100, 140),
+				Sprite("ui_shop_row", 500, 120), Sprite("ui_btn_buy", 120, 60),
+			};
+
+			var uiCamera = new GameObject("UICamera");
+			uiCamera.tag = "tk2dUICamera";
+			uiCamera.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+			uiCamera.AddComponent<tk2dCamera>();
+			uiCamera.AddComponent<tk2dUIManager>();
+
+			Transform top = Anchor("UIAnchorTop", TextAnchor.UpperCenter);
+			Part<tk2dToggleButton>("MusicToggle", top, new Vector3(-200f, -60f, 0f), t =>
+			{
+				t.gameObject.AddComponent<tk2dSprite>().SetSprite(UISprites, "ui_btn_music");
+				t.m_object = Part<tk2dSprite>("MusicOff", t.transform, Vector3.zero, s => s.SetSprite(UISprites, "ui_icon_off")).gameObject;
+				t.m_object.SetActive(false);
+			});
+			Part<tk2dOSToogleSprite>("StoreBadge", top, new Vector3(200f, -60f, 0f), b =>
+			{
+				b.m_sprite = b.gameObject.AddComponent<tk2dSprite>();
+				b.m_sprite.SetSprite(UISprites, "ui_badge_appstore");
+				b.m_defaultName = b.m_iosName = "ui_badge_appstore";
+				b.m_androidName = "ui_badge_googleplay";
+			});
+
+			Transform bottom = Anchor("UIAnchorBottom", TextAnchor.LowerCenter);
+			Part<tk2dUIItem>("PlayButton", bottom, new Vector3(0f, 200f, 0f), item =>
+			{
+				Button(item, "ui_btn_play", "PLAY");
+				var dim = item.gameObject.AddComponent<tk2dUIDimItemMobile>();
+				dim.uiItem = item;
+				dim.onDownScale = new Color(0.6f, 0.6f, 0.6f);
+			});
+			Part<RotateHint>("HintIcon", bottom, new Vector3(0f, 300f, 0f), h =>
+				h.m_sprite = Part<tk2dSprite>("Arrow", h.transform, Vector3.zero, s => s.SetSprite(UISprites, "ui_icon_hint")));
+
+			Part<CollectionScrollContent>("CollectionList", null, Vector3.zero, c => c.m_scrollContentList = new List<tk2dUIScrollableArea>
+			{
+				ScrollList("CardList", c.transform, 6), ScrollList("RewardList", c.transform, 4),
+			});
+
+			// A shop row: tapping the row or its buy button sends the base row's handlers.
+			Blanks.Object<ShopListBaseItem>("ShopRow", row =>
+			{
+				row.transform.localPosition = new Vector3(0f, -100f, 0f);
+				row.m_bg.SetSprite(UISprites, "ui_shop_row");
+				row.m_bg.dimensions = new Vector2(500f, 120f);
+				row.m_itemName.text = "Item";
+				row.m_itemSprite.SetSprite(UISprites, "ui_card_frame");
+				row.m_priceIcon.SetSprite(UISprites, "ui_badge_googleplay");
+				row.m_priceText.text = "0";
+				row.m_itemSprite.transform.localPosition = new Vector3(-180f, 0f, 0f);
+				row.m_actionButtonObj.transform.localPosition = new Vector3(220f, 0f, 0f);
+				row.m_actionButtonText.transform.SetParent(row.m_actionButtonObj.transform, false);
+				tk2dUIItem buy = row.m_actionButtonObj.AddComponent<tk2dUIItem>();
+				buy.sendMessageTarget = row.gameObject;
+				buy.SendMessageOnClickMethodName = "OnButtonActionClicked";
+				Button(buy, "ui_btn_buy", "BUY", row.m_actionButtonText);
+				tk2dUIItem tapRow = row.gameObject.AddComponent<tk2dUIItem>();
+				tapRow.sendMessageTarget = row.gameObject;
+				tapRow.SendMessageOnClickMethodName = "OnClickedItem";
+				row.gameObject.AddComponent<BoxCollider>();
+				tk2dUIItemHelper.FixColliderBounds(tapRow);
+			});
+		}
+
+		static tk2dSpriteDefinition Sprite(string name, float width, float height) { return new tk2dSpriteDefinition { name = name, size = new Vector2(width, height) }; }
+
+		// An object made as the editor leaves it: the component, its values given by set, then woken.
+		static T Part<T>(string name, Transform parent, Vector3 position, System.Action<T> set) where T : Component
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			if (parent != null) go.transform.SetParent(parent, false);
+			go.transform.localPosition = position;
+			T c = go.AddComponent<T>();
+			set(c);
+			go.SetActive(true);
+			return c;
+		}
+
+		// An anchor that tk2dSetUICamera points at the UI camera when it wakes.
+		static Transform Anchor(string name, TextAnchor point)
+		{
+			return Part<tk2dSetUICamera>(name, null, Vector3.zero, a =>
+			{
+				a.m_uiCameraTag = "tk2dUICamera";
+				a.GetComponent<tk2dCameraAnchor>().AnchorPoint = point;
+			}).transform;
+		}
+
+		// A button's sprite and label, and the box collider that the editor's helper fits around them.
+		static void Button(tk2dUIItem item, string sprite, string label, tk2dTextMesh text = null)
+		{
+			if (item.GetComponent<tk2dSprite>() == null) item.gameObject.AddComponent<tk2dSprite>();
+			item.GetComponent<tk2dSprite>().SetSprite(UISprites, sprite);
+			if (text == null) text = Part<tk2dTextMesh>("Label", item.transform, Vector3.zero, t => { });
+			text.anchor = TextAnchor.MiddleCenter;
+			text.scale = new Vector3(30f, 30f, 1f);
+			text.text = label;
+			text.Commit();
+			item.gameObject.AddComponent<BoxCollider>();
+			tk2dUIItemHelper.FixColliderBounds(item);
+		}
+
+		// A list that scrolls a column of cards; the editor gives its visible and content lengths.
+		static tk2dUIScrollableArea ScrollList(string name, Transform parent, int cards)
+		{
+			return Blanks.Object<tk2dUIScrollableArea>(name, a =>
+			{
+				for (int i = 0; i < cards; i++)
+					Part<tk2dSprite>("Card" + i, a.contentContainer.transform, new Vector3(0f, -70f - 140f * i, 0f), s => s.SetSprite(UISprites, "ui_card_frame"));
+				a.VisibleAreaLength = 400f;
+				a.ContentLength = 140f * cards;
+			}, parent);
 		}
 
 		/// <summary>What an object shows on screen, for the player's screen print.</summary>
 		public static string Shows(GameObject go)
 		{
-			return string.Empty;
+			var text = go.GetComponent<tk2dTextMesh>();
+			if (text != null) return "\"" + text.FormattedText + "\"";
+			var sprite = go.GetComponent<tk2dBaseSprite>();
+			if (sprite == null || sprite.CurrentSprite == null) return string.Empty;
+			return "[" + sprite.CurrentSprite.name + "]" + (sprite.color != Color.white ? " tinted " + sprite.color : string.Empty);
 		}
 	}
 }

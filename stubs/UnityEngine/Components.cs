@@ -28,6 +28,18 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
+
+		// The box around the vertices, in the mesh's own space.
+		public Bounds bounds
+		{
+			get
+			{
+				if (vertices.Length == 0) return new Bounds();
+				var b = new Bounds(vertices[0], Vector3.zero);
+				foreach (var v in vertices) b.Encapsulate(v);
+				return b;
+			}
+		}
 	}
 
 	public class MeshFilter : Component
