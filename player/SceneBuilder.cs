@@ -58,8 +58,8 @@ namespace Player
 			BuildMenuUI();
 		}
 
-		/// <summary>The UI's sprites (the art itself can't be had here): names and sizes in pixels.</summary>
-		public static tk2dSpriteCollectionData UISprites { get; private set; }
+		// The UI's sprites (the art itself can't be had here): names and sizes in pixels.
+		static tk2dSpriteCollectionData UISprites;
 
 		// The menu's tk2d UI: a pixel camera for the UI, with anchors at the screen's top and bottom
 		// edges, the buttons on them, the collection's scroll lists and a shop row.
@@ -163,8 +163,7 @@ namespace Player
 		// A button's sprite and label, and the box collider that the editor's helper fits around them.
 		static void Button(tk2dUIItem item, string sprite, string label, tk2dTextMesh text = null)
 		{
-			if (item.GetComponent<tk2dSprite>() == null) item.gameObject.AddComponent<tk2dSprite>();
-			item.GetComponent<tk2dSprite>().SetSprite(UISprites, sprite);
+			item.gameObject.AddComponent<tk2dSprite>().SetSprite(UISprites, sprite);
 			if (text == null) text = Part<tk2dTextMesh>("Label", item.transform, Vector3.zero, t => { });
 			text.anchor = TextAnchor.MiddleCenter;
 			text.scale = new Vector3(30f, 30f, 1f);

@@ -39,12 +39,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	tk2dSpriteAnimationClip m_clip;
 	float m_frames;
+	bool m_playing;
 
 	public tk2dSpriteAnimation Library { get { return library; } set { library = value; } }
 	public int DefaultClipId { get { return defaultClipId; } set { defaultClipId = value; } }
 	public tk2dBaseSprite Sprite { get { return GetComponent<tk2dBaseSprite>(); } }
-	public tk2dSpriteAnimationClip CurrentClip { get { return m_clip; } }
-	public bool Playing { get; private set; }
 
 	// The current clip again from its start, or the library's default clip.
 	public void Play()
@@ -60,11 +59,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	{
 		m_clip = clip;
 		m_frames = 0f;
-		Playing = true;
+		m_playing = true;
 		Show(0);
 	}
-
-	public void Stop() { Playing = false; }
 
 	tk2dSpriteAnimationClip Placeholder(string name)
 	{
@@ -80,13 +77,13 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	void Update()
 	{
-		if (!Playing || m_clip.frames.Length == 0) return;
+		if (!m_playing || m_clip.frames.Length == 0) return;
 		m_frames += Time.deltaTime * m_clip.fps;
 		int frame = (int)m_frames;
 		if (m_clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop) { Show(frame % m_clip.frames.Length); return; }
 		if (frame < m_clip.frames.Length) { Show(frame); return; }
 		Show(m_clip.frames.Length - 1);
-		Playing = false;
+		m_playing = false;
 		if (AnimationCompleted != null) AnimationCompleted(this, m_clip);
 	}
 
