@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -36,8 +37,15 @@ namespace Player
 			go.SetActive(false);
 			if (parent != null) go.transform.SetParent(parent, false);
 			T c = go.AddComponent<T>();
-			Fill(c);
+			var blanks = Fill(c);
 			if (set != null) set(c);
+			// A blank that set replaced with another reference goes, as the editor's would.
+			foreach (var pair in blanks)
+			{
+				object now = pair.Key.GetValue(c);
+				if (now != (object)pair.Value && now != (object)pair.Value.transform && (!(now is Component k) || k.gameObject != pair.Value))
+					UnityEngine.Object.DestroyImmediate(pair.Value);
+			}
 			go.SetActive(true);
 			return c;
 		}
@@ -49,8 +57,10 @@ namespace Player
 			return t.Assembly.GetTypes().Where(x => x.BaseType == t && !x.IsAbstract).OrderBy(x => x.Name.Length).FirstOrDefault();
 		}
 
-		public static void Fill(Component owner, int depth = 1)
+		/// <summary>Fills the empty references; gives the owner's fields and the blanks they got.</summary>
+		public static List<KeyValuePair<FieldInfo, GameObject>> Fill(Component owner, int depth = 1)
 		{
+			var blanks = new List<KeyValuePair<FieldInfo, GameObject>>();
 			for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -66,6 +76,7 @@ namespace Player
 					var child = new GameObject(f.Name);
 					child.SetActive(false);
 					child.transform.SetParent(owner.transform, false);
+					blanks.Add(new KeyValuePair<FieldInfo, GameObject>(f, child));
 					if (isGameObject) f.SetValue(owner, child);
 					else
 					{
@@ -76,6 +87,7 @@ namespace Player
 					child.SetActive(true);
 				}
 			}
+			return blanks;
 		}
 	}
 }

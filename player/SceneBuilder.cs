@@ -10,7 +10,7 @@ namespace Player
 	/// objects that carry the game's scripts, with the values the editor would have set. The player and
 	/// the tests both start the game through it.
 	/// </summary>
-	public static class SceneBuilder
+	public static partial class SceneBuilder
 	{
 		public const string FirstScene = "MAIN_MENU";
 
@@ -61,11 +61,13 @@ namespace Player
 				c.m_blackBg.SetActive(false);
 				c.m_transitionObject.SetActive(false);
 			}, camera.transform);
+			BuildSystems();
 			if (scene == ObmevelHunter.SceneManager.LOADING_SCENE)
 			{
 				Blanks.Object<SelfRotate>("LoadingIcon", c => c.velocity = 90f);
 				return;
 			}
+			if (BuildGameScene(scene)) return;
 
 			// The water behind the menu: scrolling textures and a surface that ripples on a tap.
 			Blanks.Object<TextureOffsetControl>("WaterBackground", c =>

@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The level's depth scale: meters are turned into world units, measured down from the start height.
+/// Runs a level: starts the dive with the depth background and the clouds, and ends them when the
+/// round is finished. Its depth scale turns meters into world units, measured down from the start
+/// height.
 /// </summary>
 public class LevelControlManager : MonoSingleton<LevelControlManager>
 {
@@ -19,6 +21,32 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 	/// The depth of this level in meters, as the map sets it.
 	/// </summary>
 	public float m_maxMeter = 1000f;
+
+	protected CloudController m_clouds;
+
+	void Start()
+	{
+		MonoSingleton<PlayerControlSystem>.Instance.m_onChangedMode += onChangedMode;
+		Singleton<BackgroundColorControl>.Instance.StartGame();
+		m_clouds = FindObjectOfType<CloudController>();
+		if(m_clouds != null)
+		{
+			m_clouds.startCloudAnimation();
+		}
+		MonoSingleton<PlayerControlSystem>.Instance.setPlayMode(GlobalDefination.PlayerPlayMode.DIVE);
+	}
+
+	void onChangedMode(GlobalDefination.PlayerPlayMode _mode, bool _isBurst)
+	{
+		if(_mode == GlobalDefination.PlayerPlayMode.FINISH)
+		{
+			Singleton<BackgroundColorControl>.Instance.endGame();
+			if(m_clouds != null)
+			{
+				m_clouds.stopCloudAnimation();
+			}
+		}
+	}
 
 	public static float GET_PIXEL_BY_METER(float _meter)
 	{

@@ -117,7 +117,7 @@ public class MineSetup : MonoBehaviour {
 	}
 
 	public void applyPunchRotation(GlobalDefination.PlayerPlayMode mode) {
-		if (mode == GlobalDefination.PlayerPlayMode.Vertical) {
+		if (mode == GlobalDefination.PlayerPlayMode.DIVE) {
 			m_punchRotation.Init(new Vector3(0, 0, 180));
 		} else {
 			m_punchRotation.Init(new Vector3(0, 0, 90));

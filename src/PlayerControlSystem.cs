@@ -76,6 +76,15 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 	}
 
 	/// <summary>
+	/// The bank widgets' shop buttons in a level open the premium shop of the page set before.
+	/// </summary>
+	public void onClickShopButtons()
+	{
+		PopupSystem.Instance.OpenPop(GameSystem.ShopSelectionPaging == GlobalDefination.ShopSelectionPage.GEM ? PopupSystem.PopupWindowType.BUY_GEM : PopupSystem.PopupWindowType.BUY_COIN,
+			GlobalDefination.PopInsertType.IMMEDIATE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER);
+	}
+
+	/// <summary>
 	/// A wall weapon ends the dive: the mine turns back up.
 	/// </summary>
 	public void OnWallWeaponCollide(WallWeaponBehaviour _weapon)

@@ -181,9 +181,9 @@ public class PopupSystem : MonoBehaviour
 				m_popUpRunning = true;
 			}
 		}
-		else if(_popInsertType == GlobalDefination.PopInsertType.RIGHT_AWAY)
+		else if(_popInsertType == GlobalDefination.PopInsertType.IMMEDIATE)
 		{
-			// RIGHT_AWAY puts the popup at the front. If one is showing, the previous front, now
+			// IMMEDIATE puts the popup at the front. If one is showing, the previous front, now
 			// at index 1, hides first, and the new popup opens in its callback.
 			m_popList.Insert(0, _popScript);
 

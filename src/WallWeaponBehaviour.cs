@@ -10,7 +10,7 @@ public class WallWeaponBehaviour : MonoBehaviour {
 	private void OnTriggerEnter(Collider collider){
 		GameObjectIdentity id = collider.GetComponent<GameObjectIdentity>();
 		// Reports only player contact; what it does is left to the player system.
-		if (id && id.Identity == GameObjectIdentity.Actor.Player) {
+		if (id && id.Identity == ObjectIdentity.FISHING_HOOK) {
 			MonoSingleton<PlayerControlSystem>.Instance.OnWallWeaponCollide(this);
 		}
 	}

@@ -17,6 +17,7 @@ public class CoreSystemTests : GameTest
 	[Fact]
 	public void SoundSwitchedOffInThePlayerPlaysNothingAndStaysOffNextRun()
 	{
+		Sound.StopBGM();
 		Sound.PlaySoundEffect(Audio.SFX_BUTTON_CLICK);
 		Assert.True(ShotLast("sfx_button_click"));
 
@@ -34,6 +35,7 @@ public class CoreSystemTests : GameTest
 	[Fact]
 	public void LoopsHeldForAPauseOrSwitchedOffSoundPlayOnAfterwards()
 	{
+		Sound.StopBGM();
 		Sound.PlayLoopSound(LoopAudio.SFX_LOOP_ITEM_ELEC);
 		Sound.PlayLoopSound(LoopAudio.SFX_LOOP_TEXT);
 		Sound.StopLoopSound(LoopAudio.SFX_LOOP_TEXT);

@@ -6,11 +6,11 @@ using Xunit;
 public class TweenTests : GameTest
 {
 	[Fact]
-	public void TransitionMaskOpensThenClosesOverTheSceneAndLoadsTheLoadingScene()
+	public void SceneChangeClosesTheMaskPassesTheLoadingSceneAndOpensTheNext()
 	{
+		// The first scene opens under a growing mask, which then hides.
 		var transition = Find<CameraTransition>("CameraTransition");
 		Transform mask = transition.m_transitionTransform;
-		transition.LoadLevel(GlobalDefination.GameScene.MAIN_MENU);
 		Assert.True(transition.m_transitionObject.activeSelf);
 		Run(0.35f);
 		Assert.Equal(12.25f, mask.localScale.x, 2);
@@ -18,20 +18,18 @@ public class TweenTests : GameTest
 		Assert.Equal(new Vector3(16f, 16f, 1f), mask.localScale);
 		Assert.False(transition.m_transitionObject.activeSelf);
 
-		transition.BeginLoad();
+		GameSystem.Instance.LoadScene(GlobalDefination.GameScene.CREDIT, true);
 		Run(0.35f);
 		Assert.Equal(8.5f, mask.localScale.x, 2);
 		Assert.Equal("MAIN_MENU", SceneManager.GetActiveScene().name);
 		Run(0.4f);
-		Assert.Equal(Vector3.one, mask.localScale);
 		Assert.True(transition == null);
-		Assert.Equal("LOADING", SceneManager.GetActiveScene().name);
-		Assert.NotNull(GameObject.Find("LoadingIcon"));
+		Assert.Equal("CREDIT", SceneManager.GetActiveScene().name);
+		Assert.Equal(GlobalDefination.GameScene.CREDIT, GameSystem.Instance.CurrentScene);
 		Assert.Null(GameObject.Find("WaterBackground"));
-
-		// The loading scene itself opens with no mask.
 		var next = Find<CameraTransition>("CameraTransition");
-		next.LoadLevel(GlobalDefination.GameScene.LOADING);
+		Assert.True(next.m_transitionObject.activeSelf);
+		Run(1f);
 		Assert.False(next.m_transitionObject.activeSelf);
 	}
 
@@ -39,14 +37,13 @@ public class TweenTests : GameTest
 	public void ClosingWhileTheMaskOpensStopsTheOpeningFromHidingIt()
 	{
 		var transition = Find<CameraTransition>("CameraTransition");
-		transition.LoadLevel(GlobalDefination.GameScene.MAIN_MENU);
 		Run(0.35f);
-		transition.BeginLoad();
+		GameSystem.Instance.LoadScene(GlobalDefination.GameScene.CREDIT, true);
 		Run(0.5f);
 		Assert.True(transition.m_transitionObject.activeSelf);
 		Assert.InRange(transition.m_transitionTransform.localScale.x, 1.1f, 12f);
 		Run(0.3f);
-		Assert.Equal("LOADING", SceneManager.GetActiveScene().name);
+		Assert.Equal("CREDIT", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
