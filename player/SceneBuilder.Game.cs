@@ -116,7 +116,7 @@ namespace Player
 		{
 			Blanks.Object<CreditManager>("CreditManager", c =>
 			{
-				c.m_uiCamera.gameObject.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+				c.m_uiCamera.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
 				c.m_topUIBg.transform.localPosition = new Vector3(0f, 100f, 0f);
 				for (int i = 0; i < 12; i++)
 				{

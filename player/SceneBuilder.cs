@@ -107,6 +107,7 @@ namespace Player
 				c.transform.localPosition = new Vector3(2f, -3f, 0f);
 			});
 			BuildMenuUI();
+			BuildBankWidgets(null);
 		}
 
 		// The UI's sprites (the art itself can't be had here): names and sizes in pixels.

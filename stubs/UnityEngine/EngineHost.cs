@@ -88,9 +88,9 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.BeginFrame();
+			foreach (var b in Live()) if (!b.m_started && b.isActiveAndEnabled) StartBehaviour(b);
 			CallAll("FixedUpdate");
 			ResumeCoroutines(Wait.FixedUpdate);
-			foreach (var b in Live()) if (!b.m_started && b.isActiveAndEnabled) StartBehaviour(b);
 			RunPosted();
 			CallAll("Update");
 			Holoville.HOTween.HOTween.Update();
@@ -126,14 +126,14 @@ namespace UnityEngine
 			if (r is IEnumerator e) StartCoroutine(b, e);
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name)
+		internal static MethodInfo FindMethod(Type type, string name, bool withStatic = false)
 		{
-			string key = type.FullName + ":" + name;
+			string key = type.FullName + ":" + name + (withStatic ? ":static" : "");
 			MethodInfo found;
 			if (s_methods.TryGetValue(key, out found)) return found;
+			var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly | (withStatic ? BindingFlags.Static : 0);
 			for (Type t = type; t != null && found == null && t != typeof(MonoBehaviour); t = t.BaseType)
-				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(m => m.Name == name).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+				found = t.GetMethods(flags).Where(m => m.Name == name).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
 			s_methods[key] = found;
 			return found;
 		}
@@ -209,10 +209,17 @@ namespace UnityEngine
 			foreach (var c in go.m_components.ToArray())
 			{
 				if (c.m_destroyed || !(c is MonoBehaviour)) continue;
-				var m = FindMethod(c.GetType(), methodName);
+				var m = FindMethod(c.GetType(), methodName, true);
 				if (m == null) continue;
 				received = true;
-				Invoke(c, m, Arguments(m, value, hasValue));
+				object[] args;
+				try { args = Arguments(m, value, hasValue); }
+				catch (Exception e) when (e is InvalidCastException || e is FormatException || e is ArgumentException || e is OverflowException)
+				{
+					Debug.LogError("SendMessage " + methodName + ": " + value + " does not fit " + m.GetParameters()[0].ParameterType.Name);
+					continue;
+				}
+				Invoke(c, m, args);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
