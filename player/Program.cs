@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -12,6 +13,9 @@ namespace Player
 	///   Object.Method [arg]   sends that message to the named object, as a tapped button does
 	///   tap Object            a finger taps the object's tk2d UI item: it is pressed, held 0.1 s and
 	///                         lifted, so the item's events and messages go out as on a phone
+	///   set Object.member V   sets a public field or property of the object's script to V
+	///   call Object.Method [arg]
+	///                         calls the method of the object's script directly, active or not
 	///   wait S                runs S seconds of frames
 	///   show                  prints the screen
 	///   quit                  quits the game (its data is saved)
@@ -46,6 +50,7 @@ namespace Player
 			string[] parts = line.Split(new[] { ' ' }, 2);
 			if (parts[0] == "show") return string.Empty;
 			if (parts[0] == "tap") return parts.Length < 2 ? "tap needs an object\n" : Tap(parts[1].Trim());
+			if (parts[0] == "set" || parts[0] == "call") return parts.Length < 2 ? parts[0] + " needs Object.Member\n" : Reach(parts[0] == "set", parts[1].Trim());
 			if (parts[0] == "wait")
 			{
 				float seconds;
@@ -62,6 +67,46 @@ namespace Player
 			if (parts.Length > 1) go.SendMessage(method, parts[1]);
 			else go.SendMessage(method);
 			return string.Empty;
+		}
+
+		/// <summary>
+		/// Sets a script's public field or property, or calls its method, on the named object, active or
+		/// not: what the game's own scripts do through a reference (a message reaches active objects only).
+		/// </summary>
+		static string Reach(bool set, string line)
+		{
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			int dot = parts[0].LastIndexOf('.');
+			if (dot <= 0 || dot == parts[0].Length - 1) return "Unknown line: " + line + " (Object.Member [value])\n";
+			string objectName = parts[0].Substring(0, dot), member = parts[0].Substring(dot + 1);
+			string arg = parts.Length > 1 ? parts[1].Trim() : null;
+			if (set && arg == null) return "set needs a value\n";
+			Transform found = EngineHost.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).FirstOrDefault(t => t.name == objectName);
+			if (found == null) return "No object named " + objectName + "\n";
+			try
+			{
+				foreach (MonoBehaviour c in found.GetComponents<MonoBehaviour>())
+				{
+					Type type = c.GetType();
+					FieldInfo f = type.GetField(member);
+					PropertyInfo p = type.GetProperty(member);
+					MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == member);
+					if (set && f != null) f.SetValue(c, Parse(arg, f.FieldType));
+					else if (set && p != null && p.CanWrite) p.SetValue(c, Parse(arg, p.PropertyType));
+					else if (!set && m != null)
+						m.Invoke(c, m.GetParameters().Select((q, i) => i == 0 && arg != null ? Parse(arg, q.ParameterType) : q.HasDefaultValue ? q.DefaultValue : null).ToArray());
+					else continue;
+					return string.Empty;
+				}
+			}
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return string.Empty; }
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { return arg + " doesn't fit " + member + "\n"; }
+			return objectName + " has no script with " + member + "\n";
+		}
+
+		static object Parse(string s, Type type)
+		{
+			return type.IsEnum ? Enum.Parse(type, s, true) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>How long a finger stays on a tapped item.</summary>

@@ -105,6 +105,35 @@ namespace Player
 				c.transform.localPosition = new Vector3(2f, -3f, 0f);
 			});
 			BuildMenuUI();
+
+			// --- Texts that tween, and a card's light ---
+			// A "tap to continue" that blinks; the end game's score and reward, counting up to the target
+			// that the game sets (m_toNumber); the absorber card's light, resting hidden and clear.
+			Transform bottom = GameObject.Find("UIAnchorBottom").transform;
+			Part<TapToContinueBlink>("TapToContinue", bottom, new Vector3(0f, 100f, 0f), b => Label(b.gameObject, "TAP TO CONTINUE"));
+			Transform top = GameObject.Find("UIAnchorTop").transform;
+			Part<tk2dTextLongTween>("ScoreText", top, new Vector3(0f, -140f, 0f), t =>
+			{
+				t.m_textMesh = Label(t.gameObject, "0");
+				t.m_tweenScale = true;
+			});
+			Part<tk2dTextNumberTween>("RewardText", top, new Vector3(0f, -200f, 0f), t => t.m_textMesh = Label(t.gameObject, "0"));
+			var light = new GameObject("AbsorberLight");
+			light.SetActive(false);
+			var absorber = light.AddComponent<CardPassiveAbsorberLight>();
+			absorber.m_light = light.AddComponent<tk2dSprite>();
+			absorber.m_light.SetSprite(UISprites, "fx_absorber_light");
+			absorber.m_light.color = new Color(1f, 1f, 1f, 0f);
+		}
+
+		// A centred label of the menu's size on the object.
+		static tk2dTextMesh Label(GameObject go, string text)
+		{
+			var mesh = go.AddComponent<tk2dTextMesh>();
+			mesh.anchor = TextAnchor.MiddleCenter;
+			mesh.scale = new Vector3(30f, 30f, 1f);
+			Util.Settk2dTextMesh(mesh, text);
+			return mesh;
 		}
 
 		// The UI's sprites (the art itself can't be had here): names and sizes in pixels.
@@ -244,7 +273,7 @@ namespace Player
 		public static string Shows(GameObject go)
 		{
 			var text = go.GetComponent<tk2dTextMesh>();
-			if (text != null) return "\"" + text.FormattedText + "\"";
+			if (text != null) return "\"" + text.FormattedText + "\"" + (text.color != Color.white ? " tinted " + text.color : string.Empty);
 			var sprite = go.GetComponent<tk2dBaseSprite>();
 			if (sprite != null && sprite.CurrentSprite != null)
 				return "[" + sprite.CurrentSprite.name + "]" + (sprite.color != Color.white ? " tinted " + sprite.color : string.Empty);

@@ -56,6 +56,7 @@ public class CardPassiveAbsorberLight : MonoBehaviour
             }
             else
             {
+                m_light.color = Color.white;
                 onLightOn();
             }
         }
