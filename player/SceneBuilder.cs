@@ -105,6 +105,7 @@ namespace Player
 				c.transform.localPosition = new Vector3(2f, -3f, 0f);
 			});
 			BuildMenuUI();
+			BuildEffectsAndLanguages();
 		}
 
 		// The UI's sprites (the art itself can't be had here): names and sizes in pixels.
@@ -184,6 +185,94 @@ namespace Player
 			});
 		}
 
+		// ---- Effects, background layers and the languages' fonts and sprites ----
+
+		// The effect system with its effect prefabs (assets outside the scene), the clouds and the
+		// fish layer that their controllers move, and a text and a sprite that take the current
+		// language's font and sprite collection.
+		static void BuildEffectsAndLanguages()
+		{
+			Part<EffectSystem>("EffectSystem", null, Vector3.zero, e =>
+			{
+				foreach (var f in typeof(EffectSystem).GetFields())
+				{
+					string name = f.Name.Substring(2);
+					if (f.FieldType == typeof(GameObject[])) f.SetValue(e, new[] { Effect(name + "S"), Effect(name + "M"), Effect(name + "L") });
+					else if (f.FieldType != typeof(GameObject)) continue;
+					// The coin, gem and fuel icons fly for as long as EffectSystem tells them.
+					else if (f.Name.EndsWith("Fly") || f.Name == "m_fuelConsumeEffect") f.SetValue(e, Blanks.Prefab<ParticleAnimatorAutoDeactivateDuration>(name).gameObject);
+					else f.SetValue(e, Effect(name));
+				}
+			});
+
+			// The background's art, in world units.
+			var backSprites = EngineHost.CreateAsset("BackgroundSprites", typeof(tk2dSpriteCollectionData)).GetComponent<tk2dSpriteCollectionData>();
+			backSprites.spriteDefinitions = new[] { Sprite("bg_cloud", 2f, 1f), Sprite("bg_fish_school", 6.4f, 3f) };
+			Transform clouds = new GameObject("Clouds").transform;
+			for (int i = 0; i < 3; i++)
+				Part<CloudControl>("Cloud" + i, clouds, new Vector3(-2f + 2f * i, 3.8f - 0.6f * i, 5f), c =>
+				{
+					c.gameObject.AddComponent<tk2dSprite>().SetSprite(backSprites, "bg_cloud");
+					c.m_minSpeed = 0.2f;
+					c.m_maxSpeed = 0.5f;
+				});
+			Transform fish = new GameObject("FishParallax").transform;
+			for (int i = 0; i < 2; i++)
+				Part<FishParallaxScrolling>("FishLayer" + i, fish, new Vector3(0f, -2f + 4f * i, 6f + i), c =>
+				{
+					c.gameObject.AddComponent<tk2dSprite>().SetSprite(backSprites, "bg_fish_school");
+					c.m_speed = 0.5f + 0.5f * i;
+				});
+
+			// Each language's font and logo art (blank placeholders named after the language).
+			MultiLanguageAssets[] languages = Array.ConvertAll((LanguageCode[])Enum.GetValues(typeof(LanguageCode)), code => new MultiLanguageAssets
+			{
+				m_code = code,
+				m_fonts = new[] { EngineHost.CreateAsset("TitleFont_" + code, typeof(tk2dFontData)).GetComponent<tk2dFontData>() },
+				m_spriteCollections = new[] { EngineHost.CreateAsset("LogoSprites_" + code, typeof(tk2dSpriteCollectionData)).GetComponent<tk2dSpriteCollectionData>() },
+			});
+			foreach (var l in languages) l.m_spriteCollections[0].spriteDefinitions = new[] { Sprite("ui_logo", 300, 120) };
+			Part<MultiLanguageSetting>("MultiLanguageSetting", null, Vector3.zero, m =>
+			{
+				m.m_fontNames = new[] { "TitleFont" };
+				m.m_spriteCollectionNames = new[] { "LogoSprites" };
+				m.m_languages = languages;
+			});
+			Transform top = GameObject.Find("UIAnchorTop").transform;
+			Part<tk2dLocalizedFont>("TitleText", top, new Vector3(0f, -160f, 0f), f =>
+			{
+				f.localizeTarget = f.GetComponent<tk2dTextMesh>();
+				f.localizeTarget.text = "TITLE";
+				f.localizeTarget.anchor = TextAnchor.MiddleCenter;
+				f.localizeTarget.scale = new Vector3(40f, 40f, 1f);
+				f.fontName = "TitleFont";
+				// Korean glyphs sit a little wider apart, Chinese ones larger and lower.
+				f.m_data = new[]
+				{
+					new tk2dLocalizeTextMeshData { m_lcode = LanguageCode.KO, m_spacing = 0.1f },
+					new tk2dLocalizeTextMeshData { m_lcode = LanguageCode.ZH, m_offsetScale = new Vector3(8f, 8f, 0f), m_offsetPos = new Vector3(0f, -10f, 0f) },
+				};
+			});
+			Part<tk2dLocalizedSprite>("Logo", top, new Vector3(0f, -260f, 0f), s =>
+			{
+				s.localizeTarget = s.gameObject.AddComponent<tk2dSprite>();
+				s.localizeTarget.SetSprite(languages[0].m_spriteCollections[0], "ui_logo");
+				s.sName = "LogoSprites";
+			});
+		}
+
+		// An effect's prefab: particles that switch their instance off when they end, so that the
+		// spawn system hands it out again.
+		static GameObject Effect(string name)
+		{
+			var p = Blanks.Prefab<ParticleTimeAutoDestruct>(name);
+			p.OnlyDeactivate = true;
+			p.GetComponent<ParticleSystem>().duration = 2f;
+			return p.gameObject;
+		}
+
+		// ---- end of effects, background layers and languages ----
+
 		static tk2dSpriteDefinition Sprite(string name, float width, float height) { return new tk2dSpriteDefinition { name = name, size = new Vector2(width, height) }; }
 
 		// An object made as the editor leaves it: the component, its values given by set, then woken.
@@ -244,10 +333,10 @@ namespace Player
 		public static string Shows(GameObject go)
 		{
 			var text = go.GetComponent<tk2dTextMesh>();
-			if (text != null) return "\"" + text.FormattedText + "\"";
+			if (text != null) return "\"" + text.FormattedText + "\"" + (text.font != null ? " in " + text.font.name : string.Empty);
 			var sprite = go.GetComponent<tk2dBaseSprite>();
 			if (sprite != null && sprite.CurrentSprite != null)
-				return "[" + sprite.CurrentSprite.name + "]" + (sprite.color != Color.white ? " tinted " + sprite.color : string.Empty);
+				return "[" + sprite.CurrentSprite.name + "]" + (go.GetComponent<tk2dLocalizedSprite>() != null ? " from " + sprite.Collection.name : string.Empty) + (sprite.color != Color.white ? " tinted " + sprite.color : string.Empty);
 			var audio = go.GetComponent<AudioManager>();
 			if (audio != null)
 				return "music " + (audio.m_bgmOnOff ? "on" : "off") + ", sound " + (audio.m_sfxOnOff ? "on" : "off")

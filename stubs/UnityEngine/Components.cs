@@ -113,6 +113,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float duration = 5f;
+		public float startSize = 1f;
 		public float time;
 		public bool isPlaying { get; private set; }
 		public int particleCount { get; private set; }
