@@ -173,4 +173,25 @@ public class Tk2dComponentTests : GameTest
 		sprite.scale = new Vector3(2f, 1f, 1f);
 		Assert.Equal(new Vector3(240f, 40f, 0f), Util.Gettk2dSpriteSize(sprite.gameObject));
 	}
+
+	[Fact]
+	public void UtilPicksByWeightHashesAndSizesTexts()
+	{
+		UnityEngine.Random.InitState(7);
+		int[] picks = new int[3];
+		for (int i = 0; i < 4000; i++) picks[Util.Choose(new[] { 1f, 0f, 3f })]++;
+		Assert.Equal(0, picks[1]);
+		Assert.InRange(picks[0], 850, 1150);
+		Assert.Equal(1, Util.Choose(new[] { 0, 2 }));
+		Assert.Equal(-1, Util.Choose(new int[0]));
+
+		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Util.getMd5Hash("abc"));
+		Assert.True(Util.verifyMd5Hash("abc", "900150983CD24FB0D6963F7D28E17F72"));
+		Assert.False(Util.verifyMd5Hash("abd", "900150983cd24fb0d6963f7d28e17f72"));
+
+		var text = Find<tk2dTextMesh>("UIAnchorBottom/PlayButton/Label");
+		text.maxChars = 2;
+		Util.Settk2dTextMesh(text, "CONTINUE");
+		Assert.Equal("CONTINUE", text.FormattedText);
+	}
 }
