@@ -219,7 +219,8 @@ namespace UnityEngine
 					Debug.LogError("SendMessage " + methodName + ": " + value + " does not fit " + m.GetParameters()[0].ParameterType.Name);
 					continue;
 				}
-				Invoke(c, m, args);
+				// A coroutine method that gets a message runs as a coroutine.
+				if (Invoke(c, m, args) is IEnumerator routine) StartCoroutine((MonoBehaviour)c, routine);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
