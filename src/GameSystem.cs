@@ -44,6 +44,17 @@ public class GameSystem : MonoSingleton<GameSystem>
 		SceneManager.sceneLoaded += onSceneLoaded;
 	}
 
+	/// <summary>
+	/// The player's data is saved whenever the game leaves the foreground.
+	/// </summary>
+	void OnApplicationPause(bool _paused)
+	{
+		if(_paused)
+		{
+			GameSave.SaveGame();
+		}
+	}
+
 	public static bool IsPaused
 	{
 		get { return m_isPaused; }

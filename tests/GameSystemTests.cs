@@ -39,11 +39,12 @@ public class GameSystemTests : GameTest
 	[Fact]
 	public void TamperedSaveIsDroppedForNewData()
 	{
-		GameSystem.AddGoldToGoldBank(100, true);
+		GameSystem.AddGoldToGoldBank(100);
+		Application.Quit();
 		string saved = PlayerPrefs.GetString("GAME_SAVE_DATA");
 		PlayerPrefs.SetString("GAME_SAVE_DATA", saved.Replace("\"m_playerLevel\":1", "\"m_playerLevel\":50"));
 		PlayerPrefs.Save();
-		Restart();
+		Player.SceneBuilder.Start();
 		Assert.Equal(0, GameDataManager.GoldEarnBank);
 		Assert.Equal(1, GameDataManager.PlayerLevel);
 	}

@@ -102,8 +102,20 @@ namespace UnityEngine
 			LoadPendingScene();
 		}
 
+		// The app leaves the foreground (true) or comes back (false), as a phone's home button does.
+		public static void Pause(bool paused)
+		{
+			foreach (var b in Live())
+			{
+				var m = FindMethod(b.GetType(), "OnApplicationPause");
+				if (m != null && m.GetParameters().Length == 1) Invoke(b, m, new object[] { paused });
+			}
+		}
+
+		// Quitting a phone app leaves the foreground first.
 		public static void Quit()
 		{
+			Pause(true);
 			foreach (var b in Live()) Call(b, "OnApplicationQuit");
 			PlayerPrefs.Save();
 			QuitRequested = true;
