@@ -14,6 +14,7 @@ namespace Player
 			{
 				p.m_popupBuyCoin = Blanks.Prefab<PopupBase>("PopupBuyCoin").gameObject;
 				p.m_popupBuyGem = Blanks.Prefab<PopupBase>("PopupBuyGem").gameObject;
+				BuildPopups(p);
 			});
 		}
 

@@ -208,15 +208,45 @@ public class GameSystem : MonoSingleton<GameSystem>
 	}
 
 	/// <summary>
-	/// Switches the language, then loads the scene again so that every text is set in it.
+	/// Switches the language, then closes the popups and loads the scene again so that every text is
+	/// set in it.
 	/// </summary>
 	public IEnumerator resetLanguage(LanguageCode _code)
 	{
 		ShowUIBlockProcessingLayer(true);
 		Language.SwitchLanguage(_code);
 		yield return null;
+		PopupSystem.Instance.TerminateAllPop();
 		LoadScene(CurrentScene);
 		yield return null;
 		ShowUIBlockProcessingLayer(false);
+	}
+
+	// Popups:
+	/// <summary>
+	/// The icon of a price or reward of the type; a life shows a heart.
+	/// </summary>
+	public static string getPriceIconNameFromType(GlobalDefination.MissionRewardType _type)
+	{
+		switch(_type)
+		{
+		case GlobalDefination.MissionRewardType.GEM:
+			return "ui_icon_gem";
+		case GlobalDefination.MissionRewardType.LIFE:
+			return "ui_icon_life";
+		}
+		return "ui_icon_coin";
+	}
+
+	public static Color getPriceTextColorFromType(GlobalDefination.MissionRewardType _type)
+	{
+		switch(_type)
+		{
+		case GlobalDefination.MissionRewardType.GEM:
+			return new Color(0.4f, 0.9f, 1f);
+		case GlobalDefination.MissionRewardType.LIFE:
+			return new Color(1f, 0.4f, 0.4f);
+		}
+		return new Color(1f, 0.85f, 0.2f);
 	}
 }

@@ -94,4 +94,7 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 			setPlayMode(GlobalDefination.PlayerPlayMode.FLOAT);
 		}
 	}
+
+	// Popups:
+	public PlayerCharacter m_playerChar;
 }

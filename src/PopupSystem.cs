@@ -54,6 +54,7 @@ public class PopupSystem : MonoBehaviour
 	public GameObject m_popupCardInfoPanel;
 	public GameObject m_popupSwitchLanguage;
 	public GameObject m_popupNotiClaim;
+	public GameObject m_popupUpdateVersion;
 	public GameObject m_popupJourneyEndGame;
 	public GameObject m_popupJourneyChipsLock;
 	public GameObject m_popupJourneyEndGate;
@@ -312,6 +313,9 @@ public class PopupSystem : MonoBehaviour
 			break;
 		case PopupWindowType.NOTI_CLAIM:
 			_popObj = m_popupNotiClaim;
+			break;
+		case PopupWindowType.UPDATE_VERSION:
+			_popObj = m_popupUpdateVersion;
 			break;
 		case PopupWindowType.JOURNEY_ENDGAME:
 			_popObj = m_popupJourneyEndGame;

@@ -51,7 +51,7 @@ public class UnlockBase : MonoBehaviour
 
 		// From-tweens animate from the given offset back to the current local value, so m_popMain
 		// must sit at its final scale and position in the prefab.
-		if (m_popMethod == UnlockSystem.UnlockPopupMethod.SCALE_UP)
+		if (m_popMethod == UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER)
 		{
 			HOTween.From(m_popMain.transform, 0.5f, new TweenParms()
 				.Prop("localScale", Vector3.zero, false)
@@ -150,7 +150,7 @@ public class UnlockBase : MonoBehaviour
 		m_isAnimating = true;
 		PlayCloseSoundSfx();
 
-		if (m_popMethod == UnlockSystem.UnlockPopupMethod.SCALE_UP) {
+		if (m_popMethod == UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) {
 
 			HOTween.To(m_popMain.transform, 0.5f, new TweenParms()
 				.Prop("localScale", Vector3.zero, false)

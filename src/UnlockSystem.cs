@@ -132,7 +132,7 @@ public class UnlockSystem : Singleton<UnlockSystem>
 				_popComp.OpenThePop();
 				m_popUpRunning = true;
 			}
-		} else if(_popInsertType == GlobalDefination.PopInsertType.BACK_TO_FRONT) {
+		} else if(_popInsertType == GlobalDefination.PopInsertType.IMMEDIATE) {
 			// The current front popup is hidden, not closed, and stays in the list at index 1,
 			// behind the new one.
 			if( this.HasAnyPopAppear() ) {
