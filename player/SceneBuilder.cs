@@ -68,6 +68,7 @@ namespace Player
 				return;
 			}
 			if (BuildGameScene(scene)) return;
+			if (BuildShop(scene)) return;
 
 			// The water behind the menu: scrolling textures and a surface that ripples on a tap.
 			Blanks.Object<TextureOffsetControl>("WaterBackground", c =>

@@ -33,6 +33,8 @@ public class GameDataManager
 		public int m_totalPlayCount;
 		public bool[] m_freeGoldGiven = new bool[Enum.GetValues(typeof(GlobalDefination.FreeGoldType)).Length];
 		public LifeData m_life = new LifeData();
+		// Shop: each utility's level bought, in ShopUtility's order.
+		public GlobalDefination.PowerLevel[] m_shopUtilityLevels = { GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE };
 	}
 
 	private static SaveData m_data;
@@ -130,5 +132,16 @@ public class GameDataManager
 	public static int getTotalPlayCount()
 	{
 		return Data.m_totalPlayCount;
+	}
+
+	// Shop:
+	public static GlobalDefination.PowerLevel getShopUtilityLevel(GlobalDefination.ShopUtility _type)
+	{
+		return Data.m_shopUtilityLevels[(int)_type];
+	}
+
+	public static void setShopUtilityLevel(GlobalDefination.ShopUtility _type, GlobalDefination.PowerLevel _level)
+	{
+		Data.m_shopUtilityLevels[(int)_type] = _level;
 	}
 }

@@ -219,4 +219,64 @@ public class GameSystem : MonoSingleton<GameSystem>
 		yield return null;
 		ShowUIBlockProcessingLayer(false);
 	}
+
+	// Shop:
+	public static string getPriceIconNameFromType(GlobalDefination.MissionRewardType _type)
+	{
+		switch(_type)
+		{
+			case GlobalDefination.MissionRewardType.GEM:
+				return GlobalDefination.UI_GEM_ICON;
+			case GlobalDefination.MissionRewardType.LIFE:
+				return GlobalDefination.UI_LIFE_ICON;
+			default:
+				return GlobalDefination.UI_COIN_ICON;
+		}
+	}
+
+	public static Color getPriceTextColorFromType(GlobalDefination.MissionRewardType _type)
+	{
+		ColorTag tag = _type == GlobalDefination.MissionRewardType.GEM ? ColorTag.PRICE_GEM_COLOR
+			: _type == GlobalDefination.MissionRewardType.LIFE ? ColorTag.PRICE_LIFE_COLOR : ColorTag.PRICE_COIN_COLOR;
+		return MonoSingleton<ColorSetting>.Instance.getColor(tag);
+	}
+
+	/// <summary>
+	/// A level lamp's sprite, lit or not.
+	/// </summary>
+	public string GetLamp1(bool _on)
+	{
+		return _on ? "ui_lamp1_on" : "ui_lamp1_off";
+	}
+
+	/// <summary>
+	/// Pays gold for an item; refused, with the bank unchanged, when there is too little.
+	/// </summary>
+	public static bool BuyItemWithGameGold(int _price, bool _save = false)
+	{
+		if(GameDataManager.GoldEarnBank < _price)
+		{
+			return false;
+		}
+		AddGoldToGoldBank(-_price, _save);
+		return true;
+	}
+
+	/// <summary>
+	/// LOCKED until the player reaches the utility's rank; then the level bought, NONE before any.
+	/// </summary>
+	public GlobalDefination.PowerLevel GetShopUtilityLevel(GlobalDefination.ShopUtility _type)
+	{
+		if(GameDataManager.PlayerLevel < MonoSingleton<ShopSystem>.Instance.getUtilityDataFromType(_type).level)
+		{
+			return GlobalDefination.PowerLevel.LOCKED;
+		}
+		return GameDataManager.getShopUtilityLevel(_type);
+	}
+
+	public void SetShopUtilityLevel(GlobalDefination.ShopUtility _type, GlobalDefination.PowerLevel _level)
+	{
+		GameDataManager.setShopUtilityLevel(_type, _level);
+		GameSave.SaveGame();
+	}
 }
