@@ -16,6 +16,7 @@ namespace Player
 				p.m_popupBuyGem = Blanks.Prefab<PopupBase>("PopupBuyGem").gameObject;
 				BuildPopups(p);
 			});
+			BuildShopSystems();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.

@@ -222,31 +222,63 @@ public class GameSystem : MonoSingleton<GameSystem>
 		ShowUIBlockProcessingLayer(false);
 	}
 
-	// Popups:
-	/// <summary>
-	/// The icon of a price or reward of the type; a life shows a heart.
-	/// </summary>
+	// Shop:
 	public static string getPriceIconNameFromType(GlobalDefination.MissionRewardType _type)
 	{
 		switch(_type)
 		{
-		case GlobalDefination.MissionRewardType.GEM:
-			return "ui_icon_gem";
-		case GlobalDefination.MissionRewardType.LIFE:
-			return "ui_icon_life";
+			case GlobalDefination.MissionRewardType.GEM:
+				return GlobalDefination.UI_GEM_ICON;
+			case GlobalDefination.MissionRewardType.LIFE:
+				return GlobalDefination.UI_LIFE_ICON;
+			default:
+				return GlobalDefination.UI_COIN_ICON;
 		}
-		return "ui_icon_coin";
 	}
 
 	public static Color getPriceTextColorFromType(GlobalDefination.MissionRewardType _type)
 	{
-		switch(_type)
+		ColorTag tag = _type == GlobalDefination.MissionRewardType.GEM ? ColorTag.PRICE_GEM_COLOR
+			: _type == GlobalDefination.MissionRewardType.LIFE ? ColorTag.PRICE_LIFE_COLOR : ColorTag.PRICE_COIN_COLOR;
+		return MonoSingleton<ColorSetting>.Instance.getColor(tag);
+	}
+
+	/// <summary>
+	/// A level lamp's sprite, lit or not.
+	/// </summary>
+	public string GetLamp1(bool _on)
+	{
+		return _on ? "ui_lamp1_on" : "ui_lamp1_off";
+	}
+
+	/// <summary>
+	/// Pays gold for an item; refused, with the bank unchanged, when there is too little.
+	/// </summary>
+	public static bool BuyItemWithGameGold(int _price, bool _save = false)
+	{
+		if(GameDataManager.GoldEarnBank < _price)
 		{
-		case GlobalDefination.MissionRewardType.GEM:
-			return new Color(0.4f, 0.9f, 1f);
-		case GlobalDefination.MissionRewardType.LIFE:
-			return new Color(1f, 0.4f, 0.4f);
+			return false;
 		}
-		return new Color(1f, 0.85f, 0.2f);
+		AddGoldToGoldBank(-_price, _save);
+		return true;
+	}
+
+	/// <summary>
+	/// LOCKED until the player reaches the utility's rank; then the level bought, NONE before any.
+	/// </summary>
+	public GlobalDefination.PowerLevel GetShopUtilityLevel(GlobalDefination.ShopUtility _type)
+	{
+		if(GameDataManager.PlayerLevel < MonoSingleton<ShopSystem>.Instance.getUtilityDataFromType(_type).level)
+		{
+			return GlobalDefination.PowerLevel.LOCKED;
+		}
+		return GameDataManager.getShopUtilityLevel(_type);
+	}
+
+	public void SetShopUtilityLevel(GlobalDefination.ShopUtility _type, GlobalDefination.PowerLevel _level)
+	{
+		GameDataManager.setShopUtilityLevel(_type, _level);
+		GameSave.SaveGame();
 	}
 }

@@ -191,7 +191,7 @@ public class PopupTests : GameTest
 		Assert.True(pop == null);
 		var money = Object.FindObjectOfType<UnlockIAP>();
 		Assert.Equal("250", money.m_textMesh.FormattedText);
-		Assert.Equal("ui_icon_coin", money.m_icon.CurrentSprite.name);
+		Assert.Equal(GlobalDefination.UI_COIN_ICON, money.m_icon.CurrentSprite.name);
 		Run(3f);
 		Assert.True(money == null);
 	}
