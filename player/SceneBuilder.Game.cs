@@ -87,7 +87,7 @@ namespace Player
 			{
 				b.m_bgColors = new[] { new Color(0.2f, 0.6f, 0.9f), new Color(0.1f, 0.3f, 0.6f), new Color(0.02f, 0.05f, 0.2f) };
 				b.m_darkGradientBackground.gameObject.SetActive(false);
-				var fish = Blanks.Object<FishParallaxScrolling>("ParallaxFish", f => f.m_speed = 0.5f, b.m_fishParallaxBackground.transform);
+				var fish = Blanks.Object<FishParallaxScrolling>("ParallaxFish", f => { f.m_speed = 0.5f; f.gameObject.AddComponent<tk2dSprite>(); }, b.m_fishParallaxBackground.transform);
 				b.m_fishParallaxBackground.m_fishParallaxs = new[] { fish };
 			});
 			Blanks.Object<CloudController>("Clouds", c =>
