@@ -1,6 +1,6 @@
 // Stand-in for the engine's player loop (the engine can't be had here). The host (the player program,
 // or a test) steps frames of a fixed 1/60 s: FixedUpdate, Start, Update, tweens, coroutines and Invoke,
-// LateUpdate, end of frame, then the objects destroyed in the frame go. It also keeps the scene's roots.
+// LateUpdate, OnGUI, end of frame, then the objects destroyed in the frame go. It also keeps the scene's roots.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,6 +48,9 @@ namespace UnityEngine
 			}
 		}
 
+		// Raised by Reset, for the stand-in services to forget what they held in memory.
+		public static event Action Resetting;
+
 		// Clears the scene, time, the prefs cache and every pending call: a fresh start.
 		public static void Reset()
 		{
@@ -61,6 +64,7 @@ namespace UnityEngine
 			Holoville.HOTween.HOTween.Reset();
 			QuitRequested = false;
 			CreatingAssets = false;
+			if (Resetting != null) Resetting();
 		}
 
 		// Makes an asset (prefab) object: it stays outside the scene until Instantiate copies it.
@@ -97,6 +101,7 @@ namespace UnityEngine
 			ResumeCoroutines(Wait.Frame);
 			RunInvokes();
 			CallAll("LateUpdate");
+			CallOnGUI();
 			ResumeCoroutines(Wait.EndOfFrame);
 			FlushDestroyed();
 			LoadPendingScene();
@@ -127,6 +132,17 @@ namespace UnityEngine
 		{
 			foreach (var b in Live())
 				if (b.m_started && !b.m_destroyed && b.isActiveAndEnabled) Call(b, message);
+		}
+
+		// Immediate-mode GUI: each script's OnGUI draws its controls once a frame.
+		static void CallOnGUI()
+		{
+			foreach (var b in Live())
+				if (b.m_started && !b.m_destroyed && b.isActiveAndEnabled && FindMethod(b.GetType(), "OnGUI") != null)
+				{
+					GUILayout.BeginDrawing(b);
+					Call(b, "OnGUI");
+				}
 		}
 
 		static void StartBehaviour(MonoBehaviour b)
