@@ -16,6 +16,8 @@ namespace Player
 	///   set Object.member V   sets a public field or property of the object's script to V
 	///   call Object.Method [arg]
 	///                         calls the method of the object's script directly, active or not
+	///   press Label           a finger presses the immediate-mode GUI button with that label (a
+	///                         demo screen's); the button answers on the next frame
 	///   wait S                runs S seconds of frames
 	///   show                  prints the screen
 	///   quit                  quits the game (its data is saved)
@@ -50,6 +52,7 @@ namespace Player
 			string[] parts = line.Split(new[] { ' ' }, 2);
 			if (parts[0] == "show") return string.Empty;
 			if (parts[0] == "tap") return parts.Length < 2 ? "tap needs an object\n" : Tap(parts[1].Trim());
+			if (parts[0] == "press") return parts.Length < 2 ? "press needs a button's label\n" : GUILayout.Press(parts[1].Trim()) ? string.Empty : "No button labelled " + parts[1].Trim() + " on screen\n";
 			if (parts[0] == "set" || parts[0] == "call") return parts.Length < 2 ? parts[0] + " needs Object.Member\n" : Reach(parts[0] == "set", parts[1].Trim());
 			if (parts[0] == "wait")
 			{
@@ -60,7 +63,7 @@ namespace Player
 				return string.Empty;
 			}
 			int dot = parts[0].LastIndexOf('.');
-			if (dot <= 0 || dot == parts[0].Length - 1) return "Unknown line: " + line + " (Object.Method [arg], tap Object, wait S, show, quit)\n";
+			if (dot <= 0 || dot == parts[0].Length - 1) return "Unknown line: " + line + " (Object.Method [arg], tap Object, press Label, wait S, show, quit)\n";
 			string objectName = parts[0].Substring(0, dot), method = parts[0].Substring(dot + 1);
 			GameObject go = GameObject.Find(objectName);
 			if (go == null) return "No active object named " + objectName + "\n";

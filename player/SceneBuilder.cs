@@ -68,6 +68,7 @@ namespace Player
 				return;
 			}
 			if (BuildGameScene(scene)) return;
+			if (BuildDemoScene(scene)) return;
 
 			// The water behind the menu: scrolling textures and a surface that ripples on a tap.
 			Blanks.Object<TextureOffsetControl>("WaterBackground", c =>
@@ -373,7 +374,7 @@ namespace Player
 			if (audio != null)
 				return "music " + (audio.m_bgmOnOff ? "on" : "off") + ", sound " + (audio.m_sfxOnOff ? "on" : "off")
 					+ string.Concat(go.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => ", playing " + s.clip.name));
-			return string.Empty;
+			return ShowsSocial(go);
 		}
 	}
 }

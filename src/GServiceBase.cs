@@ -435,6 +435,7 @@ public class GServiceBase
         else
         {
             m_isSameAccount = false;
+            EvmevanUtils.SaveToFile(fileName, m_isec.Encrypt(_userID));
         }
 
         if (GServiceSetting.isLogging)

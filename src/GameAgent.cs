@@ -633,4 +633,96 @@ public class GameAgent : MonoBehaviour {
 			return null;
 		}
 	}
+
+	// Social: the player-services API that the demo screen and GServiceBase call, from another version
+	// of this agent. It hands on to the service layer (GServiceBase: the build has no platform subclass
+	// of it, GServiceAndroid needing the maker's Java bridge); the members above keep their own jobs.
+	private const int MAX_SIGN_IN_ATTEMPT		= 3;
+
+	protected GServiceBase m_service;
+
+	public event Action<IAchievement[]> m_onAchievementLoaded;
+	public event Action<iCloudDataChanged> m_oniCloudDataExternalChanged;
+
+	protected GServiceBase service {
+		get { return m_service ?? (m_service = new GServiceBase()); }
+	}
+
+	/// <summary>
+	/// Sets up this agent's Play Games client from the service settings, then the service; on iOS it
+	/// hears iCloud's key-value store change on other devices.
+	/// </summary>
+	public void setupClient() {
+		setupClient(GServiceSetting.isCloudSave, GServiceSetting.isLogging, GServiceSetting.isAutoLogin, MAX_SIGN_IN_ATTEMPT, true);
+		service.setupClient();
+
+		if ( Application.platform == RuntimePlatform.IPhonePlayer ) {
+			iCloudAgent.Instance.ExternalChanges	= onICloudChanged;
+			DontDestroyOnLoad(iCloudAgent.Instance.gameObject);
+		}
+	}
+
+	/// <summary>
+	/// Signs in through the service; its account check (against the last account signed in on this
+	/// device) becomes this agent's.
+	/// </summary>
+	public void connect(Action<GSCode> _callback) {
+		service.connect((GSCode _code) => {
+			if ( GSCode.SUCCESS == _code ) { m_isSameAccount = service.isSameAccount; }
+			if ( null != _callback ) { _callback(_code); }
+		});
+	}
+
+	public bool isLogined()												{ return service.isLogined; }
+	public bool isLoggingIn()											{ return m_authenticating || service.isLoggingIn; }
+	public void getAuthData(Action<GSCode, string> _callback)			{ service.getAuthData(_callback); }
+	public void submitScore(string _id, long _score, Action<GSCode, string, long> _callback) { service.submitScore(_id, _score, _callback); }
+	public void reportAchievement(string _id, double _percent, Action<GSCode, string> _callback) { service.reportAchievement(_id, _percent, _callback); }
+	public bool getAchievements()										{ return service.getAchievements(); }
+	public void resetAchievement(Action<GSCode> _callback)				{ service.resetAchievement(_callback); }
+	public void saveCloudData(string _slotKey, string _data, Action<GSCode> _callback) { service.saveCloudData(_slotKey, _data, _callback); }
+	public void loadCloudData(string _key, Action<GSCode, string> _callback) { service.loadCloudData(_key, _callback); }
+	public void deleteAllCloudData(Action<GSCode> _callback)			{ service.deleteAllCloudData(_callback); }
+
+	/// <summary>
+	/// The callback hears the service's next sign-in, or this agent's own (which its leaderboard and
+	/// achievement screens start), whichever comes first, once.
+	/// </summary>
+	public void addExtraLoginCallback(Action<GSCode> _callback) {
+		Action<bool> _own				= null;
+		Action<GSCode> _heard			= (GSCode _code) => {
+			m_loginCallback				-= _own;
+			_callback(_code);
+		};
+		_own							= (bool _success) => {
+			service.removeExtraLoginCallback(_heard);
+			_heard(_success ? GSCode.SUCCESS : GSCode.FAIL);
+		};
+		service.addExtraLoginCallback(_heard);
+		m_loginCallback					+= _own;
+	}
+
+	/// <summary>
+	/// Signs this agent's Play Games client out, then clears the service's login.
+	/// </summary>
+	public void logout(Action<GSCode> _callback) {
+		logout();
+		service.logout(_callback);
+	}
+
+	public void invokeAchievementLoaded(IAchievement[] _achievements) {
+		if ( null != m_onAchievementLoaded ) {
+			m_onAchievementLoaded(_achievements);
+		}
+	}
+
+	// The values come as text, as the demo screen shows them.
+	void onICloudChanged(iCloudExternalChange _change) {
+		if ( null == m_oniCloudDataExternalChanged ) { return; }
+
+		iCloudDataChanged _data			= new iCloudDataChanged();
+		_data.Reason					= _change.Reason;
+		_data.ChangedValues				= Array.ConvertAll(_change.ChangedKeyValues, (iCloudKeyValueChange _c) => new iCloudString() { key = _c.Key, newValue = ( null == _c.NewValue ) ? null : _c.NewValue.ToString() });
+		m_oniCloudDataExternalChanged(_data);
+	}
 }
