@@ -20,7 +20,7 @@ public class EvmevanUtils
 	}
 
 	/// <summary>
-	/// False when the file is missing or can't be read; an empty file gives a null buffer.
+	/// False when the file can't be read; a missing or empty file reads as no bytes (a null buffer).
 	/// </summary>
 	public static bool ReadFromFile(string _fileName, out byte[] _buf)
 	{
@@ -28,13 +28,11 @@ public class EvmevanUtils
 		try
 		{
 			string path = Path.Combine(Application.persistentDataPath, _fileName);
-			if(!File.Exists(path))
+			if(File.Exists(path))
 			{
-				return false;
+				byte[] data = File.ReadAllBytes(path);
+				_buf = data.Length > 0 ? data : null;
 			}
-
-			byte[] data = File.ReadAllBytes(path);
-			_buf = data.Length > 0 ? data : null;
 			return true;
 		}
 		catch(Exception e)
