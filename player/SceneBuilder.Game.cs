@@ -17,6 +17,7 @@ namespace Player
 				BuildPopups(p);
 			});
 			BuildShopSystems();
+			BuildCollectionSystems();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.

@@ -69,6 +69,7 @@ namespace Player
 			}
 			if (BuildGameScene(scene)) return;
 			if (BuildShop(scene)) return;
+			if (BuildCollection(scene)) return;
 
 			// The water behind the menu: scrolling textures and a surface that ripples on a tap.
 			Blanks.Object<TextureOffsetControl>("WaterBackground", c =>

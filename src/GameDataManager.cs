@@ -35,6 +35,9 @@ public class GameDataManager
 		public LifeData m_life = new LifeData();
 		// Shop: each utility's level bought, in ShopUtility's order.
 		public GlobalDefination.PowerLevel[] m_shopUtilityLevels = { GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE };
+		// Collection: the player's kills of each fish found, and the maps whose completed set was shown.
+		public System.Collections.Generic.List<FishCollection> m_fishKills = new System.Collections.Generic.List<FishCollection>();
+		public bool[] m_collectionCompleteShown = new bool[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
 	}
 
 	private static SaveData m_data;
@@ -143,5 +146,49 @@ public class GameDataManager
 	public static void setShopUtilityLevel(GlobalDefination.ShopUtility _type, GlobalDefination.PowerLevel _level)
 	{
 		Data.m_shopUtilityLevels[(int)_type] = _level;
+	}
+
+	// Collection:
+	/// <summary>
+	/// The fish of the map that the player has killed, by name; the records are the saved ones.
+	/// </summary>
+	public static System.Collections.Generic.Dictionary<string, FishCollection> getFishKillDataFromMap(GlobalDefination.GameMap _map)
+	{
+		var kills = new System.Collections.Generic.Dictionary<string, FishCollection>();
+		foreach(FishCollection fish in Data.m_fishKills)
+		{
+			if(fish.m_map == _map)
+				kills[fish.m_name] = fish;
+		}
+		return kills;
+	}
+
+	public static long getTotalFishKill()
+	{
+		long total = 0;
+		foreach(FishCollection fish in Data.m_fishKills)
+			total += fish.m_killCount;
+		return total;
+	}
+
+	public static void addFishKill(GlobalDefination.GameMap _map, string _name, int _amount)
+	{
+		FishCollection fish;
+		if(!getFishKillDataFromMap(_map).TryGetValue(_name, out fish))
+		{
+			fish = new FishCollection { m_map = _map, m_name = _name };
+			Data.m_fishKills.Add(fish);
+		}
+		fish.m_killCount += _amount;
+	}
+
+	public static bool getCollectionCompleteShown(GlobalDefination.GameMap _map)
+	{
+		return Data.m_collectionCompleteShown[(int)_map];
+	}
+
+	public static void setCollectionCompleteShown(GlobalDefination.GameMap _map)
+	{
+		Data.m_collectionCompleteShown[(int)_map] = true;
 	}
 }

@@ -281,4 +281,13 @@ public class GameSystem : MonoSingleton<GameSystem>
 		GameDataManager.setShopUtilityLevel(_type, _level);
 		GameSave.SaveGame();
 	}
+
+	// Collection:
+	/// <summary>
+	/// The mine's sprite with the weapon on it: "mine_spin_blade" for SPIN_BLADE.
+	/// </summary>
+	public string GetMineSpriteNameByPowerType(GlobalDefination.PowerType _type)
+	{
+		return "mine_" + _type.ToString().ToLowerInvariant();
+	}
 }

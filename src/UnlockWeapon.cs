@@ -17,8 +17,8 @@ public class UnlockWeapon : UnlockBase
 
     public void SetUnlockUtility(GlobalDefination.ShopUtility utility)
     {
-        // The initial value has no unlock entry, so the popup keeps its previous sprite and name.
-        if (utility == GlobalDefination.ShopUtility.SHOP_UTILITY_INIT)
+        // The engine, had from the start, has no unlock entry, so the popup keeps its previous sprite and name.
+        if (utility == GlobalDefination.ShopUtility.ENGINE)
         {
             UnityEngine.Debug.LogWarning("this is impossible, ENGINE HAS NO CHANCE TO BE UNLOCKED!");
             return;
