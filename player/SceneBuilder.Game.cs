@@ -18,6 +18,7 @@ namespace Player
 			});
 			BuildShopSystems();
 			BuildSocial();
+			BuildCollectionSystems();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.
