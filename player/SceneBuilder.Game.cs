@@ -17,6 +17,7 @@ namespace Player
 				BuildPopups(p);
 			});
 			BuildShopSystems();
+			BuildJourneySystems();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.
@@ -46,6 +47,7 @@ namespace Player
 				|| level == GlobalDefination.GameScene.JOURNEY || level == GlobalDefination.GameScene.TUTORIAL))
 				return false;
 			BuildLevel();
+			BuildJourneyLevel(level);
 			return true;
 		}
 

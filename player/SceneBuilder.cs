@@ -110,6 +110,7 @@ namespace Player
 			BuildMenuUI();
 			BuildBankWidgets(null);
 			BuildEffectsAndLanguages();
+			BuildPlayerInfoMenu();
 
 			// --- Texts that tween, and a card's light ---
 			// A "tap to continue" that blinks; the end game's score and reward, counting up to the target

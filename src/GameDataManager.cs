@@ -35,6 +35,9 @@ public class GameDataManager
 		public LifeData m_life = new LifeData();
 		// Shop: each utility's level bought, in ShopUtility's order.
 		public GlobalDefination.PowerLevel[] m_shopUtilityLevels = { GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE };
+		// Journey: the level chosen, and each level's best score by level (from 1).
+		public int m_journeyLevel = 1;
+		public BestScoreStruct[] m_journeyBestScores = new BestScoreStruct[0];
 	}
 
 	private static SaveData m_data;
@@ -143,5 +146,34 @@ public class GameDataManager
 	public static void setShopUtilityLevel(GlobalDefination.ShopUtility _type, GlobalDefination.PowerLevel _level)
 	{
 		Data.m_shopUtilityLevels[(int)_type] = _level;
+	}
+
+	// Journey:
+	public static int JourneyLevel
+	{
+		get { return Data.m_journeyLevel; }
+		set { Data.m_journeyLevel = value; }
+	}
+
+	/// <summary>
+	/// Null for a level without a best score (a record left empty reads as score 0).
+	/// </summary>
+	public static BestScoreStruct getJourneyBestScore(int _level)
+	{
+		BestScoreStruct[] scores = Data.m_journeyBestScores;
+		if(_level < 1 || _level > scores.Length || scores[_level - 1] == null || scores[_level - 1].score <= 0)
+		{
+			return null;
+		}
+		return scores[_level - 1];
+	}
+
+	public static void setJourneyBestScore(int _level, BestScoreStruct _score)
+	{
+		if(Data.m_journeyBestScores.Length < _level)
+		{
+			Array.Resize(ref Data.m_journeyBestScores, _level);
+		}
+		Data.m_journeyBestScores[_level - 1] = _score;
 	}
 }

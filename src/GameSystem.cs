@@ -281,4 +281,13 @@ public class GameSystem : MonoSingleton<GameSystem>
 		GameDataManager.setShopUtilityLevel(_type, _level);
 		GameSave.SaveGame();
 	}
+
+	// Journey:
+	/// <summary>
+	/// A weapon's mine sprite, as its unlock screen shows it.
+	/// </summary>
+	public string GetMineSpriteNameByPowerType(GlobalDefination.PowerType _type)
+	{
+		return "mine_" + _type.ToString().ToLowerInvariant();
+	}
 }

@@ -44,7 +44,7 @@ public class JourneyInGameInfo : MonoBehaviour
 
 		// With no goal the background stays short (115 high); a goal row needs the taller 250
 		// background and the goal panel shown.
-		if(JourneyManager.Instance.m_passType == GlobalDefination.JourneyPassType.NO_TYPE)
+		if(JourneyManager.Instance.m_passType == GlobalDefination.JourneyPassType.NONE)
 		{
 			this.m_sliceSpriteBg.dimensions = new Vector2(510f, 115f);
 			this.m_passType.gameObject.SetActive(false);

@@ -18,7 +18,7 @@ public class UnlockWeapon : UnlockBase
     public void SetUnlockUtility(GlobalDefination.ShopUtility utility)
     {
         // The initial value has no unlock entry, so the popup keeps its previous sprite and name.
-        if (utility == GlobalDefination.ShopUtility.SHOP_UTILITY_INIT)
+        if (utility == GlobalDefination.ShopUtility.ENGINE)
         {
             UnityEngine.Debug.LogWarning("this is impossible, ENGINE HAS NO CHANCE TO BE UNLOCKED!");
             return;
