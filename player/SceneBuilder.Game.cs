@@ -19,6 +19,7 @@ namespace Player
 			BuildShopSystems();
 			BuildSocial();
 			BuildCollectionSystems();
+			BuildJourneySystems();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.
@@ -48,6 +49,7 @@ namespace Player
 				|| level == GlobalDefination.GameScene.JOURNEY || level == GlobalDefination.GameScene.TUTORIAL))
 				return false;
 			BuildLevel();
+			BuildJourneyLevel(level);
 			return true;
 		}
 

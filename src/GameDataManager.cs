@@ -38,6 +38,9 @@ public class GameDataManager
 		// Collection: the player's kills of each fish found, and the maps whose completed set was shown.
 		public System.Collections.Generic.List<FishCollection> m_fishKills = new System.Collections.Generic.List<FishCollection>();
 		public bool[] m_collectionCompleteShown = new bool[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
+		// Journey: the level chosen, and each level's best score by level (from 1).
+		public int m_journeyLevel = 1;
+		public BestScoreStruct[] m_journeyBestScores = new BestScoreStruct[0];
 	}
 
 	private static SaveData m_data;
@@ -190,5 +193,34 @@ public class GameDataManager
 	public static void setCollectionCompleteShown(GlobalDefination.GameMap _map)
 	{
 		Data.m_collectionCompleteShown[(int)_map] = true;
+	}
+
+	// Journey:
+	public static int JourneyLevel
+	{
+		get { return Data.m_journeyLevel; }
+		set { Data.m_journeyLevel = value; }
+	}
+
+	/// <summary>
+	/// Null for a level without a best score (a record left empty reads as score 0).
+	/// </summary>
+	public static BestScoreStruct getJourneyBestScore(int _level)
+	{
+		BestScoreStruct[] scores = Data.m_journeyBestScores;
+		if(_level < 1 || _level > scores.Length || scores[_level - 1] == null || scores[_level - 1].score <= 0)
+		{
+			return null;
+		}
+		return scores[_level - 1];
+	}
+
+	public static void setJourneyBestScore(int _level, BestScoreStruct _score)
+	{
+		if(Data.m_journeyBestScores.Length < _level)
+		{
+			Array.Resize(ref Data.m_journeyBestScores, _level);
+		}
+		Data.m_journeyBestScores[_level - 1] = _score;
 	}
 }
