@@ -15,6 +15,7 @@ namespace Player
 				p.m_popupBuyCoin = Blanks.Prefab<PopupBase>("PopupBuyCoin").gameObject;
 				p.m_popupBuyGem = Blanks.Prefab<PopupBase>("PopupBuyGem").gameObject;
 			});
+			BuildBackend();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.

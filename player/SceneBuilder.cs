@@ -62,6 +62,7 @@ namespace Player
 				c.m_transitionObject.SetActive(false);
 			}, camera.transform);
 			BuildSystems();
+			if (BuildParseDemo(scene)) return;
 			if (scene == ObmevelHunter.SceneManager.LOADING_SCENE)
 			{
 				Blanks.Object<SelfRotate>("LoadingIcon", c => c.velocity = 90f);
@@ -364,6 +365,7 @@ namespace Player
 		/// <summary>What an object shows on screen, for the player's screen print.</summary>
 		public static string Shows(GameObject go)
 		{
+			string ui = ShowsUI(go); if (ui != null) return ui;
 			var text = go.GetComponent<tk2dTextMesh>();
 			if (text != null) return "\"" + text.FormattedText + "\"" + (text.font != null ? " in " + text.font.name : string.Empty) + (text.color != Color.white ? " tinted " + text.color : string.Empty);
 			var sprite = go.GetComponent<tk2dBaseSprite>();

@@ -26,7 +26,9 @@ namespace UnityEngine.SceneManagement
 		internal static void Loaded(string sceneName)
 		{
 			s_active = new Scene { name = sceneName };
-			if (sceneLoaded != null) sceneLoaded(s_active, LoadSceneMode.Single);
+			// As in the engine, a handler's exception is logged and the load goes on.
+			try { if (sceneLoaded != null) sceneLoaded(s_active, LoadSceneMode.Single); }
+			catch (System.Exception e) { Debug.LogException(e); }
 		}
 
 		public static Scene GetActiveScene() { return s_active; }
