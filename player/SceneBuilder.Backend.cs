@@ -10,14 +10,13 @@ namespace Player
 		public const string ParseDemoScene = "ParseDemo";
 
 		// In every scene (from BuildSystems): the agent makes its own kept object on first use, as the game's
-		// start does; the scene list opens the demo screens, which no menu of the game opens.
+		// start does.
 		static void BuildBackend()
 		{
 			ParseAgent.createInstanceIfNeed();
-			Blanks.Object<SceneList>("Scenes");
 		}
 
-		// The demo screen: each login method's fields on its own panel, the data and merge panels, and the
+		// The demo screen (GameSystem.LoadDemoScene loads it): each login method's fields on its own panel, the data and merge panels, and the
 		// list that picks the function panel (wired to the script, as the editor does).
 		static bool BuildParseDemo(string scene)
 		{
@@ -45,13 +44,14 @@ namespace Player
 			foreach (var part in parts) part.transform.SetParent(panel.transform, false);
 		}
 
-		// What a UI element shows: a text, a field's contents, a toggle, a dropdown's pick.
+		// What a UI element shows: a text, a field's contents, a toggle, a dropdown's pick (texts and fields as
+		// the social demo screens show them).
 		static string ShowsUI(GameObject go)
 		{
 			var text = go.GetComponent<Text>();
-			if (text != null) return "\"" + text.text.Replace("\n", " / ") + "\"";
+			if (text != null) return "\"" + text.text + "\"";
 			var input = go.GetComponent<InputField>();
-			if (input != null) return "[" + input.text + "]";
+			if (input != null) return "field \"" + input.text + "\"";
 			var toggle = go.GetComponent<Toggle>();
 			if (toggle != null) return toggle.isOn ? "(on)" : "(off)";
 			var dropdown = go.GetComponent<Dropdown>();

@@ -9,13 +9,13 @@ namespace Player
 		// In every scene, as a copy of the systems' prefab would be: a later copy destroys itself.
 		static void BuildSystems()
 		{
+			BuildBackend();
 			Blanks.Object<GameSystem>("GameSystem", g => g.m_uiBlockLayer.SetActive(false));
 			Part<PopupSystem>("PopupSystem", null, Vector3.zero, p =>
 			{
 				p.m_popupBuyCoin = Blanks.Prefab<PopupBase>("PopupBuyCoin").gameObject;
 				p.m_popupBuyGem = Blanks.Prefab<PopupBase>("PopupBuyGem").gameObject;
 			});
-			BuildBackend();
 		}
 
 		// The gold, gem and life widgets, with the shop buttons that the gold and gem ones carry.

@@ -156,7 +156,13 @@ public class GameSystem : MonoSingleton<GameSystem>
 			return;
 		}
 
-		CurrentScene = (GlobalDefination.GameScene)System.Enum.Parse(typeof(GlobalDefination.GameScene), _scene.name);
+		// A plugin's demo screen is no game scene: the game's state stays as it was.
+		GlobalDefination.GameScene scene;
+		if(!System.Enum.TryParse(_scene.name, out scene))
+		{
+			return;
+		}
+		CurrentScene = scene;
 		m_nextScene = CurrentScene;
 		if((int)CurrentScene <= (int)GlobalDefination.GameMap.BLUEHOLE)
 		{
@@ -218,5 +224,14 @@ public class GameSystem : MonoSingleton<GameSystem>
 		LoadScene(CurrentScene);
 		yield return null;
 		ShowUIBlockProcessingLayer(false);
+	}
+
+	// Social:
+	/// <summary>
+	/// Loads a plugin's demo screen, a scene of its own outside GlobalDefination.GameScene.
+	/// </summary>
+	public void LoadDemoScene(string _sceneName)
+	{
+		SceneManager.LoadScene(_sceneName);
 	}
 }

@@ -48,19 +48,19 @@ public class BackendTests : GameTest
 	[Fact]
 	public void DemoScreenSignsUpSavesDataAndFindsItNextRun()
 	{
-		Type("Scenes.Open ParseDemo", "set m_usernameField.text bob", "set m_passwordField.text secret", "ParseDemo.OnSignUpClicked");
+		Type("GameSystem.LoadDemoScene ParseDemo", "set m_usernameField.text bob", "set m_passwordField.text secret", "ParseDemo.OnSignUpClicked");
 		Shown("m_message", "\"Sign Up Result: SUCCESS, Parse Err Code: OtherCause, message: Get Data Directly: \"");
-		Assert.Equal("[" + ParseUser.CurrentUser.ObjectId + "]", Screen("m_objectIdField"));
+		Assert.Equal("field \"" + ParseUser.CurrentUser.ObjectId + "\"", Screen("m_objectIdField"));
 		Type("set m_dataField.text hello", "ParseDemo.OnSaveDataClicked");
 		Shown("m_message", "\"Save Data Result: SUCCESS, Parse Err Code: OtherCause, message: \"");
 		Type("ParseDemo.OnGetServerDateClicked");
 		Assert.StartsWith("\"Server Date Result: SUCCESS", Screen("m_message"));
 
 		Restart();
-		Type("Scenes.Open ParseDemo");
+		Type("GameSystem.LoadDemoScene ParseDemo");
 		Assert.Equal("\"Get Data Directly: hello\"", Screen("m_message"));
 		Type("ParseDemo.OnLogoutClicked");
-		Shown("m_objectIdField", "[]");
+		Shown("m_objectIdField", "field \"\"");
 		Type("set m_usernameField.text bob", "set m_passwordField.text secret", "ParseDemo.OnLoginClicked");
 		Shown("m_message", "\"Login Result: SUCCESS, Parse Err Code: OtherCause, message: Get Data Directly: hello\"");
 	}
@@ -68,11 +68,11 @@ public class BackendTests : GameTest
 	[Fact]
 	public void DemoScreenSwitchesLoginMethodAndLinksFacebook()
 	{
-		Type("Scenes.Open ParseDemo", "set m_loginMethodDropDown.value 1", "ParseDemo.OnSignUpClicked");
+		Type("GameSystem.LoadDemoScene ParseDemo", "set m_loginMethodDropDown.value 1", "ParseDemo.OnSignUpClicked");
 		Assert.False(GameObject.Find("m_normalLoginObj"));
-		Until(() => Screen("m_userIdField") != "[]");
+		Until(() => Screen("m_userIdField") != "field \"\"");
 		Type("set m_loginMethodDropDown.value 2", "set m_fbIdField.text fb1", "set m_fbAccessTokenField.text token", "ParseDemo.OnLinkedClicked");
-		Shown("m_userIdField", "[fb1]");
+		Shown("m_userIdField", "field \"fb1\"");
 		Type("set FunctionList.value 2");
 		Assert.True(GameObject.Find("m_userId1Field") && !GameObject.Find("m_dataField"));
 	}

@@ -26,9 +26,7 @@ namespace UnityEngine.SceneManagement
 		internal static void Loaded(string sceneName)
 		{
 			s_active = new Scene { name = sceneName };
-			// As in the engine, a handler's exception is logged and the load goes on.
-			try { if (sceneLoaded != null) sceneLoaded(s_active, LoadSceneMode.Single); }
-			catch (System.Exception e) { Debug.LogException(e); }
+			if (sceneLoaded != null) sceneLoaded(s_active, LoadSceneMode.Single);
 		}
 
 		public static Scene GetActiveScene() { return s_active; }

@@ -1,6 +1,6 @@
-// Stand-in for Unity's UI components (UnityEngine.UI) and its events (UnityEngine.Events) (the engine
-// can't be had here): a text, an input field, a toggle and a dropdown that keep their values; a
-// dropdown's pick raises onValueChanged, as a finger's choice does. Nothing is drawn.
+// Stand-in for Unity's UI toggle and dropdown (UnityEngine.UI) and its events (UnityEngine.Events) (the
+// engine can't be had here): a toggle and a dropdown that keep their values; a dropdown's pick raises
+// onValueChanged, as a finger's choice does. Nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -23,16 +23,6 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-	public class Text : MonoBehaviour
-	{
-		public string text { get; set; } = string.Empty;
-	}
-
-	public class InputField : MonoBehaviour
-	{
-		public string text { get; set; } = string.Empty;
-	}
-
 	public class Toggle : MonoBehaviour
 	{
 		public bool isOn { get; set; }
