@@ -16,8 +16,8 @@ namespace Player
 			ParseAgent.createInstanceIfNeed();
 		}
 
-		// The demo screen (GameSystem.LoadDemoScene loads it): each login method's fields on its own panel, the data and merge panels, and the
-		// list that picks the function panel (wired to the script, as the editor does).
+		// The demo screen (`load ParseDemo`): each login method's fields on its own panel, the data and merge
+		// panels, and the list that picks the function panel (wired to the script, as the editor does).
 		static bool BuildParseDemo(string scene)
 		{
 			if (scene != ParseDemoScene) return false;
@@ -44,14 +44,9 @@ namespace Player
 			foreach (var part in parts) part.transform.SetParent(panel.transform, false);
 		}
 
-		// What a UI element shows: a text, a field's contents, a toggle, a dropdown's pick (texts and fields as
-		// the social demo screens show them).
+		// What a UI toggle or dropdown shows (texts and fields show as on the social demo screens).
 		static string ShowsUI(GameObject go)
 		{
-			var text = go.GetComponent<Text>();
-			if (text != null) return "\"" + text.text + "\"";
-			var input = go.GetComponent<InputField>();
-			if (input != null) return "field \"" + input.text + "\"";
 			var toggle = go.GetComponent<Toggle>();
 			if (toggle != null) return toggle.isOn ? "(on)" : "(off)";
 			var dropdown = go.GetComponent<Dropdown>();

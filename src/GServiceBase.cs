@@ -36,6 +36,19 @@ public class GServiceBase
 
     public virtual void setupClient() { }
 
+    public event Action<IAchievement[]> m_onAchievementLoaded;
+
+    /// <summary>
+    /// Raised by the platform service that hears iCloud's key-value store change on other devices.
+    /// </summary>
+    public event Action<iCloudDataChanged> m_oniCloudDataExternalChanged;
+
+    public void invokeAchievementLoaded(IAchievement[] _achievements)
+    {
+        if (m_onAchievementLoaded != null)
+            m_onAchievementLoaded(_achievements);
+    }
+
     /// <summary>
     /// Callbacks are always invoked, never dropped. If a login is already in progress the caller
     /// gets LOGGING_IN at once and is not queued, so only callbacks added through this path or
@@ -213,7 +226,7 @@ public class GServiceBase
                         else
                             m_achievementList.Add(achvs[i].id, (double)achvs[i].percentCompleted);
                     }
-                    GameAgent.Instance.invokeAchievementLoaded(achvs);
+                    invokeAchievementLoaded(achvs);
                 });
             return true;
         }
@@ -329,7 +342,7 @@ public class GServiceBase
                 Debug.LogException(ex);
             }
         }
-        GameAgent.Instance.invokeAchievementLoaded(achvs);
+        invokeAchievementLoaded(achvs);
      
     }
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
 using System;
 /// <summary>
-/// Demo screen driving GameAgent: every button handler reports through setMessage, and async
+/// Demo screen driving the player services: every button handler reports through setMessage, and async
 /// results arrive later through the callbacks below, which overwrite the message.
 /// </summary>
 public class gameservicedemoscript : MonoBehaviour
@@ -16,6 +16,7 @@ public class gameservicedemoscript : MonoBehaviour
 	protected string m_saveData = null;
 	protected string m_message = null;
 	protected bool m_isLogin = false;
+	protected GServiceBase m_service = new GServiceBase();
 	public Text m_uiMsg = null, m_uiLogin = null;
 	public InputField m_uiSaveData = null, m_uiScoreData = null;
 	// Use this for initialization
@@ -24,12 +25,12 @@ public class gameservicedemoscript : MonoBehaviour
 		m_isLogin = false;
 		m_message = string.Empty;
 		GameAgent.createInstanceIfNeed();
-		GameAgent.Instance.m_oniCloudDataExternalChanged += OniCloudChanged;
-		GameAgent.Instance.m_onAchievementLoaded += onAchievementLoaded;
+		m_service.m_oniCloudDataExternalChanged += OniCloudChanged;
+		m_service.m_onAchievementLoaded += onAchievementLoaded;
 		// LoginProgress is registered here as the extra login callback, so an automatic sign-in
 		// during setupClient also updates m_isLogin and the button label.
-		GameAgent.Instance.addExtraLoginCallback(LoginProgress);
-		GameAgent.Instance.setupClient();
+		m_service.addExtraLoginCallback(LoginProgress);
+		m_service.setupClient();
 	}
 
 	void OnDestroy()
@@ -85,7 +86,7 @@ public class gameservicedemoscript : MonoBehaviour
 	{
 		if (m_isLogin)
 		{
-			GameAgent.Instance.logout(onLogoutDone);//LogOut
+			m_service.logout(onLogoutDone);//LogOut
 			m_isLogin = false;
 			m_uiLogin.text = "Login";
 		}
@@ -94,7 +95,7 @@ public class gameservicedemoscript : MonoBehaviour
 			//login
 			m_message = string.Empty;
 			//timeout in 5 seconds
-			GameAgent.Instance.connect(LoginProgress);
+			m_service.connect(LoginProgress);
 			// If no login result arrives within 5 seconds, LoginTimeOut replaces the message;
 			// LoginProgress cancels this pending call when a result does arrive.
 			Invoke("LoginTimeOut", 5.0f);
@@ -108,37 +109,37 @@ public class gameservicedemoscript : MonoBehaviour
 	}
 	public void OnisLoggingInClicked()
 	{
-		m_message = "isLoggingIn : " + GameAgent.Instance.isLoggingIn().ToString();
+		m_message = "isLoggingIn : " + m_service.isLoggingIn.ToString();
 		setMessage(m_message);
 	}
 	public void OnCheckSameAccClicked()
 	{
-		m_message = "is Same Account: " + GameAgent.Instance.isSameAccount().ToString();
+		m_message = "is Same Account: " + m_service.isSameAccount.ToString();
 		setMessage(m_message);
 	}
 	public void OnGetUserNameClicked()
 	{
-		m_message = "Account Name: " + GameAgent.Instance.getAccountName();
+		m_message = "Account Name: " + m_service.getAccountName();
 		setMessage(m_message);
 	}
 	public void OnGetUserIdClicked()
 	{
-		m_message = "User ID: " + GameAgent.Instance.getAccountId();
+		m_message = "User ID: " + m_service.getAccountId();
 		setMessage(m_message);
 	}
 	public void OnGetAuthDataClicked()
 	{
-		GameAgent.Instance.getAuthData(OnAuthDataReturned);
+		m_service.getAuthData(OnAuthDataReturned);
 	}
 	public void OnShowDefaultLdrClicked()
 	{
 		m_message = string.Empty;
 
-		if (!GameAgent.Instance.isLogined())
-			GameAgent.Instance.addExtraLoginCallback(LoginProgress);//need callback for login
+		if (!m_service.isLogined)
+			m_service.addExtraLoginCallback(LoginProgress);//need callback for login
 
 		//show default leaderboard ui
-		GameAgent.Instance.showDefaultLeaderBoardUI();
+		m_service.showDefaultLeaderBoardUI();
 		// The leaderboard UI opens asynchronously, so this only clears the status text; results
 		// come through LoginProgress if a login is triggered.
 		setMessage(m_message);
@@ -147,10 +148,10 @@ public class gameservicedemoscript : MonoBehaviour
 	{
 		m_message = string.Empty;
 
-		if (!GameAgent.Instance.isLogined())
-			GameAgent.Instance.addExtraLoginCallback(LoginProgress);//need callback for login
+		if (!m_service.isLogined)
+			m_service.addExtraLoginCallback(LoginProgress);//need callback for login
 
-		GameAgent.Instance.showLeaderBoardUI(LEADERBOARD_ID);
+		m_service.showLeaderBoardUI(LEADERBOARD_ID);
 		setMessage(m_message);
 	}
 
@@ -159,9 +160,9 @@ public class gameservicedemoscript : MonoBehaviour
 	public void OnShowAchvClicked()
 	{
 		m_message = string.Empty;
-		if (!GameAgent.Instance.isLogined())
-			GameAgent.Instance.addExtraLoginCallback(LoginProgress);//need callback for login
-		GameAgent.Instance.showAchievementUI();
+		if (!m_service.isLogined)
+			m_service.addExtraLoginCallback(LoginProgress);//need callback for login
+		m_service.showAchievementUI();
 		setMessage(m_message);
 	}
 
@@ -185,7 +186,7 @@ public class gameservicedemoscript : MonoBehaviour
 		// Parse throws on non-numeric or out-of-range text; only empty input is rejected above.
 		long _score = long.Parse(m_uiScoreData.text);
 
-		GameAgent.Instance.submitScore(LEADERBOARD02_ID, _score, onScoreSubmissionCallback);
+		m_service.submitScore(LEADERBOARD02_ID, _score, onScoreSubmissionCallback);
 		setMessage(m_message);
 	}
 
@@ -193,14 +194,14 @@ public class gameservicedemoscript : MonoBehaviour
 	{
 		m_message = string.Empty;
 		// 1.0 reports the achievement as fully complete.
-		GameAgent.Instance.reportAchievement(ACHIVEMENT01_ID, 1.0, onAchievementSubmissionCallback);
+		m_service.reportAchievement(ACHIVEMENT01_ID, 1.0, onAchievementSubmissionCallback);
 		setMessage(m_message);
 	}
 	public void OnIncrementAchv2Clicked()
 	{
 		m_message = string.Empty;
 		// Each press reports 0.3 for this achievement.
-		GameAgent.Instance.reportAchievement(ACHIVEMENT02_ID, 0.3, onAchievementSubmissionCallback);
+		m_service.reportAchievement(ACHIVEMENT02_ID, 0.3, onAchievementSubmissionCallback);
 		setMessage(m_message);
 	}
 
@@ -209,14 +210,14 @@ public class gameservicedemoscript : MonoBehaviour
 	{
 		m_message = string.Empty;
 		//will trigger Achievement loading and will received the data at onAchievementLoaded
-		GameAgent.Instance.getAchievements();
+		m_service.getAchievements();
 	}
 	public void OnResetAchvClicked()
 	{
 		//Reset Achievement
 
 		m_message = string.Empty;
-		GameAgent.Instance.resetAchievement(OnResetAchvCallback);
+		m_service.resetAchievement(OnResetAchvCallback);
 		setMessage(m_message);
 	}
 	public void OnSaveGameDataClicked()
@@ -231,7 +232,7 @@ public class gameservicedemoscript : MonoBehaviour
 		setMessage("OnSaveGameDataClicked");
 		m_message = string.Empty;
 		m_saveData = m_uiSaveData.text;
-		GameAgent.Instance.saveCloudData(SAVEFILE, m_saveData, OnCloudSaveResult);
+		m_service.saveCloudData(SAVEFILE, m_saveData, OnCloudSaveResult);
 		setMessage(m_message);
 	}
 
@@ -239,7 +240,7 @@ public class gameservicedemoscript : MonoBehaviour
 	{
 		setMessage("OnLoadGameDataClicked");
 		//Load Saving Game Data	
-		GameAgent.Instance.loadCloudData(SAVEFILE, onCloudDataReturn);
+		m_service.loadCloudData(SAVEFILE, onCloudDataReturn);
 		// Shows whatever m_message currently holds, since this method does not clear it, until
 		// onCloudDataReturn overwrites it.
 		setMessage(m_message);
@@ -247,7 +248,7 @@ public class gameservicedemoscript : MonoBehaviour
 	public void OnDeleteGameDataClicked()
 	{
 		m_message = string.Empty;
-		GameAgent.Instance.deleteAllCloudData(onDeleteCloudDataReturn);
+		m_service.deleteAllCloudData(onDeleteCloudDataReturn);
 	}
 	public void OnQuitClicked()
 	{

@@ -48,7 +48,7 @@ public class BackendTests : GameTest
 	[Fact]
 	public void DemoScreenSignsUpSavesDataAndFindsItNextRun()
 	{
-		Type("GameSystem.LoadDemoScene ParseDemo", "set m_usernameField.text bob", "set m_passwordField.text secret", "ParseDemo.OnSignUpClicked");
+		Type("load ParseDemo", "set m_usernameField.text bob", "set m_passwordField.text secret", "ParseDemo.OnSignUpClicked");
 		Shown("m_message", "\"Sign Up Result: SUCCESS, Parse Err Code: OtherCause, message: Get Data Directly: \"");
 		Assert.Equal("field \"" + ParseUser.CurrentUser.ObjectId + "\"", Screen("m_objectIdField"));
 		Type("set m_dataField.text hello", "ParseDemo.OnSaveDataClicked");
@@ -57,7 +57,7 @@ public class BackendTests : GameTest
 		Assert.StartsWith("\"Server Date Result: SUCCESS", Screen("m_message"));
 
 		Restart();
-		Type("GameSystem.LoadDemoScene ParseDemo");
+		Type("load ParseDemo");
 		Assert.Equal("\"Get Data Directly: hello\"", Screen("m_message"));
 		Type("ParseDemo.OnLogoutClicked");
 		Shown("m_objectIdField", "field \"\"");
@@ -68,7 +68,7 @@ public class BackendTests : GameTest
 	[Fact]
 	public void DemoScreenSwitchesLoginMethodAndLinksFacebook()
 	{
-		Type("GameSystem.LoadDemoScene ParseDemo", "set m_loginMethodDropDown.value 1", "ParseDemo.OnSignUpClicked");
+		Type("load ParseDemo", "set m_loginMethodDropDown.value 1", "ParseDemo.OnSignUpClicked");
 		Assert.False(GameObject.Find("m_normalLoginObj"));
 		Until(() => Screen("m_userIdField") != "field \"\"");
 		Type("set m_loginMethodDropDown.value 2", "set m_fbIdField.text fb1", "set m_fbAccessTokenField.text token", "ParseDemo.OnLinkedClicked");

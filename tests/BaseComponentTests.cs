@@ -213,7 +213,8 @@ public class BaseComponentTests : GameTest
 	public void PluginFilesRoundTripUnderTheDataFolder()
 	{
 		byte[] buf;
-		Assert.False(EvmevanUtils.ReadFromFile("login", out buf));
+		Assert.True(EvmevanUtils.ReadFromFile("login", out buf));
+		Assert.Null(buf);
 		Assert.True(EvmevanUtils.SaveToFile("login", new byte[] { 1, 2, 3 }));
 		Assert.True(EvmevanUtils.ReadFromFile("login", out buf));
 		Assert.Equal(new byte[] { 1, 2, 3 }, buf);
