@@ -4,16 +4,18 @@ using UnityEngine.UI;
 
 namespace Player
 {
-	// The backend: the Parse agent, kept across scene loads, and the Parse demo screen, a scene of its own.
+	// The backend: the Parse agents, kept across scene loads, and the Parse demo screen, a scene of its own.
 	public static partial class SceneBuilder
 	{
 		public const string ParseDemoScene = "ParseDemo";
 
-		// In every scene (from BuildSystems): the agent makes its own kept object on first use, as the game's
-		// start does.
+		// In every scene (from BuildSystems): each agent makes its own kept object on first use, as the game's
+		// start does; the older one (PFAgent) is given the current server set's keys.
 		static void BuildBackend()
 		{
 			ParseAgent.createInstanceIfNeed();
+			ParseServerSet set = ParseSetting.CurrentServerSet;
+			PFAgent.createInstanceIfNeed(set.appId, set.dotNetKey);
 		}
 
 		// The demo screen (`load ParseDemo`): each login method's fields on its own panel, the data and merge
@@ -44,9 +46,12 @@ namespace Player
 			foreach (var part in parts) part.transform.SetParent(panel.transform, false);
 		}
 
-		// What a UI toggle or dropdown shows (texts and fields show as on the social demo screens).
+		// The agents' Parse user; what a UI toggle or dropdown shows (texts and fields show as on the social
+		// demo screens).
 		static string ShowsUI(GameObject go)
 		{
+			if (go.GetComponent<ParseAgent>() != null || go.GetComponent<PFAgent>() != null)
+				return Parse.ParseUser.CurrentUser != null ? "Parse user " + Parse.ParseUser.CurrentUser.ObjectId : "no Parse user";
 			var toggle = go.GetComponent<Toggle>();
 			if (toggle != null) return toggle.isOn ? "(on)" : "(off)";
 			var dropdown = go.GetComponent<Dropdown>();

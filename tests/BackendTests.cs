@@ -157,4 +157,38 @@ public class BackendTests : GameTest
 		}
 		finally { Environment.SetEnvironmentVariable("GAME_NETWORK", null); }
 	}
+
+	static (PFCode, string) Said(Action<onPFMessageDelegate> call)
+	{
+		(PFCode, string)? answer = null;
+		call((code, message) => answer = (code, message));
+		Until(() => answer.HasValue);
+		return answer.Value;
+	}
+
+	[Fact]
+	public void OlderAgentSignsInAnonymouslyAndKeepsItsLoginData()
+	{
+		var agent = PFAgent.Instance;
+		Assert.Equal(PFCode.SUCCESS, Said(cb => agent.SignInAsAnonymous(cb)).Item1);
+		string token = agent.SessionToken, user = agent.UserObjId;
+		Assert.Equal("0;" + token + ";" + user + ";", agent.LoginData);
+		Assert.True(ParseUser.CurrentUser.ACL.PublicReadAccess);
+		Assert.Equal("Parse user " + user, Screen("PFPlugins"));
+		Assert.Equal((PFCode.CLOUDFUNC_ERROR, "facebook is not authorized here!"), Said(agent.GetUserAuthData));
+		Assert.Equal(PFCode.SUCCESS, Said(cb => agent.LinkUserToFB("fb5", "token", DateTime.Now.AddDays(1), cb)).Item1);
+		Assert.Equal((PFCode.SUCCESS, "fb5"), Said(agent.GetUserAuthData));
+
+		Restart();
+		agent = PFAgent.Instance;
+		Assert.Equal(PFCode.USER_ALREADY_LOGIN, Said(cb => agent.LoginWithSessionToken(token, cb)).Item1);
+		Assert.Equal(PFCode.SUCCESS, Said(agent.LogoutCurrentUser).Item1);
+		Assert.Equal(PFCode.USER_NO_LOGIN, Said(agent.SyncCurrentUser).Item1);
+		// The sessions are revocable (the agent enables them): logging out ended this one.
+		Assert.Equal(PFCode.INVALID_SESSION_TOKEN, Said(cb => agent.LoginWithSessionToken(token, cb)).Item1);
+		Assert.Equal(PFCode.SUCCESS, Said(cb => agent.SignInFB("fb5", "token", DateTime.Now.AddDays(1), cb)).Item1);
+		Assert.Equal((user, string.Empty, "fb5"), (agent.UserObjId, agent.SessionToken, agent.FacebookId));
+		Assert.Equal(PFCode.SUCCESS, Said(agent.DeleteCurrentUser).Item1);
+		Assert.False(agent.IsCurrentUserAvailable);
+	}
 }
