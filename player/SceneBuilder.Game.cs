@@ -9,6 +9,7 @@ namespace Player
 		// In every scene, as a copy of the systems' prefab would be: a later copy destroys itself.
 		static void BuildSystems()
 		{
+			BuildBackend();
 			Blanks.Object<GameSystem>("GameSystem", g => g.m_uiBlockLayer.SetActive(false));
 			Part<PopupSystem>("PopupSystem", null, Vector3.zero, p =>
 			{
