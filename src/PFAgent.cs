@@ -14,6 +14,9 @@ using Parse;
 /// </summary>
 public class PFAgent : MonoBehaviour {
 
+	// This agent answers with a code and a message (ParseAgent's onPFDelegate also carries Parse's code).
+	public delegate void onPFDelegate(PFCode _code, string _message);
+
 	protected static PFAgent m_instance = null;
 	protected PFSetting m_setting = null;
 
@@ -201,12 +204,12 @@ public class PFAgent : MonoBehaviour {
 	/// On success this stores an empty session token, the user's object id and _fbId. The user's
 	/// ACL is then replaced with owner access plus public read.
 	/// </summary>
-	public void SignInFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFMessageDelegate _callback)
+	public void SignInFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFDelegate _callback)
 	{
 		StartCoroutine( enumerator_SignInFB (_fbId, _fbToken, _tokenExpireTime, _callback) );
 	}
 
-	private IEnumerator enumerator_SignInFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFMessageDelegate _callback)
+	private IEnumerator enumerator_SignInFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFDelegate _callback)
 	{
 		Task<ParseUser> tsk = null;
 		try
@@ -241,12 +244,12 @@ public class PFAgent : MonoBehaviour {
 		}
 	}
 	
-	public void LinkUserToFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFMessageDelegate _callback)
+	public void LinkUserToFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFDelegate _callback)
 	{
 		StartCoroutine( enumerator_LinkUserToFB(_fbId, _fbToken, _tokenExpireTime, _callback) );
 	}
 
-	public IEnumerator enumerator_LinkUserToFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFMessageDelegate _callback)
+	public IEnumerator enumerator_LinkUserToFB(string _fbId, string _fbToken, DateTime _tokenExpireTime, onPFDelegate _callback)
 	{
 		Task tsk = null;
 		try
@@ -354,7 +357,7 @@ public class PFAgent : MonoBehaviour {
 	/// With a callback, this waits for the save and reports its result. Without one, the save is
 	/// fire-and-forget.
 	/// </summary>
-	public void SaveUserData<T>(string _key, T _data, onPFMessageDelegate _callback)
+	public void SaveUserData<T>(string _key, T _data, onPFDelegate _callback)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -385,7 +388,7 @@ public class PFAgent : MonoBehaviour {
 	/// Meant to be yielded from the caller's coroutine. isUserDataAuthenticated is false with no
 	/// current user, so that case is reported as USER_DATA_NOT_AUTHENTICATED.
 	/// </summary>
-	public IEnumerator SaveUserDataEnumerator<T>(string _key, T _data, onPFMessageDelegate _callback)
+	public IEnumerator SaveUserDataEnumerator<T>(string _key, T _data, onPFDelegate _callback)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -404,7 +407,7 @@ public class PFAgent : MonoBehaviour {
 		yield return StartCoroutine( enumerator_saveSync(_callback) );
 	}
 
-	private IEnumerator enumerator_saveSync(onPFMessageDelegate _callback)
+	private IEnumerator enumerator_saveSync(onPFDelegate _callback)
 	{
 		Task tsk = null;
 		try
@@ -474,7 +477,7 @@ public class PFAgent : MonoBehaviour {
 	/// Sign in as an anonymous user through cloud code
 	/// </summary>
 	/// <param name="_callback">Callback.</param>
-	public void SignInAsAnonymous(onPFMessageDelegate _callback, bool _force = false)
+	public void SignInAsAnonymous(onPFDelegate _callback, bool _force = false)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -494,7 +497,7 @@ public class PFAgent : MonoBehaviour {
 	/// <summary>
 	/// On success, the callback's string is the Facebook id rather than an error text.
 	/// </summary>
-	public void GetUserAuthData(onPFMessageDelegate _callback)
+	public void GetUserAuthData(onPFDelegate _callback)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -505,7 +508,7 @@ public class PFAgent : MonoBehaviour {
 		StartCoroutine( GetUserAuthDataCoroutine(_callback) );
 	}
 
-	public void LoginWithSessionToken(string _token, onPFMessageDelegate _callback)
+	public void LoginWithSessionToken(string _token, onPFDelegate _callback)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -531,7 +534,7 @@ public class PFAgent : MonoBehaviour {
 	/// Return error when no current user available
 	/// </summary>
 	/// <param name="_callback">Callback.</param>
-	public void SyncCurrentUser(onPFMessageDelegate _callback)
+	public void SyncCurrentUser(onPFDelegate _callback)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -556,7 +559,7 @@ public class PFAgent : MonoBehaviour {
 	/// </summary>
 	/// <returns>The sync current user.</returns>
 	/// <param name="_callback">Callback.</param>
-	private IEnumerator enumerator_SyncCurrentUser(onPFMessageDelegate _callback)
+	private IEnumerator enumerator_SyncCurrentUser(onPFDelegate _callback)
 	{
 		Task<ParseUser> tsk = null;
 		try
@@ -612,7 +615,7 @@ public class PFAgent : MonoBehaviour {
 	/// Logs the current user off, still maintain login data
 	/// </summary>
 	/// <param name="_callback">Callback.</param>
-	public void LogoutCurrentUser(onPFMessageDelegate _callback)
+	public void LogoutCurrentUser(onPFDelegate _callback)
 	{
 		StartCoroutine( enumerator_LogoutParseUser(_callback));
 	}
@@ -621,7 +624,7 @@ public class PFAgent : MonoBehaviour {
 	/// The stored login data is left untouched, so the same token can be used to sign in again
 	/// later.
 	/// </summary>
-	private IEnumerator enumerator_LogoutParseUser(onPFMessageDelegate _callback)
+	private IEnumerator enumerator_LogoutParseUser(onPFDelegate _callback)
 	{
 		Task tsk = null;
 		try
@@ -657,7 +660,7 @@ public class PFAgent : MonoBehaviour {
 	/// useful when invalid_session feedback from api
 	/// </summary>
 	/// <param name="_callback">Callback.</param>
-	public void DeleteCurrentUser(onPFMessageDelegate _callback)
+	public void DeleteCurrentUser(onPFDelegate _callback)
 	{
 		if(IsConnectionReachable == false)
 		{
@@ -675,7 +678,7 @@ public class PFAgent : MonoBehaviour {
 		StartCoroutine( enumerator_DeleteCurrentUser(_callback) );
 	}
 
-	private IEnumerator enumerator_DeleteCurrentUser(onPFMessageDelegate _callback)
+	private IEnumerator enumerator_DeleteCurrentUser(onPFDelegate _callback)
 	{
 		Task tsk = null;
 		try
@@ -703,7 +706,7 @@ public class PFAgent : MonoBehaviour {
 
 	#region Authentication Tool Enumeators
 
-	private IEnumerator SignAnonymousCoroutine(onPFMessageDelegate _callback)
+	private IEnumerator SignAnonymousCoroutine(onPFDelegate _callback)
 	{
 		PFCode pfCode = PFCode.SUCCESS;
 		Dictionary<string, object> data = new Dictionary<string, object>();
@@ -760,12 +763,12 @@ public class PFAgent : MonoBehaviour {
 		}
 	}
 
-	private void syncAccountWithSessionToken(string _sessionToken, onPFMessageDelegate _callback)
+	private void syncAccountWithSessionToken(string _sessionToken, onPFDelegate _callback)
 	{
 		StartCoroutine( enumerator_syncAccountWithSessionToken(_sessionToken, _callback) );
 	}
 
-	private IEnumerator enumerator_syncAccountWithSessionToken(string _sessionToken, onPFMessageDelegate _callback)
+	private IEnumerator enumerator_syncAccountWithSessionToken(string _sessionToken, onPFDelegate _callback)
 	{
 		Task<ParseUser> tsk = null;
 		try
@@ -799,7 +802,7 @@ public class PFAgent : MonoBehaviour {
 		}
 	}
 
-	private IEnumerator GetUserAuthDataCoroutine(onPFMessageDelegate _callback)
+	private IEnumerator GetUserAuthDataCoroutine(onPFDelegate _callback)
 	{
 		PFCode pfCode = PFCode.SUCCESS;
 		Task<string> tsk = ParseCloud.CallFunctionAsync<string>("getCurrentUserAuthData", new Dictionary<string, object>());

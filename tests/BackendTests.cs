@@ -158,7 +158,7 @@ public class BackendTests : GameTest
 		finally { Environment.SetEnvironmentVariable("GAME_NETWORK", null); }
 	}
 
-	static (PFCode, string) Said(Action<onPFMessageDelegate> call)
+	static (PFCode, string) Said(Action<PFAgent.onPFDelegate> call)
 	{
 		(PFCode, string)? answer = null;
 		call((code, message) => answer = (code, message));
