@@ -9,6 +9,7 @@ namespace Player
 		// In every scene, as a copy of the systems' prefab would be: a later copy destroys itself.
 		static void BuildSystems()
 		{
+			BuildCardSystem();
 			Blanks.Object<GameSystem>("GameSystem", g => g.m_uiBlockLayer.SetActive(false));
 			Part<PopupSystem>("PopupSystem", null, Vector3.zero, p =>
 			{
@@ -78,6 +79,7 @@ namespace Player
 			{
 				p.m_minePowerContainer.SetParent(player.m_transform, false);
 				p.m_torpedoPowerContainer.SetParent(player.m_transform, false);
+				BuildCardPowers(p);
 			});
 			Blanks.Object<SawSetup>("Saw", s => { s.m_diveSaw.SetActive(false); s.m_floatSaw.SetActive(false); });
 			Blanks.Object<CardPassiveBlade>("PassiveBlade", b => { b.m_diveOffset = new Vector3(0f, -0.5f, 0f); b.m_floatOffset = new Vector3(0f, 0.5f, 0f); });

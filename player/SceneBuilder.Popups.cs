@@ -68,6 +68,7 @@ namespace Player
 				unlock.m_unlockIAPEnergyCap = UnlockIAP("UnlockIAPEnergyCap", "ui_icon_energy_cap", "More energy!");
 				unlock.m_unlockIAPGhost = UnlockIAP("UnlockIAPGhost", "ui_icon_ghost", "Ghost mine!");
 				unlock.m_unlockIAPHunterPack = UnlockIAP("UnlockIAPHunterPack", "ui_icon_hunter_pack", "Hunter pack!");
+				BuildCardPopups(p, unlock);
 			}));
 		}
 

@@ -108,6 +108,7 @@ namespace Player
 				c.transform.localPosition = new Vector3(2f, -3f, 0f);
 			});
 			BuildMenuUI();
+			BuildMenuCards();
 			BuildBankWidgets(null);
 			BuildEffectsAndLanguages();
 

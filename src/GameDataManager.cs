@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -35,6 +36,8 @@ public class GameDataManager
 		public LifeData m_life = new LifeData();
 		// Shop: each utility's level bought, in ShopUtility's order.
 		public GlobalDefination.PowerLevel[] m_shopUtilityLevels = { GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE };
+		// Cards: CardSystem's save record as JSON text, as JsonUtility keeps no dictionaries.
+		public string m_cards = string.Empty;
 	}
 
 	private static SaveData m_data;
@@ -143,5 +146,36 @@ public class GameDataManager
 	public static void setShopUtilityLevel(GlobalDefination.ShopUtility _type, GlobalDefination.PowerLevel _level)
 	{
 		Data.m_shopUtilityLevels[(int)_type] = _level;
+	}
+
+	// Cards:
+	public static CurrentGameData DataCurrentGame { get; set; } = new CurrentGameData();
+
+	public static void saveCards()
+	{
+		Data.m_cards = JsonConvert.SerializeObject(MonoSingleton<CardSystem>.Instance.getSaveData());
+	}
+
+	/// <summary>
+	/// Loads the card catalogue, then the player's cards; a record that version 2.1.0 wrote has no
+	/// found list, so CardSystem rebuilds it.
+	/// </summary>
+	public static void loadCards()
+	{
+		CardSystem cards = MonoSingleton<CardSystem>.Instance;
+		cards.InitCards();
+		if(Data.m_cards == string.Empty)
+		{
+			return;
+		}
+		CardSaveData data = JsonConvert.DeserializeObject<CardSaveData>(Data.m_cards);
+		if(data.FoundCards == null)
+		{
+			cards.setCardSaveData(JsonConvert.DeserializeObject<CardSaveDataV210>(Data.m_cards));
+		}
+		else
+		{
+			cards.setCardSaveData(data);
+		}
 	}
 }

@@ -5,6 +5,7 @@ public class GameSave
 {
 	public void SaveGame()
 	{
+		GameDataManager.saveCards();
 		GameDataManager.Save();
 	}
 }

@@ -40,6 +40,7 @@ public class GameSystem : MonoSingleton<GameSystem>
 		m_isPaused = false;
 		GameSave = new GameSave();
 		GameDataManager.Load();
+		GameDataManager.loadCards();
 		m_isDataLoaded = true;
 		SceneManager.sceneLoaded += onSceneLoaded;
 	}

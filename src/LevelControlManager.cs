@@ -33,6 +33,7 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 		{
 			m_clouds.startCloudAnimation();
 		}
+		startCards();
 		MonoSingleton<PlayerControlSystem>.Instance.setPlayMode(GlobalDefination.PlayerPlayMode.DIVE);
 	}
 
@@ -56,5 +57,27 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 	public float MaxLevelHeight
 	{
 		get { return GET_PIXEL_BY_METER(m_maxMeter); }
+	}
+
+	// Cards:
+	public ComboSystem m_comboSystem;
+
+	/// <summary>
+	/// A round starts with new round data and the powers of the cards chosen for it; the tutorial
+	/// has its own.
+	/// </summary>
+	void startCards()
+	{
+		GameDataManager.DataCurrentGame = new CurrentGameData();
+		CardSystem cards = MonoSingleton<CardSystem>.Instance;
+		cards.InitGame();
+		if(GameSystem.Instance.CurrentScene == GlobalDefination.GameScene.TUTORIAL)
+		{
+			cards.CreateTutorialPower();
+		}
+		else
+		{
+			cards.CreatePower();
+		}
 	}
 }

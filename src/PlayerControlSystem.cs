@@ -97,4 +97,59 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 
 	// Popups:
 	public PlayerCharacter m_playerChar;
+
+	// Cards: the round's card powers, kept where the level reads them.
+	public const float MINE_SIZE_TIME = 1f;
+	public int m_shield;
+	public float m_blasterRangeSize;
+	public float m_launcher;
+	public float m_mineSize = 1f;
+	public float m_giantMineSize = 1f;
+	public float m_burstPercent;
+	public float m_burstSpeed;
+	public float m_burstFuelTank;
+	public float m_fuelRechargeRate;
+	public float m_absorberRate;
+	public bool m_mimicMedusa;
+	public bool m_obstacleDestroyOnCollide;
+	public bool m_bouncing;
+
+	public void setShield(int _count) { m_shield = _count; }
+	public void setBlasterRangeSize(float _size) { m_blasterRangeSize = _size; }
+	public void setLauncher(float _power) { m_launcher = _power; }
+	public void setBurstPercent(float _percent) { m_burstPercent = _percent; }
+	public void addBurstSpeed(float _speed) { m_burstSpeed += _speed; }
+	public void addBurstFuelTank(float _fuel) { m_burstFuelTank += _fuel; }
+	public void setRechargable(float _rate) { m_fuelRechargeRate = _rate; }
+	public void setAbsorberRate(float _rate) { m_absorberRate = _rate; }
+	public void setMimicMedusa() { m_mimicMedusa = true; }
+	public void setObstacleDestroyOnCollide() { m_obstacleDestroyOnCollide = true; }
+	public void setBouncing() { m_bouncing = true; }
+
+	/// <summary>
+	/// The size that the mine takes in a burst.
+	/// </summary>
+	public void setGiantMineSize(float _size) { m_giantMineSize = _size; }
+
+	/// <summary>
+	/// The mine shrinks (or grows) to _size; what rides on it hears of the change.
+	/// </summary>
+	public void setTinyMineSize(float _size)
+	{
+		float from = m_mineSize;
+		m_mineSize = _size;
+		m_transform.GetComponent<MineSetup>().SetTweenScale(from, _size, MINE_SIZE_TIME);
+		if(m_onSizeChanged != null)
+		{
+			m_onSizeChanged(from, _size, MINE_SIZE_TIME);
+		}
+	}
+
+	/// <summary>
+	/// The mine takes another look: _name is its body's sprite.
+	/// </summary>
+	public void resetSeaMine(string _name)
+	{
+		m_transform.GetComponent<MineSetup>().SetBodySprite(_name);
+	}
 }

@@ -22,4 +22,20 @@ public class ShopListCardItem : ShopListInGameItem
 		else
 			updatePriceText(0, m_data.price);
 	}
+
+	// Cards:
+	/// <summary>
+	/// Buys the pack; its cards join the player's stock.
+	/// </summary>
+	public override void OnButtonActionClicked()
+	{
+		if(GameDataManager.PlayerLevel < GlobalDefination.CARD_ACTIVATE_RANK)
+			return;
+		CardData[] cards = MonoSingleton<ShopSystem>.Instance.buyCardPack(m_data);
+		if(cards == null)
+			return;
+		foreach(CardData card in cards)
+			MonoSingleton<CardSystem>.Instance.addCardAmount(card.id, 1);
+		GameSystem.Instance.GameSave.SaveGame();
+	}
 }

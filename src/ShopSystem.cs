@@ -178,4 +178,23 @@ public class ShopSystem : MonoSingleton<ShopSystem>
 			GameSystem.AddGoldToGoldBank(data.reward.amount, true);
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_IAP_SUCCESS);
 	}
+
+	// Cards:
+	/// <summary>
+	/// Buys a card pack with the bank and shows its cards, drawn with the pack's ranges of actives and
+	/// of grade A and B cards; null, with nothing drawn, when the bank is short. The buyer keeps them.
+	/// </summary>
+	public CardData[] buyCardPack(ShopCardData _data)
+	{
+		if(!payPrice(_data.price))
+			return null;
+		CardData[] cards = MonoSingleton<CardSystem>.Instance.buyCards(_data.total_card, UnityEngine.Random.Range(_data.min_active, _data.max_active + 1),
+			UnityEngine.Random.Range(_data.min_A, _data.max_A + 1), UnityEngine.Random.Range(_data.min_B, _data.max_B + 1));
+		UnlockCards pop = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_INGAME_CARD, GlobalDefination.PopInsertType.IMMEDIATE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockCards;
+		pop.setCards(cards, false);
+		pop.setButtonText(Language.Get("UI_DONE"));
+		pop.setText(Language.Get("POP_MSG_CARD_RECEIVE"));
+		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_IAP_SUCCESS);
+		return cards;
+	}
 }

@@ -14,7 +14,7 @@ public class UnlockCardInfo : UnlockBase {
 	public void setCardInfo(CardData data, bool _isFound)
 	{
 		m_closing = false;
-		m_info.setCardInfo( data, _isFound );
+		m_info.setCardInfo( data, !_isFound );
 	}
 	
 	public override void DestroyThePop()
