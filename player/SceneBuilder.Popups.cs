@@ -69,6 +69,7 @@ namespace Player
 				unlock.m_unlockIAPGhost = UnlockIAP("UnlockIAPGhost", "ui_icon_ghost", "Ghost mine!");
 				unlock.m_unlockIAPHunterPack = UnlockIAP("UnlockIAPHunterPack", "ui_icon_hunter_pack", "Hunter pack!");
 				CollectionUnlocks(unlock);
+				BuildCardPopups(p, unlock);
 			}));
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -41,6 +42,8 @@ public class GameDataManager
 		// Journey: the level chosen, and each level's best score by level (from 1).
 		public int m_journeyLevel = 1;
 		public BestScoreStruct[] m_journeyBestScores = new BestScoreStruct[0];
+		// Cards: CardSystem's save record as JSON text, as JsonUtility keeps no dictionaries.
+		public string m_cards = string.Empty;
 	}
 
 	private static SaveData m_data;
@@ -222,5 +225,36 @@ public class GameDataManager
 			Array.Resize(ref Data.m_journeyBestScores, _level);
 		}
 		Data.m_journeyBestScores[_level - 1] = _score;
+	}
+
+	// Cards:
+	public static CurrentGameData DataCurrentGame { get; set; } = new CurrentGameData();
+
+	public static void saveCards()
+	{
+		Data.m_cards = JsonConvert.SerializeObject(MonoSingleton<CardSystem>.Instance.getSaveData());
+	}
+
+	/// <summary>
+	/// Loads the card catalogue, then the player's cards; a record that version 2.1.0 wrote has no
+	/// found list, so CardSystem rebuilds it.
+	/// </summary>
+	public static void loadCards()
+	{
+		CardSystem cards = MonoSingleton<CardSystem>.Instance;
+		cards.InitCards();
+		if(Data.m_cards == string.Empty)
+		{
+			return;
+		}
+		CardSaveData data = JsonConvert.DeserializeObject<CardSaveData>(Data.m_cards);
+		if(data.FoundCards == null)
+		{
+			cards.setCardSaveData(JsonConvert.DeserializeObject<CardSaveDataV210>(Data.m_cards));
+		}
+		else
+		{
+			cards.setCardSaveData(data);
+		}
 	}
 }
