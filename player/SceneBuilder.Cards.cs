@@ -128,6 +128,14 @@ namespace Player
 				b.m_badgeText = Label(count, "0");
 				b.m_badgeObj.SetActive(false);
 			});
+			Part<HunterLogBadgeManager>("HunterLogBadge", bottom, new Vector3(-250f, 200f, 0f), b =>
+			{
+				b.m_badgeObj = Part<tk2dSprite>("Badge", b.transform, Vector3.zero, s => s.SetSprite("ui_badge_new")).gameObject;
+				var count = new GameObject("Count");
+				count.transform.SetParent(b.m_badgeObj.transform, false);
+				b.m_badgeText = Label(count, "0");
+				b.m_badgeObj.SetActive(false);
+			});
 		}
 
 		// A level's card powers: the absorber's light on the mine, resting hidden and clear, and the

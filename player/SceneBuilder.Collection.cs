@@ -82,6 +82,13 @@ namespace Player
 			Part<CollectionScrollContent>("HunterLog", null, Vector3.zero, log => log.m_scrollContentList = CollectionMaps.Select((map, i) =>
 				Blanks.Object<tk2dUIScrollableArea>("Collection_" + map, a => CollectionPage(a, map, fishSprites), log.transform)).ToList());
 
+			// The card ("chip") collection: every card in the catalogue, found or not, with its use count.
+			Transform chips = new GameObject("Chips").transform;
+			chips.localPosition = new Vector3(0f, 300f, 0f);
+			CardData[] cards = MonoSingleton<CardSystem>.Instance.getAllCardsInfoInOrder();
+			for (int i = 0; i < cards.Length; i++)
+				Blanks.Object<CollectionCardItem>(cards[i].id, c => c.transform.localPosition = new Vector3(-250f + 100f * (i % 6), -120f * (i / 6), 0f), chips).setCardInfo(cards[i]);
+
 			var button = Blanks.Object<EndUICollectionButton>("EndUICollection", b =>
 			{
 				b.transform.localPosition = new Vector3(0f, -400f, 0f);

@@ -164,4 +164,24 @@ public class CollectionTests : GameTest
 		Assert.Equal(new[] { "Unlock/Hazard Sea/GameCount/0", "Unlock/Frozen Sea Treasure/GameCount/0" },
 			GAAgent.Instance.SentEvents.Select(e => e.category + "/" + e.action + "/" + e.label + "/" + e.value));
 	}
+
+	[Fact]
+	public void CardChipsShowWhetherFoundAndTheLogBadgeCountsFinishedSets()
+	{
+		var badge = Find<HunterLogBadgeManager>("UIAnchorBottom/HunterLogBadge");
+		badge.updateStatus();
+		Assert.False(badge.m_badgeObj.activeSelf);
+		foreach (string fish in FishManager.Instance.getZoneFishData(GameMap.FROZEN).Keys) FishManager.Instance.addFishKill(fish);
+		badge.updateStatus();
+		Assert.Equal("1", badge.m_badgeText.text);
+
+		MonoSingleton<CardSystem>.Instance.addCardAmount("P_a_01", 1);
+		GameSystem.Instance.LoadScene(GameScene.COLLECTION);
+		Run(0.1f);
+		var found = Find<CollectionCardItem>("Chips/P_a_01");
+		var unknown = Find<CollectionCardItem>("Chips/A_a_01");
+		Assert.Equal("P_a_01", found.m_sprite.CurrentSprite.name);
+		Assert.Equal("A_a_01_grey", unknown.m_sprite.CurrentSprite.name);
+		Assert.Equal(MonoSingleton<ColorSetting>.Instance.getColor(ColorTag.COLLECTION_CHIP_NOTFOUND_COLOR), unknown.m_txtUsed.color);
+	}
 }
