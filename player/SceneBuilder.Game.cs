@@ -14,8 +14,6 @@ namespace Player
 			Blanks.Object<GameSystem>("GameSystem", g => g.m_uiBlockLayer.SetActive(false));
 			Part<PopupSystem>("PopupSystem", null, Vector3.zero, p =>
 			{
-				p.m_popupBuyCoin = Blanks.Prefab<PopupBase>("PopupBuyCoin").gameObject;
-				p.m_popupBuyGem = Blanks.Prefab<PopupBase>("PopupBuyGem").gameObject;
 				BuildPopups(p);
 			});
 			BuildShopSystems();
@@ -51,6 +49,7 @@ namespace Player
 				|| level == GlobalDefination.GameScene.JOURNEY || level == GlobalDefination.GameScene.TUTORIAL))
 				return false;
 			BuildLevel();
+			BuildInGameLevel();
 			BuildJourneyLevel(level);
 			return true;
 		}

@@ -71,6 +71,7 @@ namespace Player
 				CollectionUnlocks(unlock);
 				BuildCardPopups(p, unlock);
 			}));
+			BuildInGamePopups(p);
 		}
 
 		static void AsAssets(Action make)

@@ -115,6 +115,7 @@ namespace Player
 			BuildBankWidgets(null);
 			BuildEffectsAndLanguages();
 			BuildPlayerInfoMenu();
+			BuildMenuSettings();
 
 			// --- Texts that tween, and a card's light ---
 			// A "tap to continue" that blinks; the end game's score and reward, counting up to the target

@@ -257,4 +257,21 @@ public class GameDataManager
 			cards.setCardSaveData(data);
 		}
 	}
+
+	// InGame: the saved record as text, for the copies kept with the player's accounts.
+	public static string getSaveText()
+	{
+		saveCards();
+		return JsonUtility.ToJson(Data);
+	}
+
+	/// <summary>
+	/// Takes a record that getSaveText made as the player's data, with its cards; saved at once.
+	/// </summary>
+	public static void loadSaveText(string _text)
+	{
+		m_data = JsonUtility.FromJson<SaveData>(_text);
+		Save();
+		loadCards();
+	}
 }

@@ -80,4 +80,20 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 			cards.CreatePower();
 		}
 	}
+
+	// InGame:
+	/// <summary>
+	/// The level's pause button: the round stops under the pause popup (the journey's shows the
+	/// level's goal too). A popup on screen keeps the button from being touched, but the "3, 2, 1"
+	/// after one does not.
+	/// </summary>
+	public void onPauseClicked()
+	{
+		if(PopupSystem.Instance.HasAnyPopAppear())
+		{
+			return;
+		}
+		PopupSystem.Instance.OpenPop(GameSystem.Instance.CurrentScene == GlobalDefination.GameScene.JOURNEY ? PopupSystem.PopupWindowType.JOURNEY_PAUSE : PopupSystem.PopupWindowType.PAUSED,
+			GlobalDefination.PopInsertType.IMMEDIATE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER);
+	}
 }

@@ -152,4 +152,8 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 	{
 		m_transform.GetComponent<MineSetup>().SetBodySprite(_name);
 	}
+
+	// InGame: the mark that shows where the mine is while the "3, 2, 1" counts down after a pause or a
+	// revive.
+	public GameObject m_mineIndicator;
 }

@@ -55,6 +55,7 @@ namespace Facebook.Unity
 		public static AccessToken CurrentAccessToken { get; internal set; }
 
 		public string TokenString { get; set; }
+		public string UserId { get; set; }
 		public DateTime ExpirationTime { get; set; }
 		public IEnumerable<string> Permissions { get; set; }
 	}
@@ -108,7 +109,7 @@ namespace Facebook.Unity
 		{
 			Answer(callback, () =>
 			{
-				AccessToken.CurrentAccessToken = new AccessToken { TokenString = Guid.NewGuid().ToString("N"), ExpirationTime = DateTime.Now + s_tokenLife, Permissions = permissions.ToList() };
+				AccessToken.CurrentAccessToken = new AccessToken { TokenString = Guid.NewGuid().ToString("N"), UserId = UserId, ExpirationTime = DateTime.Now + s_tokenLife, Permissions = permissions.ToList() };
 				File.WriteAllText(SessionFile, JsonConvert.SerializeObject(AccessToken.CurrentAccessToken));
 				return new Result();
 			});
