@@ -15,7 +15,8 @@ namespace Player
 	///                         lifted, so the item's events and messages go out as on a phone
 	///   set Object.member V   sets a public field or property of the object's script to V
 	///   call Object.Method [arg]
-	///                         calls the method of the object's script directly, active or not
+	///                         calls the method of the object's script directly, active or not; set and
+	///                         call also reach a class's static data (GameDataManager.DataCurrentGame)
 	///   press Label           a finger presses the immediate-mode GUI button with that label (a
 	///                         demo screen's); the button answers on the next frame
 	///   load Scene            loads a scene by its name, as the engine does (a plugin's demo screen)
@@ -92,15 +93,15 @@ namespace Player
 			string arg = parts.Length > 1 ? parts[1].Trim() : null;
 			if (set && arg == null) return "set needs a value\n";
 			Transform found = EngineHost.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).FirstOrDefault(t => t.name == objectName);
-			if (found == null) return "No object named " + objectName + "\n";
+			var targets = found != null ? found.GetComponents<MonoBehaviour>().Select(b => (b.GetType(), (object)b)).ToArray() : StaticPath(objectName);
+			if (targets == null) return "No object named " + objectName + "\n";
 			try
 			{
-				foreach (MonoBehaviour c in found.GetComponents<MonoBehaviour>())
+				foreach (var (type, c) in targets)
 				{
-					Type type = c.GetType();
 					FieldInfo f = type.GetField(member);
 					PropertyInfo p = type.GetProperty(member);
-					MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == member);
+					MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == member);
 					if (set && f != null) f.SetValue(c, Parse(arg, f.FieldType));
 					else if (set && p != null && p.CanWrite) p.SetValue(c, Parse(arg, p.PropertyType));
 					else if (!set && m != null)
@@ -112,6 +113,27 @@ namespace Player
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return string.Empty; }
 			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) { return arg + " doesn't fit " + member + "\n"; }
 			return objectName + " has no script with " + member + "\n";
+		}
+
+		/// <summary>
+		/// A game's class and the data reached from it through static, then instance, members
+		/// (`GameDataManager.DataCurrentGame`: the round's data), for the scripts' data that no object holds.
+		/// </summary>
+		static (Type, object)[] StaticPath(string path)
+		{
+			string[] names = path.Split('.');
+			Type type = typeof(GameSystem).Assembly.GetType(names[0]);
+			object target = null;
+			foreach (string name in names.Skip(1))
+			{
+				if (type == null) break;
+				BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
+				PropertyInfo p = type.GetProperty(name, flags);
+				FieldInfo f = type.GetField(name, flags);
+				target = p != null ? p.GetValue(target) : f != null ? f.GetValue(target) : null;
+				type = target != null ? target.GetType() : null;
+			}
+			return type != null ? new[] { (type, target) } : null;
 		}
 
 		static object Parse(string s, Type type)

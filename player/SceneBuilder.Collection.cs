@@ -6,9 +6,9 @@ using static GlobalDefination;
 namespace Player
 {
 	// The fish collection: FishManager and the analytics agent, kept across scene loads; the COLLECTION
-	// scene, a page per map (rows of the map's fish, the map's final reward, its mission rows) and the
-	// end of a game's collection button; and the unlock screens of weapons and utilities, zones, a
-	// zone's completed collection and its final reward's info.
+	// scene, a page per map (rows of the map's fish, the map's final reward, its mission rows); and the
+	// unlock screens of weapons and utilities, zones, a zone's completed collection and its final
+	// reward's info.
 	public static partial class SceneBuilder
 	{
 		static readonly GameMap[] CollectionMaps = { GameMap.CORALBAY, GameMap.HAZARD, GameMap.FROZEN, GameMap.BLUEHOLE };
@@ -89,23 +89,6 @@ namespace Player
 			for (int i = 0; i < cards.Length; i++)
 				Blanks.Object<CollectionCardItem>(cards[i].id, c => c.transform.localPosition = new Vector3(-250f + 100f * (i % 6), -120f * (i / 6), 0f), chips).setCardInfo(cards[i]);
 
-			var button = Blanks.Object<EndUICollectionButton>("EndUICollection", b =>
-			{
-				b.transform.localPosition = new Vector3(0f, -400f, 0f);
-				b.m_collider = b.gameObject.AddComponent<BoxCollider>();
-				b.m_collider.size = new Vector3(400f, 100f, 1f);
-				tk2dUIItem item = b.gameObject.AddComponent<tk2dUIItem>();
-				item.sendMessageTarget = b.gameObject;
-				item.SendMessageOnClickMethodName = "onFinalCollectionRewardClicked";
-				b.m_rewardItems.gameObject.AddComponent<tk2dSprite>();
-				b.m_rewardItems.transform.localPosition = new Vector3(-150f, 0f, 0f);
-				b.m_lock.gameObject.AddComponent<tk2dSprite>().SetSprite("ui_lock");
-				b.m_lock.transform.localPosition = new Vector3(-150f, 0f, -1f);
-				b.m_progressBar.SetSprite("ui_collection_bar");
-				b.m_textMesh.anchor = TextAnchor.MiddleCenter;
-				b.m_textMesh.scale = new Vector3(30f, 30f, 1f);
-			});
-			button.gameObject.AddComponent<EndGameCollection>().m_button = button;
 			return true;
 		}
 
@@ -162,31 +145,6 @@ namespace Player
 			}
 			page.VisibleAreaLength = 800f;
 			page.ContentLength = 300f - y + 140f * missions.Length;
-		}
-	}
-
-	/// <summary>
-	/// What the end of a game does with its collection button (the end-game popup is not in the build):
-	/// when the popup opens, the map's fish found before the game; once the game's kills are kept,
-	/// the count up to those found now (with the zone's reward when the set is complete this time),
-	/// then the button takes a tap.
-	/// </summary>
-	public class EndGameCollection : MonoBehaviour
-	{
-		public EndUICollectionButton m_button;
-
-		void Start() { Open(GameSystem.Instance.GetCurrentFishMap()); }
-
-		public void Open(GameMap map)
-		{
-			m_button.init(map);
-			m_button.setInitialFishTypeCount(GameDataManager.getFishKillDataFromMap(map).Count, FishManager.Instance.getZoneFishData(map).Count);
-		}
-
-		public void Count()
-		{
-			m_button.checkisUnlocked();
-			m_button.addNewFishTypeCount(() => m_button.setButtonEnabled(true));
 		}
 	}
 }

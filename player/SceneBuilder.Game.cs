@@ -118,6 +118,7 @@ namespace Player
 			});
 			Blanks.Object<RepeatCoroutine>("RepeatTimer");
 			BuildBankWidgets(null);
+			BuildEndGameLevel();
 		}
 
 		// The credits: a list that scrolls under the top bar, and the way home.

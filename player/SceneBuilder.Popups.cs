@@ -52,6 +52,7 @@ namespace Player
 					Say(u.m_msg, 0.4f);
 					YesNo(u);
 				}).gameObject;
+				BuildEndGame(p);
 			});
 			Part<UnlockSystem>("UnlockSystem", null, Vector3.zero, unlock => AsAssets(() =>
 			{

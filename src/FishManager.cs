@@ -107,4 +107,19 @@ public class FishManager : MonoSingleton<FishManager>
 		Debug.LogWarning("FishManager: no map has the fish " + _name);
 		return false;
 	}
+
+	// EndGame:
+	private const string ACHIEVEMENT_SENT_KEY = "COLLECTION_ACHIEVEMENT_SENT_";
+
+	/// <summary>
+	/// Once the map's set is complete, its achievement goes to the game service, once; while signed
+	/// out it waits for a later round.
+	/// </summary>
+	public void checkSendAchievment(GlobalDefination.GameMap _map)
+	{
+		if(!isFishSetComplete(_map) || PlayerPrefs.GetInt(ACHIEVEMENT_SENT_KEY + _map, 0) == 1 || !GameAgent.Instance.getIsAuthenticated())
+			return;
+		GameAgent.Instance.submitAchievement("YOUR_" + _map + "_ACHIEVEMENT_ID");
+		PlayerPrefs.SetInt(ACHIEVEMENT_SENT_KEY + _map, 1);
+	}
 }

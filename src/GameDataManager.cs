@@ -44,6 +44,12 @@ public class GameDataManager
 		public BestScoreStruct[] m_journeyBestScores = new BestScoreStruct[0];
 		// Cards: CardSystem's save record as JSON text, as JsonUtility keeps no dictionaries.
 		public string m_cards = string.Empty;
+		// EndGame: each map's best score and depth, the maps a level-up opened (NEW), the premium
+		// double coin bought.
+		public BestScoreStruct[] m_bestZoneScores = new BestScoreStruct[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
+		public int[] m_bestDepths = new int[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
+		public GlobalDefination.GameMapLevel[] m_mapLevels = new GlobalDefination.GameMapLevel[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
+		public GlobalDefination.PremiumRewardDoubleCoin m_premiumDoubleCoin;
 	}
 
 	private static SaveData m_data;
@@ -256,5 +262,45 @@ public class GameDataManager
 		{
 			cards.setCardSaveData(data);
 		}
+	}
+
+	// EndGame:
+	public static GlobalDefination.PremiumRewardDoubleCoin PremiumDoubleCoin
+	{
+		get { return Data.m_premiumDoubleCoin; }
+		set { Data.m_premiumDoubleCoin = value; }
+	}
+
+	/// <summary>
+	/// Null for a map without a best score yet.
+	/// </summary>
+	public static BestScoreStruct getBestZoneScore(GlobalDefination.GameMap _map)
+	{
+		return Data.m_bestZoneScores[(int)_map];
+	}
+
+	public static void setBestZoneScore(GlobalDefination.GameMap _map, BestScoreStruct _score)
+	{
+		Data.m_bestZoneScores[(int)_map] = _score;
+	}
+
+	public static int getBestDepth(GlobalDefination.GameMap _map)
+	{
+		return Data.m_bestDepths[(int)_map];
+	}
+
+	public static void setBestDepth(GlobalDefination.GameMap _map, int _meter)
+	{
+		Data.m_bestDepths[(int)_map] = _meter;
+	}
+
+	public static void setGameMapLevel(GlobalDefination.GameMap _map, GlobalDefination.GameMapLevel _level)
+	{
+		Data.m_mapLevels[(int)_map] = _level;
+	}
+
+	public static void addTotalPlayCount()
+	{
+		Data.m_totalPlayCount++;
 	}
 }

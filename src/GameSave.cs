@@ -1,3 +1,5 @@
+using System.Collections;
+
 /// <summary>
 /// Writes the player's data where it lasts between runs.
 /// </summary>
@@ -7,5 +9,15 @@ public class GameSave
 	{
 		GameDataManager.saveCards();
 		GameDataManager.Save();
+	}
+
+	// EndGame:
+	/// <summary>
+	/// SaveGame as a coroutine, for a caller that waits on it.
+	/// </summary>
+	public IEnumerator saveGameEnumerator()
+	{
+		SaveGame();
+		yield break;
 	}
 }

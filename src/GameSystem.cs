@@ -297,4 +297,67 @@ public class GameSystem : MonoSingleton<GameSystem>
 	{
 		return "mine_" + _type.ToString().ToLowerInvariant();
 	}
+
+	// EndGame:
+	public int m_gameCount;
+	public bool m_holdMasterHunter;
+	public bool m_rateUs;
+	public bool m_showAds;
+	/// <summary>
+	/// The rank from which a round can be revived.
+	/// </summary>
+	public int m_recoverUnlockLevel = 2;
+	/// <summary>
+	/// The fish's sprites of each map, in GameMap's order.
+	/// </summary>
+	public tk2dSpriteCollectionData[] m_fishSpriteCollections;
+
+	/// <summary>
+	/// The weapon that the player plays with.
+	/// </summary>
+	public GlobalDefination.PowerType PowerType { get; set; }
+
+	// The weapons, utilities and maps whose rank lies above _from and at or below _to: those that a
+	// level-up from _from to _to unlocks.
+	public GlobalDefination.PowerType[] CheckPowerTypeUnlockByLevelRange(int _from, int _to)
+	{
+		return System.Array.ConvertAll(System.Array.FindAll(MonoSingleton<ShopSystem>.Instance.WeaponShopItemDatas, d => d.level > _from && d.level <= _to), d => d.type);
+	}
+
+	public GlobalDefination.ShopUtility[] CheckShopUtilityTypeUnlockByLevelRange(int _from, int _to)
+	{
+		return System.Array.ConvertAll(System.Array.FindAll(MonoSingleton<ShopSystem>.Instance.UtilityShopItemDatas, d => d.level > _from && d.level <= _to), d => d.type);
+	}
+
+	public GlobalDefination.GameMap[] CheckGameMapTypeUnlockByLevelRange(int _from, int _to)
+	{
+		return System.Array.FindAll((GlobalDefination.GameMap[])System.Enum.GetValues(typeof(GlobalDefination.GameMap)), map =>
+		{
+			ShopMapData data = MonoSingleton<ShopSystem>.Instance.getMapDataFromType(map);
+			return data != null && data.level > _from && data.level <= _to;
+		});
+	}
+
+	/// <summary>
+	/// What the premium double coin multiplies a round's gold by: DOUBLE_COIN once bought, else 1.
+	/// </summary>
+	public int GetPremiumDoubleCoinValue()
+	{
+		return GameDataManager.PremiumDoubleCoin == GlobalDefination.PremiumRewardDoubleCoin.DOUBLE ? GlobalDefination.DOUBLE_COIN : 1;
+	}
+
+	public string getLeaderboardIdentifier(GlobalDefination.GameMap _map)
+	{
+		return "YOUR_" + _map + "_LEADERBOARD_ID";
+	}
+
+	public tk2dSpriteCollectionData getFishSpriteCollectionByMap(GlobalDefination.GameMap _map)
+	{
+		return m_fishSpriteCollections[(int)_map];
+	}
+
+	public bool CheckIsRecoverFeatureUnlock()
+	{
+		return GameDataManager.PlayerLevel >= m_recoverUnlockLevel;
+	}
 }

@@ -39,6 +39,7 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 
 	void onChangedMode(GlobalDefination.PlayerPlayMode _mode, bool _isBurst)
 	{
+		recordRound(_mode);
 		if(_mode == GlobalDefination.PlayerPlayMode.FINISH)
 		{
 			Singleton<BackgroundColorControl>.Instance.endGame();
@@ -78,6 +79,24 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 		else
 		{
 			cards.CreatePower();
+		}
+	}
+
+	// EndGame:
+	/// <summary>
+	/// The round's record: where the mine turns back up is the depth reached; back at the top, the
+	/// end-of-round screen opens over a map's level (the journey and the tutorial end their own way).
+	/// </summary>
+	void recordRound(GlobalDefination.PlayerPlayMode _mode)
+	{
+		if(_mode == GlobalDefination.PlayerPlayMode.FLOAT)
+		{
+			float depth = m_startPosY - MonoSingleton<PlayerControlSystem>.Instance.m_transform.localPosition.y;
+			GameDataManager.DataCurrentGame.setDepthMeterReachCurrentGame(Mathf.RoundToInt(depth / PIXEL_PER_METER));
+		}
+		else if(_mode == GlobalDefination.PlayerPlayMode.FINISH && (int)GameSystem.Instance.CurrentScene <= (int)GlobalDefination.GameScene.BLUEHOLE)
+		{
+			PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.END_GAME, GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER);
 		}
 	}
 }

@@ -152,4 +152,30 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 	{
 		m_transform.GetComponent<MineSetup>().SetBodySprite(_name);
 	}
+
+	// EndGame:
+	public int m_reviveCount;
+
+	/// <summary>
+	/// Asks the player to rate the game before going on to the scene: rating opens the store's page
+	/// and is never asked again; either answer asks no more this session.
+	/// </summary>
+	public void showRateUs(GlobalDefination.GameScene _next)
+	{
+		GameSystem.Instance.m_rateUs = true;
+		PopupAlertDialog dialog = PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.ALERT_DIALOG, GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER) as PopupAlertDialog;
+		dialog.SetTitle(Language.Get("POP_TITLE_RATE_US"));
+		dialog.SetBody(Language.Get("POP_MSG_RATE_US"));
+		dialog.SetButtonText(0, Language.Get("UI_RATE"));
+		dialog.SetButtonText(1, Language.Get("UI_LATER"));
+		dialog.m_OnButtonClicked = (int _index) =>
+		{
+			if(_index == 0)
+			{
+				PlayerPrefs.SetInt(GlobalDefination.RATE_US_PREF_KEY, 1);
+				Application.OpenURL(GlobalDefination.APP_RATE_LINK);
+			}
+		};
+		dialog.m_onCloseCallback = () => GameSystem.Instance.LoadScene(_next);
+	}
 }

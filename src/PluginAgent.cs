@@ -17,10 +17,10 @@ public class PluginAgent : MonoSingleton<PluginAgent>
 	}
 
 	/// <summary>
-	/// The button closes the box, then runs _callback. With _immediate the box comes at once in front
-	/// of the popup on screen, which comes back after it; otherwise it waits its turn.
+	/// The button closes the box, then runs _callback. With _immediate (as a phone's own box does) the box
+	/// comes at once in front of the popup on screen, which comes back after it; otherwise it waits its turn.
 	/// </summary>
-	public void callDialogBox(string _title, string _body, string _button, System.Action _callback, bool _immediate = false)
+	public void callDialogBox(string _title, string _body, string _button, System.Action _callback, bool _immediate = true)
 	{
 		PopupAlertDialog dialog = PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.ALERT_DIALOG,
 			_immediate ? GlobalDefination.PopInsertType.IMMEDIATE : GlobalDefination.PopInsertType.QUEUE,

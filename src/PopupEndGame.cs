@@ -266,9 +266,11 @@ public class PopupEndGame : PopupBase
 
             if (m_skipAnimation)
             {
-                // Setting both ends to the same value makes the number jump there without rolling.
+                // Setting both ends to the same value and committing makes the number jump there
+                // without rolling.
                 m_totalScoreTextTween.m_fromNumber = _rankScore;
                 m_totalScoreTextTween.m_toNumber = _rankScore;
+                m_totalScoreTextTween.Commit();
             }
             else
             {
@@ -293,6 +295,7 @@ public class PopupEndGame : PopupBase
             {
                 m_totalScoreTextTween.m_fromNumber = _gameScore;
                 m_totalScoreTextTween.m_toNumber = _gameScore;
+                m_totalScoreTextTween.Commit();
             }
             else
             {
@@ -701,9 +704,11 @@ public class PopupEndGame : PopupBase
     {
         if (m_skipAnimation)
         {
-            // When skipping, both ends are set so the reward number jumps instead of counting.
+            // When skipping, both ends are set and committed so the reward number jumps instead of
+            // counting.
             m_rewardText.GetComponent<tk2dTextNumberTween>().m_toNumber = m_totalRewardEarnThisGame;
             m_rewardText.GetComponent<tk2dTextNumberTween>().m_fromNumber = m_totalRewardEarnThisGame;
+            m_rewardText.GetComponent<tk2dTextNumberTween>().Commit();
         }
         else
             m_rewardText.GetComponent<tk2dTextNumberTween>().m_toNumber = m_totalRewardEarnThisGame;

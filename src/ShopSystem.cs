@@ -197,4 +197,20 @@ public class ShopSystem : MonoSingleton<ShopSystem>
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_IAP_SUCCESS);
 		return cards;
 	}
+
+	// EndGame:
+	private ShopWeaponData[] m_weaponDatas;
+
+	/// <summary>
+	/// The weapons (the rank that unlocks each, and its prices), read on first use.
+	/// </summary>
+	public ShopWeaponData[] WeaponShopItemDatas
+	{
+		get
+		{
+			if(m_weaponDatas == null)
+				m_weaponDatas = load<ShopWeaponData>("weapon");
+			return m_weaponDatas;
+		}
+	}
 }

@@ -111,15 +111,15 @@ public class CollectionTests : GameTest
 	public void EndButtonCountsTheNewFishAndShowsTheZoneRewardWhenTheSetIsComplete()
 	{
 		Exec("FishManager.addFishKill z1_C_001S");
-		GameSystem.Instance.LoadScene(GameScene.COLLECTION);
+		GameSystem.Instance.LoadScene(GameScene.CORALBAY);
 		Run(0.1f);
+		foreach (string name in Fish.getZoneFishData(GameMap.CORALBAY).Keys) Exec("call GameDataManager.DataCurrentGame.addFishKill " + name);
+		Exec("WallWeapon.OnTriggerEnter Mine");
+		Run(0.2f);
 		var button = Find<EndUICollectionButton>("EndUICollection");
 		Assert.Equal("1/7", button.m_textMesh.FormattedText);
 		Assert.EndsWith("takes no touch now\n", Exec("tap EndUICollection"));
-		KillAll(GameMap.CORALBAY);
-		Exec("EndUICollection.Count");
-		Run(0.4f);
-		Assert.Equal("3/7", button.m_textMesh.FormattedText);
+		for (int i = 0; i < 600 && button.m_textMesh.FormattedText != "3/7"; i++) EngineHost.Step();
 		Assert.InRange(button.m_progressBar.ClipRect.width, 0.42f, 0.43f);
 		Run(1.8f);
 		var complete = Object.FindObjectOfType<UnlockZoneComplete>();

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (an ad service that can't be had here): ads with an ad unit id
-// load on the next frame; a shown interstitial is closed by its viewer on the frame after; a shown
-// rewarded video plays to its end, rewards, then closes. Nothing is displayed.
+// load on the next frame, none while offline; a shown interstitial is closed by its viewer on the frame
+// after; a shown rewarded video plays to its end, rewards, then closes. Nothing is displayed.
 using System;
 using UnityEngine;
 
@@ -35,14 +35,14 @@ namespace GoogleMobileAds.Api
 	public abstract class Ad
 	{
 		protected string m_adUnitId;
-		public bool Loaded { get; private set; }
+		public bool Loaded { get; protected set; }
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
 		protected void Load(string adUnitId)
 		{
 			m_adUnitId = adUnitId;
-			if (string.IsNullOrEmpty(adUnitId)) return;
+			if (string.IsNullOrEmpty(adUnitId) || Application.internetReachability == NetworkReachability.NotReachable) return;
 			EngineHost.Post(() => { Loaded = true; if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
 		}
 
@@ -87,6 +87,8 @@ namespace GoogleMobileAds.Api
 	public class RewardBasedVideoAd : Ad
 	{
 		static RewardBasedVideoAd s_instance;
+		// A fresh start has no video loaded.
+		static RewardBasedVideoAd() { EngineHost.Resetting += () => { if (s_instance != null) s_instance.Loaded = false; }; }
 		public static RewardBasedVideoAd Instance { get { return s_instance ?? (s_instance = new RewardBasedVideoAd()); } }
 
 		public event EventHandler<Reward> OnAdRewarded;
