@@ -112,4 +112,14 @@ public class GameSave
 		PopupSystem.Instance.TerminateAllPop();
 		GameSystem.Instance.LoadScene(GameSystem.Instance.CurrentScene);
 	}
+
+	// EndGame:
+	/// <summary>
+	/// SaveGame as a coroutine, for a caller that waits on it.
+	/// </summary>
+	public IEnumerator saveGameEnumerator()
+	{
+		SaveGame();
+		yield break;
+	}
 }
