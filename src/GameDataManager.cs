@@ -26,7 +26,6 @@ public class GameDataManager
 	[Serializable]
 	public class SaveData
 	{
-		public string m_version = GlobalDefination.DATA_VERSION_NUMBER;
 		public int m_gold = Util.encryptInt(0);
 		public int m_gem = Util.encryptInt(0);
 		public int m_playerLevel = 1;
@@ -64,11 +63,6 @@ public class GameDataManager
 			}
 			return m_data;
 		}
-	}
-
-	public static bool IsLoaded
-	{
-		get { return m_data != null; }
 	}
 
 	public static void Load()

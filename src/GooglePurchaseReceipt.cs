@@ -4,7 +4,6 @@
 /// </summary>
 public class GooglePurchaseReceipt
 {
-	public string Store;
 	public string TransactionID;
 	public string Payload;
 }

@@ -38,11 +38,6 @@ public class ISec
 		}
 	}
 
-	public string EncryptS(string _text)
-	{
-		return Convert.ToBase64String(Encrypt(_text));
-	}
-
 	/// <summary>
 	/// False, with an empty result, for data that this key did not encrypt.
 	/// </summary>

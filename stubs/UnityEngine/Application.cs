@@ -32,7 +32,6 @@ namespace UnityEngine
 		}
 
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		public static NetworkReachability internetReachability
 		{
@@ -45,9 +44,7 @@ namespace UnityEngine
 
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static int targetFrameRate = 60;
-		public static string version { get { return "1.0"; } }
 
 		// The last address that the game asked to open; nothing is opened here.
 		public static string lastOpenedURL { get; private set; }
@@ -65,7 +62,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 960; } }
-		public static float dpi { get { return 320f; } }
 	}
 
 	// The host sets what the finger does in a frame.

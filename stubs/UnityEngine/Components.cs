@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
 		Material m_material;
 		public Material sharedMaterial;
 
@@ -79,9 +78,7 @@ namespace UnityEngine
 	// An orthographic camera looking down +z at the screen that Screen describes.
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 
 		public static Camera main
 		{
@@ -93,8 +90,6 @@ namespace UnityEngine
 		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
 
 		float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
 
@@ -136,18 +131,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
 		public float volume = 1f;
-		public bool playOnAwake;
 		public bool isPlaying { get; private set; }
 		public bool isPaused { get; private set; }
 		public AudioClip lastOneShot { get; private set; }

@@ -29,7 +29,6 @@ namespace UnityEngine
 		internal static void Reload() { s_values = null; }
 
 		public static void SetInt(string key, int value) { Values[key] = (long)value; }
-		public static void SetFloat(string key, float value) { Values[key] = (double)value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 
 		public static int GetInt(string key, int defaultValue = 0)
@@ -38,21 +37,12 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is long l ? (int)l : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is double d ? (float)d : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue;
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{

@@ -26,7 +26,6 @@ namespace UnityEngine
 		readonly byte[] m_bytes;
 		public TextAsset(byte[] bytes) { m_bytes = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return m_bytes; } }
 	}
 
 	public class Texture : Object
