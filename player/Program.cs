@@ -14,9 +14,10 @@ namespace Player
 	///   tap Object            a finger taps the object's tk2d UI item: it is pressed, held 0.1 s and
 	///                         lifted, so the item's events and messages go out as on a phone
 	///   set Object.member V   sets a public field or property of the object's script to V
-	///   call Object.Method [arg]
-	///                         calls the method of the object's script directly, active or not; set and
-	///                         call also reach a class's static data (GameDataManager.DataCurrentGame)
+	///   call Object.Method [arg ...]
+	///                         calls the method of the object's script directly, active or not, with one
+	///                         argument a parameter ("a quoted one" holds spaces, a,b,c fills an array);
+	///                         set and call also reach a class's static data (GameDataManager.DataCurrentGame)
 	///   press Label           a finger presses the immediate-mode GUI button with that label (a
 	///                         demo screen's); the button answers on the next frame
 	///   load Scene            loads a scene by its name, as the engine does (a plugin's demo screen)
@@ -92,6 +93,7 @@ namespace Player
 			string objectName = parts[0].Substring(0, dot), member = parts[0].Substring(dot + 1);
 			string arg = parts.Length > 1 ? parts[1].Trim() : null;
 			if (set && arg == null) return "set needs a value\n";
+			string[] args = arg == null ? new string[0] : set ? new[] { arg } : System.Text.RegularExpressions.Regex.Matches(arg, "\"([^\"]*)\"|\\S+").Select(a => a.Groups[1].Success ? a.Groups[1].Value : a.Value).ToArray();
 			Transform found = EngineHost.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).FirstOrDefault(t => t.name == objectName);
 			var targets = found != null ? found.GetComponents<MonoBehaviour>().Select(b => (b.GetType(), (object)b)).ToArray() : StaticPath(objectName);
 			if (targets == null) return "No object named " + objectName + "\n";
@@ -101,11 +103,12 @@ namespace Player
 				{
 					FieldInfo f = type.GetField(member);
 					PropertyInfo p = type.GetProperty(member);
-					MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == member);
+					MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(x => x.Name == member)
+						.OrderBy(x => x.GetParameters().Length >= args.Length && x.GetParameters().Count(q => !q.HasDefaultValue) <= args.Length ? 0 : 1).FirstOrDefault();
 					if (set && f != null) f.SetValue(c, Parse(arg, f.FieldType));
 					else if (set && p != null && p.CanWrite) p.SetValue(c, Parse(arg, p.PropertyType));
 					else if (!set && m != null)
-						m.Invoke(c, m.GetParameters().Select((q, i) => i == 0 && arg != null ? Parse(arg, q.ParameterType) : q.HasDefaultValue ? q.DefaultValue : null).ToArray());
+						m.Invoke(c, m.GetParameters().Select((q, i) => i < args.Length ? Parse(args[i], q.ParameterType) : q.HasDefaultValue ? q.DefaultValue : null).ToArray());
 					else continue;
 					return string.Empty;
 				}
@@ -138,6 +141,13 @@ namespace Player
 
 		static object Parse(string s, Type type)
 		{
+			if (type.IsArray)
+			{
+				string[] items = s.Split(',');
+				Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+				for (int i = 0; i < items.Length; i++) array.SetValue(Parse(items[i], type.GetElementType()), i);
+				return array;
+			}
 			return type.IsEnum ? Enum.Parse(type, s, true) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 

@@ -2,8 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// A count badge on a button: updateStatus shows it with its number, or hides it at zero. It pops in
-/// when it appears. m_selection is the shop page that the button leads to.
+/// A count badge on a button: updateStatus shows it with its number, or hides it at zero; it runs
+/// whenever the badge becomes active. It pops in when it appears. m_selection is the shop page that
+/// the button leads to.
 /// </summary>
 public abstract class BadgeManager : MonoBehaviour
 {
@@ -14,6 +15,14 @@ public abstract class BadgeManager : MonoBehaviour
 	public GlobalDefination.ShopSelectionPage m_selection = GlobalDefination.ShopSelectionPage.NONE;
 
 	public abstract void updateStatus();
+
+	/// <summary>
+	/// The badge counts again each time its screen shows it.
+	/// </summary>
+	void OnEnable()
+	{
+		updateStatus();
+	}
 
 	/// <summary>
 	/// Grows the badge from nothing, a little past its size and back, in POP_TIME.

@@ -34,12 +34,33 @@ public class GServiceBase
         resetLogin();
     }
 
-    public virtual void setupClient() { }
+    /// <summary>
+    /// On iOS the service hears iCloud's key-value store change on other devices.
+    /// </summary>
+    public virtual void setupClient()
+    {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            iCloudAgent.Instance.ExternalChanges = onICloudChanged;
+            UnityEngine.Object.DontDestroyOnLoad(iCloudAgent.Instance.gameObject);
+        }
+    }
+
+    // The values come as text, as the demo screen shows them.
+    void onICloudChanged(iCloudExternalChange _change)
+    {
+        if (null == m_oniCloudDataExternalChanged) { return; }
+
+        iCloudDataChanged _data = new iCloudDataChanged();
+        _data.Reason = _change.Reason;
+        _data.ChangedValues = Array.ConvertAll(_change.ChangedKeyValues, (iCloudKeyValueChange _c) => new iCloudString() { key = _c.Key, newValue = (null == _c.NewValue) ? null : _c.NewValue.ToString() });
+        m_oniCloudDataExternalChanged(_data);
+    }
 
     public event Action<IAchievement[]> m_onAchievementLoaded;
 
     /// <summary>
-    /// Raised by the platform service that hears iCloud's key-value store change on other devices.
+    /// Raised on iOS when iCloud's key-value store changes on other devices (setupClient).
     /// </summary>
     public event Action<iCloudDataChanged> m_oniCloudDataExternalChanged;
 

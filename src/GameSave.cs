@@ -12,6 +12,7 @@ public class GameSave
 	{
 		GameDataManager.saveCards();
 		GameDataManager.Save();
+		uploadSynced();
 	}
 
 	// InGame: copies of the player's data kept with the Play Games account (a saved game) and with the
@@ -65,10 +66,33 @@ public class GameSave
 			synced(_source, local);
 			return false;
 		}
+		PlayerPrefs.SetString(SYNCED_KEY + _source, string.Empty);
 		m_foundData = _cloud;
 		m_foundSource = _source;
 		m_foundUpload = _upload;
 		return true;
+	}
+
+	// While signed in, a copy that holds this device's data (a sign-in's check put it there or loaded
+	// it) follows each save.
+	private void uploadSynced()
+	{
+		string local = GameDataManager.getSaveText();
+		if(isSynced("FB") && FB.IsLoggedIn)
+		{
+			PFAgent.Instance.SaveUserData(GlobalDefination.SAVE_DATA, local, null);
+			synced("FB", local);
+		}
+		if(isSynced("GPG") && GameAgent.getIsInitialized() && GameAgent.Instance.getIsAuthenticated())
+		{
+			GameAgent.Instance.saveCloudData(CLOUD_KEY, local);
+			synced("GPG", local);
+		}
+	}
+
+	private static bool isSynced(string _source)
+	{
+		return PlayerPrefs.GetString(SYNCED_KEY + _source, string.Empty) != string.Empty;
 	}
 
 	private static void synced(string _source, string _data)

@@ -87,11 +87,11 @@ public class JourneySystem : MonoSingleton<JourneySystem>
 	}
 
 	/// <summary>
-	/// After a Facebook login: the friends' list is to come from FBAgent.Instance.FriendListIdsIncludeMe,
-	/// which is not in this build yet.
+	/// After a Facebook login: the ids of the friends fetched so far, with the player's own.
 	/// </summary>
 	public void checkFacebookFriendList()
 	{
+		m_friendIds = new List<string>(FBAgent.Instance.FriendListIdsIncludeMe);
 	}
 
 	public void onFBLogout()

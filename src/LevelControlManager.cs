@@ -101,7 +101,8 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 	// EndGame:
 	/// <summary>
 	/// The round's record: where the mine turns back up is the depth reached; back at the top, the
-	/// end-of-round screen opens over a map's level (the journey and the tutorial end their own way).
+	/// end-of-round screen opens over a map's level, and a journey round's score is kept as its level's
+	/// best when it beats it (the journey and the tutorial end their own way).
 	/// </summary>
 	void recordRound(GlobalDefination.PlayerPlayMode _mode)
 	{
@@ -113,6 +114,11 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 		else if(_mode == GlobalDefination.PlayerPlayMode.FINISH && (int)GameSystem.Instance.CurrentScene <= (int)GlobalDefination.GameScene.BLUEHOLE)
 		{
 			PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.END_GAME, GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER);
+		}
+		else if(_mode == GlobalDefination.PlayerPlayMode.FINISH && GameSystem.Instance.CurrentScene == GlobalDefination.GameScene.JOURNEY)
+		{
+			MonoSingleton<JourneySystem>.Instance.setBestScore(MonoSingleton<JourneySystem>.Instance.CurrentLevel, GameDataManager.DataCurrentGame.GameScoreCurrentGame,
+				GameSystem.Instance.PowerType, (string[])MonoSingleton<CardSystem>.Instance.m_usedCards.Clone());
 		}
 	}
 }

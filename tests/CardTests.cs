@@ -160,14 +160,14 @@ public class CardTests : GameTest
 	[Fact]
 	public void BadgeCountsTheNewCardsAndPopsInWhenItAppears()
 	{
-		var badge = Find<PowerCardBadgeManager>("CardBadge");
-		badge.updateStatus();
-		Assert.False(badge.m_badgeObj.activeSelf);
+		Assert.False(Find<PowerCardBadgeManager>("CardBadge").m_badgeObj.activeSelf);
 		Cards.addCardAmount("P_a_01", 3);
 		Cards.addCardAmount("P_b_01", 1);
 		Cards.addCardAmount("P_c_01", 1);
 		Cards.useCards(new[] { "-1", "P_c_01", "-1", "-1", "-1" }, false);
-		badge.updateStatus();
+		GameSystem.Instance.LoadScene(GameScene.MAIN_MENU);
+		Run(1 / 60f);
+		var badge = Find<PowerCardBadgeManager>("CardBadge");
 		Assert.Equal("2", badge.m_badgeText.text);
 		Assert.InRange(badge.m_badgeObj.transform.localScale.x, 0f, 0.1f);
 		Run(0.15f);

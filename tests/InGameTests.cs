@@ -226,6 +226,50 @@ public class InGameTests : GameTest
 	}
 
 	[Fact]
+	public void ANewInstallLoadsTheFacebookCopyWithItsLoginBonusAlreadyPaid()
+	{
+		Tap("SettingsButton");
+		Run(0.6f);
+		Tap("FacebookLoginButton");
+		Run(1f);
+		Application.Quit();
+		foreach (string file in new[] { "playerprefs.json", "facebook_session.json", "parse-current-user.json" }) File.Delete(Path.Combine(m_dataPath, file));
+		Player.SceneBuilder.Start();
+		Tap("SettingsButton");
+		Run(0.6f);
+		Tap("FacebookLoginButton");
+		Run(1f);
+		Tap("DialogButton1");
+		Run(3f);
+		Assert.Equal(2000, GameDataManager.GoldEarnBank);
+		Assert.True(GameDataManager.getIsFreeGoldGive(FreeGoldType.FB_LOGIN));
+	}
+
+	[Fact]
+	public void SettingsShareInvitesTheFriendsListedInTheDataFolder()
+	{
+		File.WriteAllText(Facebook.Unity.FB.FriendsFile, "{\"2001\": \"Ann\", \"2002\": \"Bob\"}");
+		Tap("SettingsButton");
+		Run(0.6f);
+		Tap("FacebookLoginButton");
+		Run(1f);
+		JourneySystem.Instance.checkFacebookFriendList();
+		var friendIds = typeof(JourneySystem).GetField("m_friendIds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Assert.Equal(new[] { Facebook.Unity.FB.UserId, "2001", "2002" }, (System.Collections.Generic.List<string>)friendIds.GetValue(JourneySystem.Instance));
+
+		var log = new StringWriter();
+		TextWriter error = Console.Error;
+		Console.SetError(log);
+		try
+		{
+			Tap("ShareButton");
+			Run(0.2f);
+		}
+		finally { Console.SetError(error); }
+		Assert.Contains("sent to 2 friends", log.ToString());
+	}
+
+	[Fact]
 	public void GooglePlayPopupSignsInAndOutAndItsScreensWaitForTheSignIn()
 	{
 		Tap("GooglePlayButton");

@@ -80,21 +80,31 @@ public class JourneyTests : GameTest
 		Assert.Equal(0.5f, pass.m_spriteType.scale.x, 3);
 	}
 
-	[Fact]
-	public void BestScoreIsKeptWhenBeatenAndShownWithItsCards()
+	// A journey round with the typed score and cards, played until the mine is back at the top.
+	static void PlayRound(int level, long score, string cards)
 	{
-		string[] cards = { "card_a", "-1", "card_b" };
-		Assert.True(JourneySystem.Instance.setBestScore(3, 12000, PowerType.SAW, cards));
-		Assert.False(JourneySystem.Instance.setBestScore(3, 9000, PowerType.SPIKE, null));
-		Assert.True(JourneySystem.Instance.setBestScore(3, 15000, PowerType.SAW, cards));
+		Assert.Equal(string.Empty, Player.Program.Execute("call CardSystem.useCards " + cards + " true"));
+		PlayLevel(level);
+		GameDataManager.DataCurrentGame.setGameScoreCurrentGame(score);
+		Player.Program.Execute("WallWeapon.OnTriggerEnter Mine");
+		Run(15f);
+	}
+
+	[Fact]
+	public void BestScoreIsKeptWhenARoundBeatsItAndShownWithItsCards()
+	{
+		foreach (string card in new[] { "P_a_01", "P_c_01" }) CardSystem.Instance.addCardAmount(card, 2);
+		PlayRound(3, 12000, "-1,P_a_01,-1,P_c_01,-1");
+		Assert.Equal(1, CardSystem.Instance.getCardAmount("P_a_01"));
+		PlayRound(3, 9000, "-1,-1,-1,P_c_01,-1");
 		Restart();
 
 		HighScoreItem best = PlayLevel(3).m_highScores.m_highScore;
 		Assert.Equal("Level 3", JourneyManager.Instance.m_highScores.m_txtLvl.text);
-		Assert.Equal(new[] { "15,000", "Saw", DateTime.Now.ToString("yyyy-MM-dd") }, new[] { best.m_txtScore.text, best.m_txtWeapon.text, best.m_txtDate.text });
+		Assert.Equal(new[] { "12,000", "Spike", DateTime.Now.ToString("yyyy-MM-dd") }, new[] { best.m_txtScore.text, best.m_txtWeapon.text, best.m_txtDate.text });
 		tk2dBaseSprite[] slots = best.m_cards.m_cards;
-		Assert.Equal(new[] { true, false, true, false, false }, Array.ConvertAll(slots, s => s.gameObject.activeSelf));
-		Assert.Equal("card_b", slots[2].CurrentSprite.name);
+		Assert.Equal(new[] { false, true, false, true, false }, Array.ConvertAll(slots, s => s.gameObject.activeSelf));
+		Assert.Equal("P_c_01", slots[3].CurrentSprite.name);
 
 		// A level without one shows the empty row.
 		best = PlayLevel(4).m_highScores.m_highScore;

@@ -64,8 +64,8 @@ public class SocialTests : GameTest
 		Run(0.2f);
 		Assert.Equal((false, 0), (sent.Value, count));
 
-		for (int i = 0; i < 30; i++) FB.Friends["f" + i] = "Friend " + i;
-		fb.PostToFeedImg("Fish", "A big catch", "Hunter", "https://example.com/p.png", "https://example.com/game");
+		File.WriteAllText(FB.FriendsFile, Newtonsoft.Json.JsonConvert.SerializeObject(Enumerable.Range(0, 30).ToDictionary(i => "f" + i, i => "Friend " + i)));
+		Player.Program.Execute("call Plugins.PostToFeedImg Fish \"A big catch\" Hunter https://example.com/p.png https://example.com/game");
 		Run(0.2f);
 		Assert.Equal(new[] { "Fish: https://example.com/game" }, FB.SharedFeed);
 		Assert.False(fb.isFBMeGet);
@@ -226,13 +226,16 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void ICloudTellsItsListenerOfChangesFromOtherDevices()
+	public void ICloudChangesFromOtherDevicesReachTheDemoOnIOS()
 	{
-		iCloudExternalChange heard = null;
-		iCloudAgent.Instance.ExternalChanges = c => heard = c;
-		GameObject.Find("iCloudAgent").SendMessage("KeyValueStoreDidChangeExternally", "3.1.4.3.5.coinHello");
-		Assert.Equal(iCloudChangeReason.iCloudAccountChange, heard.Reason);
-		Assert.Equal("coin", heard.ChangedKeyValues.Single().Key);
-		Assert.Equal("Hello", heard.ChangedKeyValues.Single().NewValue);
+		Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+		try
+		{
+			var demo = OpenDemo();
+			Player.Program.Execute("iCloudAgent.KeyValueStoreDidChangeExternally 3.1.4.3.5.coinHello");
+			Assert.Equal("Account Change: [iCloudString] [key:coin] [new:Hello]", demo.m_uiMsg.text);
+			Assert.Equal("Hello", demo.m_uiSaveData.text);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
 	}
 }

@@ -1,8 +1,9 @@
 // Stand-in for the Facebook SDK for Unity (a sign-in service that can't be had here): a stand-in user
 // (no real account) signs in with the read permissions asked; every answer comes on a later frame;
-// the Graph API answers from the stand-in's own data (the user, the friends that a test gives, blank
-// pictures of the size asked) and pages the friends 25 at a time, the next page served through WWW;
-// an app request goes to those friends and a feed share is kept. The session lasts to the next run,
+// the Graph API answers from the stand-in's own data (the user, the friends listed in
+// facebook_friends.json under the data folder, blank pictures of the size asked) and pages the friends
+// 25 at a time, the next page served through WWW; an app request goes to those friends and a feed share
+// is kept; both are logged. The session lasts to the next run,
 // in a file under the data folder. Offline, the calls fail.
 using System;
 using System.Collections.Generic;
@@ -66,8 +67,11 @@ namespace Facebook.Unity
 		const int PageSize = 25;
 		static readonly TimeSpan s_tokenLife = TimeSpan.FromDays(60);
 
-		// The stand-in user's friends (id, name): none unless a test gives some.
-		public static readonly Dictionary<string, string> Friends = new Dictionary<string, string>();
+		// The stand-in user's friends, read from facebook_friends.json in the data folder: {"id": "name", ...}.
+		static Dictionary<string, string> Friends
+		{
+			get { return File.Exists(FriendsFile) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FriendsFile)) : new Dictionary<string, string>(); }
+		}
 		// The feed shares made: "name: link".
 		public static readonly List<string> SharedFeed = new List<string>();
 
@@ -76,11 +80,12 @@ namespace Facebook.Unity
 
 		static FB()
 		{
-			EngineHost.Resetting += () => { IsInitialized = false; AccessToken.CurrentAccessToken = null; Friends.Clear(); SharedFeed.Clear(); };
+			EngineHost.Resetting += () => { IsInitialized = false; AccessToken.CurrentAccessToken = null; SharedFeed.Clear(); };
 			WWW.Serve("graph.facebook.com", uri => IsLoggedIn && uri.AbsolutePath == "/me/friends" ? FriendsPage(int.Parse(uri.Query.Split('=').Last())).ToString() : null);
 		}
 
 		static string SessionFile { get { return Path.Combine(Application.persistentDataPath, "facebook_session.json"); } }
+		public static string FriendsFile { get { return Path.Combine(Application.persistentDataPath, "facebook_friends.json"); } }
 		static bool Offline { get { return Application.internetReachability == NetworkReachability.NotReachable; } }
 
 		static void Answer<T>(FacebookDelegate<T> callback, Func<Result> result) where T : IResult
@@ -129,6 +134,7 @@ namespace Facebook.Unity
 			{
 				if (!IsLoggedIn) return NeedLogin();
 				SharedFeed.Add(linkName + ": " + link);
+				Debug.Log("Facebook: shared to the feed: " + SharedFeed.Last());
 				return new Result();
 			});
 		}
@@ -136,7 +142,12 @@ namespace Facebook.Unity
 		// The player picks every friend in the request dialog; with none to pick, the dialog is cancelled.
 		public static void AppRequest(string message, IEnumerable<object> filters = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
-			Answer(callback, () => !IsLoggedIn ? NeedLogin() : new Result { To = Friends.Count > 0 ? Friends.Keys.ToList() : null });
+			Answer(callback, () =>
+			{
+				if (!IsLoggedIn) return NeedLogin();
+				Debug.Log("Facebook: app request \"" + title + "\" sent to " + Friends.Count + " friends");
+				return new Result { To = Friends.Count > 0 ? Friends.Keys.ToList() : null };
+			});
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
@@ -160,11 +171,12 @@ namespace Facebook.Unity
 		// A page of friends from offset, with the address of the next page while more remain.
 		static JObject FriendsPage(int offset)
 		{
-			var page = Friends.Skip(offset).Take(PageSize).ToList();
+			var friends = Friends;
+			var page = friends.Skip(offset).Take(PageSize).ToList();
 			var json = new JObject { ["data"] = new JArray(page.Select(f => new JObject { ["name"] = f.Value, ["id"] = f.Key })) };
 			if (page.Count == 0) return json;
 			var paging = new JObject { ["cursors"] = new JObject { ["before"] = offset.ToString(), ["after"] = (offset + page.Count).ToString() } };
-			if (offset + page.Count < Friends.Count) paging["next"] = "https://graph.facebook.com/me/friends?fields=name,id&limit=" + PageSize + "&offset=" + (offset + page.Count);
+			if (offset + page.Count < friends.Count) paging["next"] = "https://graph.facebook.com/me/friends?fields=name,id&limit=" + PageSize + "&offset=" + (offset + page.Count);
 			json["paging"] = paging;
 			return json;
 		}
