@@ -3,7 +3,6 @@
 /// </summary>
 public enum LoopAudio
 {
-	SFX_LOOP_ITEM_ARM,
 	SFX_LOOP_ITEM_ELEC,
 	SFX_LOOP_TEXT,
 	SFX_LOOP_WEAPON_SAW

@@ -4,23 +4,12 @@
 /// </summary>
 public class ObjectIdentity
 {
-	public static readonly ObjectIdentity FISH = new ObjectIdentity("FISH");
-	public static readonly ObjectIdentity ITEM = new ObjectIdentity("ITEM");
-	public static readonly ObjectIdentity OBSTACLE = new ObjectIdentity("OBSTACLE");
 	/// <summary>
 	/// The player's mine, which hooks the fish.
 	/// </summary>
-	public static readonly ObjectIdentity FISHING_HOOK = new ObjectIdentity("FISHING_HOOK");
+	public static readonly ObjectIdentity FISHING_HOOK = new ObjectIdentity();
 
-	private readonly string m_name;
-
-	private ObjectIdentity(string _name)
+	private ObjectIdentity()
 	{
-		m_name = _name;
-	}
-
-	public override string ToString()
-	{
-		return m_name;
 	}
 }

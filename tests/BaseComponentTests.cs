@@ -118,7 +118,7 @@ public class BaseComponentTests : GameTest
 	public void WaterSurfaceRipplesFromTheMiddleOnATap()
 	{
 		var mesh = Find<MeshFilter>("WaterSurface").mesh;
-		Input.Tap(Vector3.zero);
+		Input.Tap();
 		Run(0.1f);
 		Vector3[] v = mesh.vertices;
 		Assert.NotEqual(1f, v[9 + 4].y);

@@ -68,11 +68,9 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static int s_downFrame = -1;
-		public static Vector3 mousePosition;
 
-		public static void Tap(Vector3 screenPosition)
+		public static void Tap()
 		{
-			mousePosition = screenPosition;
 			s_downFrame = Time.frameCount + 1;
 		}
 

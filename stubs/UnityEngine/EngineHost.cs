@@ -335,12 +335,12 @@ namespace UnityEngine
 			co.m_done = true;
 		}
 
-		// Invoke and InvokeRepeating on scaled time.
-		class InvokeCall { public MonoBehaviour owner; public string name; public float due, repeat; }
+		// Invoke on scaled time.
+		class InvokeCall { public MonoBehaviour owner; public string name; public float due; }
 
-		internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float time)
 		{
-			s_invokes.Add(new InvokeCall { owner = owner, name = name, due = Time.time + time, repeat = repeat });
+			s_invokes.Add(new InvokeCall { owner = owner, name = name, due = Time.time + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string name) { s_invokes.RemoveAll(i => i.owner == owner && (name == null || i.name == name)); }
@@ -352,8 +352,7 @@ namespace UnityEngine
 			{
 				if (!s_invokes.Contains(call) || call.due > Time.time) continue;
 				if (call.owner.m_destroyed) { s_invokes.Remove(call); continue; }
-				if (call.repeat > 0f) call.due += call.repeat;
-				else s_invokes.Remove(call);
+				s_invokes.Remove(call);
 				var m = FindMethod(call.owner.GetType(), call.name);
 				if (m != null) Invoke(call.owner, m, null);
 				else Debug.LogError("Trying to Invoke method: " + call.owner.GetType().Name + "." + call.name + " couldn't be called.");

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float fixedDeltaTime { get { return EngineHost.FrameTime; } }
 		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame()

@@ -32,18 +32,15 @@ public static class tk2dUITime
 
 public class tk2dUIItem : MonoBehaviour
 {
-	// Each event also sends its method name, if one is given, to sendMessageTarget, with this item.
+	// A click also sends its method name, if one is given, to sendMessageTarget, with this item.
 	[SerializeField] GameObject _sendMessageTarget;
-	public string SendMessageOnDownMethodName = string.Empty;
-	public string SendMessageOnUpMethodName = string.Empty;
 	public string SendMessageOnClickMethodName = string.Empty;
-	public string SendMessageOnReleaseMethodName = string.Empty;
 
 	// What the editor's collider fitting leaves out and takes in besides the item's own meshes.
 	public Transform[] editorIgnoreBounds = new Transform[0];
 	public Transform[] editorExtraBounds = new Transform[0];
 
-	public event Action OnDown, OnUp, OnClick, OnRelease;
+	public event Action OnDown, OnUp, OnRelease;
 
 	public GameObject sendMessageTarget { get { return _sendMessageTarget; } set { _sendMessageTarget = value; } }
 	public bool IsPressed { get; private set; }
@@ -51,7 +48,7 @@ public class tk2dUIItem : MonoBehaviour
 	public void Press()
 	{
 		IsPressed = true;
-		Raise(OnDown, SendMessageOnDownMethodName);
+		if (OnDown != null) OnDown();
 	}
 
 	// The finger lifts over the item: up, then click, then release.
@@ -59,21 +56,15 @@ public class tk2dUIItem : MonoBehaviour
 	{
 		if (!IsPressed) return;
 		IsPressed = false;
-		Raise(OnUp, SendMessageOnUpMethodName);
-		Raise(OnClick, SendMessageOnClickMethodName);
-		Raise(OnRelease, SendMessageOnReleaseMethodName);
+		if (OnUp != null) OnUp();
+		if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName)) sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this, SendMessageOptions.RequireReceiver);
+		if (OnRelease != null) OnRelease();
 	}
 
 	public void SimulateClick()
 	{
 		Press();
 		Release();
-	}
-
-	void Raise(Action e, string methodName)
-	{
-		if (e != null) e();
-		if (sendMessageTarget != null && !string.IsNullOrEmpty(methodName)) sendMessageTarget.SendMessage(methodName, this, SendMessageOptions.RequireReceiver);
 	}
 
 	void OnDisable() { IsPressed = false; }

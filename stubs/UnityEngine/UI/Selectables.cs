@@ -12,7 +12,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{
