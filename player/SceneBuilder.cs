@@ -157,7 +157,7 @@ namespace Player
 			UISprites = EngineHost.CreateAsset("UISprites", typeof(tk2dSpriteCollectionData)).GetComponent<tk2dSpriteCollectionData>();
 			UISprites.spriteDefinitions = new[]
 			{
-				Sprite("ui_btn_play", 200, 80), Sprite("ui_icon_hint", 48, 48), Sprite("ui_btn_music", 64, 64), Sprite("ui_icon_off", 64, 64),
+				Sprite("ui_btn_play", 200, 80), Sprite("ui_icon_hint", 48, 48),
 				Sprite("ui_badge_appstore", 120, 40), Sprite("ui_badge_googleplay", 120, 40), Sprite("ui_card_frame", 100, 140),
 				Sprite("ui_shop_row", 500, 120), Sprite("ui_btn_buy", 120, 60),
 			};
@@ -169,12 +169,6 @@ namespace Player
 			uiCamera.AddComponent<tk2dUIManager>();
 
 			Transform top = Anchor("UIAnchorTop", TextAnchor.UpperCenter);
-			Part<tk2dToggleButton>("MusicToggle", top, new Vector3(-200f, -60f, 0f), t =>
-			{
-				t.gameObject.AddComponent<tk2dSprite>().SetSprite(UISprites, "ui_btn_music");
-				t.m_object = Part<tk2dSprite>("MusicOff", t.transform, Vector3.zero, s => s.SetSprite(UISprites, "ui_icon_off")).gameObject;
-				t.m_object.SetActive(false);
-			});
 			Part<tk2dOSToogleSprite>("StoreBadge", top, new Vector3(200f, -60f, 0f), b =>
 			{
 				b.m_sprite = b.gameObject.AddComponent<tk2dSprite>();

@@ -56,7 +56,6 @@ public class CardPassiveAbsorberLight : MonoBehaviour
             }
             else
             {
-                m_light.color = Color.white;
                 onLightOn();
             }
         }

@@ -113,14 +113,12 @@ public class PlayerLevelToolkit : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The zone's unlock screen (UnlockZone) takes the map by message, as it is not in this build yet.
-	/// </summary>
 	public void showMapsUnlock(GlobalDefination.GameMap[] _maps)
 	{
 		foreach(GlobalDefination.GameMap map in _maps)
 		{
-			UnlockSystem.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_ZONE, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER).SendMessage("SetUnlockZone", map);
+			UnlockZone pop = UnlockSystem.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_ZONE, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockZone;
+			pop.SetUnlockZone(map);
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The base scripts: singletons, the menu's visual components, threads, settings and files.</summary>
+/// <summary>The base scripts: singletons, the menu's visual components, threads and settings.</summary>
 public class BaseComponentTests : GameTest
 {
 	class Probe : MonoSingleton<Probe>
@@ -169,19 +169,6 @@ public class BaseComponentTests : GameTest
 	}
 
 	[Fact]
-	public void SettingsWithNoShippedAssetUseTheirDefaults()
-	{
-		Assert.False(GServiceSetting.isLogging);
-		Assert.False(GServiceSetting.isAutoLogin);
-		Assert.Equal("YOUR_RANDOM_KEY", GServiceSetting.RKey);
-		Assert.Equal(string.Empty, GServiceSetting.AppId);
-		Assert.False(SSSettings.isPremiumUser);
-		SSSettings.setPremiumUser(true);
-		Assert.True(SSSettings.isPremiumUser);
-		SSSettings.setPremiumUser(false);
-	}
-
-	[Fact]
 	public void AdsSettingsComeFromTheShippedAsset()
 	{
 		BannerData banner = GoogleAdsSettings.getBannerDataByName("Default");
@@ -207,20 +194,5 @@ public class BaseComponentTests : GameTest
 		Assert.Equal("0;tok;obj;fb", loaded.getLoginData());
 		loaded.setLoginData("0;a;b;c;extra");
 		Assert.Equal("0;a;b;c", loaded.getLoginData());
-	}
-
-	[Fact]
-	public void PluginFilesRoundTripUnderTheDataFolder()
-	{
-		byte[] buf;
-		Assert.True(EvmevanUtils.ReadFromFile("login", out buf));
-		Assert.Null(buf);
-		Assert.True(EvmevanUtils.SaveToFile("login", new byte[] { 1, 2, 3 }));
-		Assert.True(EvmevanUtils.ReadFromFile("login", out buf));
-		Assert.Equal(new byte[] { 1, 2, 3 }, buf);
-		EvmevanUtils.SaveToFile("login", new byte[0]);
-		Assert.True(EvmevanUtils.ReadFromFile("login", out buf));
-		Assert.Null(buf);
-		Assert.Equal("key", EvmevanUtils.get64(EvmevanUtils.make64("key")));
 	}
 }

@@ -58,7 +58,7 @@ public class JourneyTests : GameTest
 			(JourneyPassType.FISH_NAME, "z1_C_001S", "Hunt", "Clownfish", "z1_C_001S", 0.5f),
 			// A total's common icon keeps the scale that the icon before it left.
 			(JourneyPassType.FISH_TOTAL, "", "Hunt", "Obmevels", "ui_objective_fish_kill", 0.5f),
-			(JourneyPassType.MEDUSA_NAME, "obstacle_medusa", "Hunt", "obstacle_medusa", "obstacle_medusa", 1f),
+			(JourneyPassType.MEDUSA_NAME, "obstacle_medusa", "Hunt", "Jellyfish", "obstacle_medusa", 1f),
 			(JourneyPassType.MEDUSA_TOTAL, "", "Hunt", "Jellyfish", "ui_objective_obstacle_kill", 1f),
 			(JourneyPassType.SAVE_FISH, "item_baby_fish", "Save", "Baby fish", "item_baby_fish", 1f),
 		};

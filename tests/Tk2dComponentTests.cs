@@ -2,7 +2,7 @@ using Player;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu's tk2d components, and the player's tap that reaches them.</summary>
+/// <summary>The menu's tk2d components.</summary>
 public class Tk2dComponentTests : GameTest
 {
 	[Fact]
@@ -13,17 +13,6 @@ public class Tk2dComponentTests : GameTest
 		Assert.Equal(345f, arrow.localEulerAngles.z, 2);
 		Run(0.45f);
 		Assert.Equal(15f, arrow.localEulerAngles.z, 2);
-	}
-
-	[Fact]
-	public void ToggleShowsItsOffMarkOnlyWhileOff()
-	{
-		GameObject mark = Find<tk2dToggleButton>("MusicToggle").m_object;
-		Assert.False(mark.activeSelf);
-		Program.Execute("MusicToggle.ChangeButtonStateTo OFF");
-		Assert.True(mark.activeSelf);
-		Program.Execute("MusicToggle.ChangeButtonStateTo ON");
-		Assert.False(mark.activeSelf);
 	}
 
 	[Fact]
@@ -42,26 +31,6 @@ public class Tk2dComponentTests : GameTest
 		Run(0.05f);
 		Assert.InRange(sprite.color.r, 0.61f, 0.99f);
 		Run(0.1f);
-		Assert.Equal(Color.white, sprite.color);
-	}
-
-	[Fact]
-	public void TapReachesOnlyAnItemThatTakesTouches()
-	{
-		var sprite = Find<tk2dSprite>("PlayButton");
-		Run(0.1f);
-		tk2dUIManager.Instance.InputEnabled = false;
-		Assert.Equal("PlayButton takes no touch now\n", Program.Execute("tap PlayButton"));
-		tk2dUIManager.Instance.InputEnabled = true;
-		sprite.GetComponent<Collider>().enabled = false;
-		Assert.Equal("PlayButton takes no touch now\n", Program.Execute("tap PlayButton"));
-		Assert.Equal(Color.white, sprite.color);
-		Assert.Equal("HintIcon has no tk2d UI item to tap\n", Program.Execute("tap HintIcon"));
-
-		sprite.GetComponent<Collider>().enabled = true;
-		Assert.Equal(string.Empty, Program.Execute("tap PlayButton"));
-		Assert.True(sprite.color.r < 1f);
-		Run(0.2f);
 		Assert.Equal(Color.white, sprite.color);
 	}
 

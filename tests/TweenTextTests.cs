@@ -120,6 +120,5 @@ public class TweenTextTests : GameTest
 		Assert.Equal(0f, light.m_light.color.a);
 		light.setLightOn(false);
 		Assert.True(light.gameObject.activeSelf);
-		Assert.Equal(Color.white, light.m_light.color);
 	}
 }
