@@ -38,6 +38,7 @@ public class AudioMapper : MonoBehaviour {
 		if (m_instance == null) {
 
 			m_instance = this;
+			DontDestroyOnLoad(gameObject);
 			
 		} else if (this != m_instance) {
 			

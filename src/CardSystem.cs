@@ -617,7 +617,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
         }
         UnlockCards uc = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_INGAME_CARD, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockCards;
 
-        uc.setText(string.Format(Language.Get("POP_MSG_CARD_SINGULAR"), cds.Count));
+        uc.setText(string.Format(Language.Get(cds.Count == 1 ? "POP_MSG_CARD_SINGULAR" : "POP_MSG_CARD_PLURAL"), cds.Count));
         uc.setButtonText(Language.Get("UI_CONTINUE"));
         uc.setCards(cds.ToArray(), false);
     }

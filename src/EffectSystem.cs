@@ -229,8 +229,8 @@ public class EffectSystem : Singleton<EffectSystem>
 
     /// <summary>
     /// Flies a coin or gem icon from _from to _to at a fixed UI depth and returns the seconds until
-    /// the effect deactivates. Only COIN and GEM pick an object; any other reward type leaves go
-    /// null.
+    /// the effect deactivates. Only COIN and GEM pick an object; any other reward type flies
+    /// nothing and returns 0.
     /// </summary>
     public float CreateRewardEffect(Vector3 _from, Vector3 _to, GlobalDefination.MissionRewardType t)
     {
@@ -248,6 +248,8 @@ public class EffectSystem : Singleton<EffectSystem>
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.UI_GEM_FLY);
                 break;
         }
+        if (go == null)
+            return 0f;
         // Both points go through screen space and back on the UI camera, so the tween runs in
         // UI-camera world space at a fixed depth.
         _from = m_uiCamera.WorldToScreenPoint(_from);

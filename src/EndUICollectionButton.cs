@@ -93,6 +93,10 @@ public class EndUICollectionButton : MonoBehaviour
 			_percent.width += _floatDividen;
 			m_progressBar.ClipRect = _percent;
 		}
+		// Clamped steps can stop short of the end count, so the text and bar finish on it.
+		m_textMesh.text = $"{m_endNum}/{m_totalNum}";
+		_percent.width = (float)m_endNum / (float)m_totalNum;
+		m_progressBar.ClipRect = _percent;
 		onPercentRun();
 	}
 

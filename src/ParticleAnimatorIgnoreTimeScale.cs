@@ -9,7 +9,9 @@ public class ParticleAnimatorIgnoreTimeScale : MonoBehaviour {
 		particle = GetComponent<ParticleSystem>();
 	}
 
-    void Start() {
+    // Each activation starts the clock again, so a pooled object does not catch up on its time
+    // spent inactive.
+    void OnEnable() {
         lastTime = Time.realtimeSinceStartup;
     }
 

@@ -316,7 +316,7 @@ public class PopupEndGame : PopupBase
             }
         }
 
-        if (GameDataManager.DataCurrentGame.BestDepthAchieved)
+        if (GameDataManager.DataCurrentGame.BestDepthAchieved && m_bestDepthSprite != null)
         {
             m_bestDepthSprite.gameObject.SetActive(true);//show Best Depth  badge
             if (!m_skipAnimation)
@@ -426,11 +426,11 @@ public class PopupEndGame : PopupBase
         FishManager.Instance.checkSendAchievment(m_mapId);
 
         // When unlock popups are queued, the rest of the sequence waits for them to finish.
-        // Otherwise it moves straight on to the premium step.
+        // Otherwise it moves straight on to the level-up bonus, if any, or the premium step.
         if (UnlockSystem.Instance.HasPopStack())
             UnlockSystem.Instance.m_popUpFinishRunEvent += onUnlockFinishRun;
         else
-            StartCoroutine(PremiumCoin());
+            StartCoroutine(m_isLevelUp ? AfterLevelUp() : PremiumCoin());
     }
 
     private void onUnlockFinishRun()

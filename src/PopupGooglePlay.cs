@@ -14,9 +14,11 @@ public class PopupGooglePlay : PopupBase {
 	public override void ReadyThePop(){
 		base.ReadyThePop();
 		refresh();
-		// If a login is already running when the pop opens, listen for its result as well.
+		// If a login is already running when the pop opens, listen for its result as well, with the
+		// button off as after a tap, so CloseThePop stops listening.
 		if( GameAgent.Instance.m_authenticating ){
 			GameAgent.Instance.m_loginCallback += onLogined;
+			m_googleplayBtnCollider.enabled = false;
 		}
 	}
 

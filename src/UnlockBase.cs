@@ -13,6 +13,7 @@ public class UnlockBase : MonoBehaviour
 	[HideInInspector] public UnlockSystem.UnlockPopupMethod m_popMethod;
 	public GameObject m_popMain;
 	protected bool m_isAnimating;
+	protected bool m_isClosing;
 
 	public GameObject m_shineObj;
 
@@ -124,6 +125,11 @@ public class UnlockBase : MonoBehaviour
 
 	public virtual void CloseThePop()
 	{
+		// A pop closes once: a back press during its exit tween, or the stay timer running out
+		// after one, finds it closing already.
+		if (m_isClosing)
+			return;
+		m_isClosing = true;
 		Singleton<UnlockSystem>.Instance.RemovePopFromList(this);
 
 		DestroyThePop();

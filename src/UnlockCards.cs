@@ -119,7 +119,7 @@ public class UnlockCards : UnlockBase {
 		// Slots are capped at 16, which is four rows; cards past that get no item.
 		if ( length > 16)
 		{
-			m_moreObj.SetActive(length > 17);
+			m_moreObj.SetActive(cards.Length > 16);
 			
 			length = 16;
 		}

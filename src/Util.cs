@@ -48,7 +48,7 @@ public class Util
 
 	public static string getMd5Hash(string input)
 	{
-		MD5 mD = new MD5CryptoServiceProvider();
+		using MD5 mD = new MD5CryptoServiceProvider();
 		// The bytes come from the platform's default encoding, so non-ASCII input can hash
 		// differently across platforms.
 		byte[] array = mD.ComputeHash(Encoding.Default.GetBytes(input));
@@ -110,11 +110,9 @@ public class Util
 	public static long LongUpdate(long currentValue, long targetValue, float speed)
 	{
 		long num = (long)((float)(targetValue - currentValue) * Time.deltaTime * speed);
-		// A step truncated to 0 becomes 1, so the value changes on every call, even at or past the
-		// target.
 		// Truncation toward zero can give 0, e.g. a gap of 30 with deltaTime 0.016 and speed 2
-		// gives 0.96; the step is then forced to 1.
-		num = ((num != 0) ? num : 1);
+		// gives 0.96; the step is then one unit toward the target, and none at the target.
+		num = ((num != 0) ? num : Math.Sign(targetValue - currentValue));
 		currentValue += num;
 		return currentValue;
 	}

@@ -112,6 +112,12 @@ public class BaseComponentTests : GameTest
 		Time.timeScale = 0f;
 		Run(1f);
 		Assert.Equal(before + 1f, bubbles.time, 2);
+		// Switched off for a while, they go on from where they were.
+		bubbles.gameObject.SetActive(false);
+		Run(2f);
+		bubbles.gameObject.SetActive(true);
+		Run(0.5f);
+		Assert.Equal(before + 1.5f, bubbles.time, 1);
 	}
 
 	[Fact]

@@ -38,6 +38,8 @@ public class EffectAndLanguageTests : GameTest
 		Assert.True(coin.activeSelf);
 		Run(0.2f);
 		Assert.False(coin.activeSelf);
+		// No icon flies for a life.
+		Assert.Equal(0f, EffectSystem.Instance.CreateRewardEffect(Vector3.zero, Vector3.up, GlobalDefination.MissionRewardType.LIFE));
 	}
 
 	[Fact]

@@ -122,6 +122,8 @@ public class EndGameTests : GameTest
 	[Fact]
 	public void ButtonsSkipTheShowThenLeaveForTheBoostMenuTheShopOrTheMap()
 	{
+		// A screen without the best depth badge shows the round all the same.
+		PopupSystem.Instance.m_popupEndGame.GetComponent<PopupEndGame>().m_bestDepthSprite = null;
 		Play(0.5f, "call GameDataManager.DataCurrentGame.addFishKill z1_C_001S", "set GameDataManager.DataCurrentGame.GoldEarnCurrentGame 50");
 		Until(() => GameObject.Find("RetryButton") != null && GameObject.Find("RetryButton").GetComponent<Collider>().enabled);
 		Exec("tap RetryButton");

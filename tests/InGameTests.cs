@@ -291,6 +291,20 @@ public class InGameTests : GameTest
 	}
 
 	[Fact]
+	public void AGooglePlayPopupClosedWhileASignInRunsHearsItNoMore()
+	{
+		GameAgent.Instance.connect(true);
+		Open<PopupGooglePlay>(Type.GOOGLE_PLAY).CloseThePop();
+		var log = new StringWriter();
+		TextWriter error = Console.Error;
+		Console.SetError(log);
+		try { Run(1f); }
+		finally { Console.SetError(error); }
+		Assert.True(GameAgent.Instance.getIsAuthenticated());
+		Assert.DoesNotContain("m_loginCallback exist", log.ToString());
+	}
+
+	[Fact]
 	public void ASaveThatAnotherDeviceMadeIsOfferedAtSignInAndLoadedOnYes()
 	{
 		Tap("GooglePlayButton");
