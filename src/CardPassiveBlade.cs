@@ -12,7 +12,7 @@ public class CardPassiveBlade : MonoBehaviour
     {
         m_transform = transform;
 
-        // Handlers are added here and never removed in this class.
+        // Handlers are added here and removed in OnDestroy.
         MonoSingleton<PlayerControlSystem>.Instance.m_onChangedMode += onChangedMode;
         MonoSingleton<PlayerControlSystem>.Instance.m_onSizeChanged += onSizeChanged;
         m_floatMode = false;
@@ -20,6 +20,15 @@ public class CardPassiveBlade : MonoBehaviour
         m_transform.localPosition = m_diveOffset;
         m_transform.localScale = Vector3.one;
 
+    }
+    private void OnDestroy()
+    {
+        // The player system may already be gone at shutdown, so unsubscribing is skipped then.
+        if(MonoSingleton<PlayerControlSystem>.isInstanceReady)
+        {
+            MonoSingleton<PlayerControlSystem>.Instance.m_onChangedMode -= onChangedMode;
+            MonoSingleton<PlayerControlSystem>.Instance.m_onSizeChanged -= onSizeChanged;
+        }
     }
     private void onChangedMode(GlobalDefination.PlayerPlayMode mode, bool _isBurst)
     {

@@ -23,6 +23,13 @@ public class SawSetup : MonoBehaviour {
         MonoSingleton<PlayerControlSystem>.Instance.m_onSizeChanged += this.onSizeChanged;
     }
 
+    void OnDestroy()
+    {
+        // The player system may already be gone at shutdown, so unsubscribing is skipped then.
+        if (MonoSingleton<PlayerControlSystem>.isInstanceReady)
+            MonoSingleton<PlayerControlSystem>.Instance.m_onSizeChanged -= this.onSizeChanged;
+    }
+
     private void onSizeChanged(float _from, float _to, float _time)
     {
         // Saw scale is the inverse of the player's new size, never below 1: _to 2 gives 1, _to 0.5
@@ -81,6 +88,7 @@ public class SawSetup : MonoBehaviour {
 
         this.m_diveSaw.SetActive(false);
         this.m_floatSaw.SetActive(false);
+        this.m_floatModeOn = false;
         MonoSingleton<AudioManager>.Instance.StopLoopSound(LoopAudio.SFX_LOOP_WEAPON_SAW);
     }
 }

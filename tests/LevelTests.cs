@@ -128,6 +128,24 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void FloatSawComesBackAfterItIsTurnedOff()
+	{
+		var saw = Find<SawSetup>("Saw");
+		saw.TurnOnSaw(true, false);
+		saw.TurnOffSaw();
+		saw.TurnOnSaw(true, false);
+		Assert.True(saw.m_floatSaw.activeSelf);
+	}
+
+	[Fact]
+	public void ABladeThatGoesNoLongerFollowsThePlayMode()
+	{
+		Object.DestroyImmediate(GameObject.Find("PassiveBlade"));
+		m_player.setPlayMode(GlobalDefination.PlayerPlayMode.FLOAT);
+		Assert.Equal(0, PowerSystem.Instance.m_torpedoPowerContainer.childCount);
+	}
+
+	[Fact]
 	public void TimedPartsStopWhileThePlayIsPaused()
 	{
 		var repeat = Find<RepeatCoroutine>("RepeatTimer");
