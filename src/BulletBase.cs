@@ -100,6 +100,6 @@ public class BulletBase : MonoBehaviour {
 		{
 			return;
 		}
-		m_transform.Translate(m_direction * Time.smoothDeltaTime);
+		m_transform.Translate(m_direction * Time.fixedDeltaTime);
 	}
 }

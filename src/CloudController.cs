@@ -32,9 +32,9 @@ public class CloudController : MonoBehaviour
 		}
 		
 		if (m_update != null) {
-			// Time.smoothDeltaTime is passed in, so cloud speed is units per second regardless of
-			// step length.
-			m_update(Time.smoothDeltaTime);
+			// Time.fixedDeltaTime is passed in, so cloud speed is units per second regardless of
+			// frame rate.
+			m_update(Time.fixedDeltaTime);
 		}
 	}
 

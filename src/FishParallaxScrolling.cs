@@ -28,7 +28,7 @@ public class FishParallaxScrolling : MonoBehaviour
 	{	
 		// Scroll distance scales with the player's vertical speed, so a still player leaves the
 		// layer still.
-		m_transform.Translate(Vector3.down * m_speed * Time.smoothDeltaTime * (_ySpeed * 1.2f));
+		m_transform.Translate(Vector3.down * m_speed * Time.fixedDeltaTime * (_ySpeed * 1.2f));
 		
 		if (_playerPos.y <= m_startAppearPosY + 40 && _playerPos.y >= m_startAppearPosY) {
 			// Alpha is 1 at y = -80 and falls by 1 per 20 units, e.g. y = -70 gives 0.5; from y =

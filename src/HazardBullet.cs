@@ -88,6 +88,6 @@ public class HazardBullet : MonoBehaviour
 			return;
 		
 		// Movement is in local space, so each ball flies along its own rotation.
-		m_transform.Translate(Time.smoothDeltaTime * m_direction);
+		m_transform.Translate(Time.fixedDeltaTime * m_direction);
 	}
 }

@@ -13,9 +13,8 @@ public class RepeatCoroutine : MonoBehaviour {
 		if(GameSystem.IsPaused) return;
 		
 		if(m_start) {
-			// This sums the smoothed frame delta, even though it runs in the fixed step, so the
-			// timing is approximate.
-			m_timer += Time.smoothDeltaTime;
+			// This sums the fixed step, so the timing holds at any frame rate.
+			m_timer += Time.fixedDeltaTime;
 			if(m_timer > m_timePerLoop) {
 				// Resets to zero instead of subtracting, so any overshoot beyond m_timePerLoop is
 				// dropped.

@@ -19,11 +19,11 @@ public class RotateAround : MonoBehaviour
 
 		Vector3 targetPos  = rotateAroundTarget.transform.position;
 		// velocity is in degrees per second.
-		transform.RotateAround(targetPos, Vector3.forward, velocity * Time.smoothDeltaTime);
+		transform.RotateAround(targetPos, Vector3.forward, velocity * Time.fixedDeltaTime);
 
 		if(selfDeactivate)
 		{
-			m_timer += Time.smoothDeltaTime;
+			m_timer += Time.fixedDeltaTime;
 
 			if(m_timer >= selfDeactivateTime)
 			{

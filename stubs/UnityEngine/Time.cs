@@ -8,6 +8,8 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
+		// The host runs one fixed step a frame, so a step covers the frame's scaled time.
+		public static float fixedDeltaTime { get { return deltaTime; } }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
