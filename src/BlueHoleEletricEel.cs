@@ -79,9 +79,9 @@ public class BlueHoleEletricEel : PowerItemBase
 		}
 
 		// A scale-out still running is cut off and the sprite is reset to its resting scale.
-		if(HOTween.IsTweening(m_sprite))
+		if(HOTween.IsTweening(m_transform))
 		{
-			HOTween.Kill(m_sprite);
+			HOTween.Kill(m_transform);
 
 			m_sprite.scale = new Vector3(1.1f, 1f, 1f);
 		}
@@ -105,6 +105,8 @@ public class BlueHoleEletricEel : PowerItemBase
 		}
 		
 		MonoSingleton<AudioManager>.Instance.PlayLoopSound(LoopAudio.SFX_LOOP_ITEM_ELEC);
+
+		createSequence ();
 		
 		// Grows in from zero scale at the origin to the stored scale and position; the stop timer
 		// starts only once growth ends.
@@ -131,6 +133,10 @@ public class BlueHoleEletricEel : PowerItemBase
 			// The sequence is nulled so the next start builds a fresh one.
 			m_scaleSequence.Kill();
 			m_scaleSequence = null;
+
+			// A grow-in still running is cut off, so its completion cannot start the pulse and the
+			// stop timer again.
+			HOTween.Kill(m_transform);
 
 			HOTween.To(m_transform, 0.3f, new TweenParms()
 			           .Prop("localScale", Vector3.zero)
