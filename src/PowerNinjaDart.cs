@@ -73,6 +73,9 @@ public class PowerNinjaDart : PowerBase
 				
 				if(Singleton<PowerSystem>.Instance.isPowerActiveDuringBurst)
 				{
+					// A timer already running (float's, or an earlier burst's) is replaced, not
+					// doubled.
+					CancelInvoke("Fire");
 					InvokeRepeating("Fire", m_shootSpeed, m_shootSpeed);
 				}
 			}

@@ -65,6 +65,9 @@ public class PowerPenetrator : PowerBase
 				
 				if(Singleton<PowerSystem>.Instance.isPowerActiveDuringBurst)
 				{
+					// A timer already running (float's, or an earlier burst's) is replaced, not
+					// doubled.
+					CancelInvoke("Fire");
 					InvokeRepeating("Fire", m_speed, m_speed);
 				}
 			}
