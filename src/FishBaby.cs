@@ -45,7 +45,6 @@ public class FishBaby : FishCreature {
 		
 		MonoSingleton<LevelControlManager>.Instance.Pooling.ReleaseElement(gameObject,false);
 		MonoSingleton<FishManageManager>.Instance.removeCreature(this);
-		MonoSingleton<LevelControlManager>.Instance.Combo.AddCombo(m_point, true);
 		return true;
 	}
 

@@ -55,7 +55,7 @@ public class ItemCreature : FishCreature
 
         // Release is deferred to onAniCompleted, so the object stays active until the consume clip
         // finishes; for a map with no case here, no new clip is started.
-        m_animator.AnimationCompleted += onAniCompleted;
+        m_animator.AnimationCompleted = onAniCompleted;
         
         this.transform.SetLocalZ(-1 + 0);
         // Shown at double size during the consume clip; onAniCompleted restores scale 1 before

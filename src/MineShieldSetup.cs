@@ -43,9 +43,8 @@ public class MineShieldSetup : MonoBehaviour {
 		m_layer--;
 		m_shieldBreakAnimator.gameObject.SetActive(true);
 		m_shieldBreakAnimator.Play();
-		// A handler is added on every hit and never removed, so after several hits onShieldDone
-		// runs more than once per break.
-		m_shieldBreakAnimator.AnimationCompleted += onShieldDone;
+		// Set, not added, so onShieldDone runs once per break however many hits came before.
+		m_shieldBreakAnimator.AnimationCompleted = onShieldDone;
 		UpdateShieldSprite();
 		// sfx
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_SHIELD_BREAK);

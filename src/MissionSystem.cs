@@ -417,7 +417,7 @@ public class MissionSystem
 		case GlobalDefination.DailyMissionType.WEAPON:
 		{
 			_newDailyMission.m_killTargetCount = 500;
-			_randomIntPosition = (int)UnityEngine.Random.Range(0.0f, _availableMines.Count);
+			_randomIntPosition = UnityEngine.Random.Range(0, _availableMines.Count);
 			_newDailyMission.m_powerTypeForWeaponMission = _availableMines[_randomIntPosition].Type;
 			if (_newDailyMission.m_powerTypeForWeaponMission == GlobalDefination.PowerType.NONE)
 			{

@@ -162,6 +162,13 @@ public class PowerBoomerang : PowerBase
 			}
 		}
 		break;
+		case GlobalDefination.PlayerPlayMode.DIVE:
+		{
+			// A plain dive leaves float mode.
+			if( !burstMode )
+				m_floatMode = false;
+		}
+		break;
 		case GlobalDefination.PlayerPlayMode.ON_FISH_COLLIDE:
 		{
 			// In float mode every fish collision fires. Otherwise it fires only while the power
