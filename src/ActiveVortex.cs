@@ -59,6 +59,13 @@ public class ActiveVortex : MonoBehaviour
         MonoSingleton<PlayerControlSystem>.Instance.m_onChangedMode += onChangedMode;
     }
 
+    void OnDestroy()
+    {
+        // The player system may already be gone at shutdown, so unsubscribing is skipped then.
+        if (MonoSingleton<PlayerControlSystem>.isInstanceReady)
+            MonoSingleton<PlayerControlSystem>.Instance.m_onChangedMode -= onChangedMode;
+    }
+
     void onChangedMode(GlobalDefination.PlayerPlayMode mode, bool burst)
     {
         // The collider's enabled state is the on/off flag, so repeated mode events with the same
