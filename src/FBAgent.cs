@@ -152,7 +152,8 @@ public class FBAgent : MonoBehaviour {
                 this.m_loginCallback = loginCallback;
                 FB.LogInWithReadPermissions(m_readPermissions, this.OnLoginReadReturn);
             } else {
-                // Failed to Init, try Init Again at callback
+                // Failed to Init, try Init Again; the login follows at its callback
+                this.m_loginCallback = loginCallback;
                 FB.Init(this.OnFBInitialized, this.OnHideUnity);
             }
         }
@@ -510,8 +511,14 @@ public class FBAgent : MonoBehaviour {
                 // Get ME Data
                 this.runGetMe();
             }
+
+            // A login asked for before the SDK was ready
+            if (this.m_loginCallback != null) {
+                this.Login(this.m_loginCallback);
+            }
         } else {
             Debug.Log("Failed to Initialize the Facebook SDK");
+            this.returnLoginCallback(false);
         }
     }
 

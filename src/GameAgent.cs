@@ -39,6 +39,7 @@ public class GameAgent : MonoBehaviour {
 	protected string m_leaderboardId;
 	protected int m_cloudKey;
 	protected byte[] tempData;
+	protected float m_playtimeSaved;
 
 	#endregion
 
@@ -383,9 +384,10 @@ public class GameAgent : MonoBehaviour {
 			(SavedGameRequestStatus status, ISavedGameMetadata game) => {
 				if (status == SavedGameRequestStatus.Success) {
 					TimeSpan _totalPlaytime		= game.TotalTimePlayed;
-					// Time.time is the number of seconds since the app started. A stored 1h plus
-					// Time.time 600 gives 1h10m.
-					_totalPlaytime				= _totalPlaytime.Add(TimeSpan.FromSeconds( Time.time));
+					// Time.time is the number of seconds since the app started; only the part since
+					// the last save is added. A stored 1h plus 600 s since then gives 1h10m.
+					_totalPlaytime				= _totalPlaytime.Add(TimeSpan.FromSeconds( Time.time - m_playtimeSaved));
+					m_playtimeSaved				= Time.time;
 					SaveGame(game, tempData, _totalPlaytime);
 					tempData					= null;
 				}
@@ -520,7 +522,7 @@ public class GameAgent : MonoBehaviour {
 						}
 					}
 					else {
-						if ( m_logging ) { Debug.Log("error happens : " + status.ToString()); }
+						if ( m_logging ) { Debug.Log("error happens : " + readStatus.ToString()); }
 
 						if ( null != m_onCloudReturn ) {
 							m_onCloudReturn.Invoke(false, int.Parse(game.Filename), null);
@@ -531,7 +533,7 @@ public class GameAgent : MonoBehaviour {
 		}
 		else {
 			if ( null != m_onCloudReturn ) {
-				m_onCloudReturn.Invoke(false, int.Parse(game.Filename), null);
+				m_onCloudReturn.Invoke(false, m_cloudKey, null);
 				m_cloudKey				= -1;
 			}
 			if ( m_logging ) { Debug.Log("error happens : " + status.ToString()); }

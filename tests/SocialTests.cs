@@ -55,6 +55,15 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void FacebookLoginBeforeTheSdkIsReadyLogsInOnceItIs()
+	{
+		bool? logined = null;
+		FBAgent.Instance.Login(r => logined = r);
+		Run(0.2f);
+		Assert.True(logined);
+	}
+
+	[Fact]
 	public void FacebookSharesInvitesAndPagesFriendsOnResume()
 	{
 		var fb = FBAgent.Instance;
@@ -187,6 +196,24 @@ public class SocialTests : GameTest
 		agent.loadCloudData(3);
 		Run(0.1f);
 		Assert.Equal("True 3 coins=5", loads.Last());
+	}
+
+	[Fact]
+	public void CloudLoadThatCannotOpenReportsAFailure()
+	{
+		var agent = GameAgent.Instance;
+		agent.connect(true);
+		Run(0.1f);
+		string loaded = null;
+		agent.m_onCloudReturn += (ok, key, data) => loaded = ok + " " + key + " " + data;
+		Offline(true);
+		try
+		{
+			agent.loadCloudData(3);
+			Run(0.1f);
+			Assert.Equal("False 3 ", loaded);
+		}
+		finally { Offline(false); }
 	}
 
 	[Fact]
