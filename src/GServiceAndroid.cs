@@ -91,7 +91,7 @@ public class GServiceAndroid : GServiceBase
 	{
 		m_client.signOut();
 		resetLogin();
-		setAutoLoginNextTime(true);
+		setAutoLoginNextTime(false);
 		
 		m_onCloudDataReturn  = null;
 		m_onCloudSavedReturn = null;

@@ -187,10 +187,10 @@ public class GServiceBase
             Social.ShowLeaderboardUI();
         else
         {
-            connect(null);
             // Action codes: 1 is the default leaderboard, 2 is a leaderboard by m_leaderboardId, 3
-            // is achievements, and -1 is none.
+            // is achievements, and -1 is none. It is set before connect, where a login may end.
             m_loginAction = 1;
+            connect(null);
         }
     }
 
@@ -204,8 +204,8 @@ public class GServiceBase
             Social.ShowAchievementsUI();
         else
         {
-            connect(null);
             m_loginAction = 3;
+            connect(null);
         }
     }
 
@@ -349,7 +349,7 @@ public class GServiceBase
             // the loaded event still go through.
             try {
 
-                achvs[i] = new Achievement(contents[i * 4], double.Parse(contents[i * 4 + 1]));
+                achvs[i] = new Achievement(contents[i * 4], double.Parse(contents[i * 4 + 1], CultureInfo.InvariantCulture));
                 achvs[i].SetCompleted(bool.Parse(contents[i * 4 + 2]));
                 achvs[i].SetLastReportedDate(DateTime.ParseExact(contents[i * 4 + 3], "yyyy MM dd HH mm ss", CultureInfo.InvariantCulture));
                 // Only ids that are not yet cached are added, so progress already known locally
@@ -391,6 +391,8 @@ public class GServiceBase
         // a result, onLoginResult(false) has no deferred action to replay.
         resetLogin();
         onLoginResult(false);
+        if (_callback != null)
+            _callback(GSCode.SUCCESS);
     }
 
     protected void resetLogin()
@@ -413,6 +415,7 @@ public class GServiceBase
                 showLeaderBoardUI(m_leaderboardId);
             else if (m_loginAction == 3)
                 showAchievementUI();
+            m_loginAction = -1;
 
             if (GServiceSetting.isAutoRetrieveAchievement)
                 getAchievements();

@@ -104,8 +104,9 @@ public class gameservicedemoscript : MonoBehaviour
 	void LoginTimeOut()
 	{
 		CancelInvoke("LoginTimeOut");
-		// Only m_message is set here, not the on-screen text, and m_isLogin is left unchanged.
+		// m_isLogin is left unchanged.
 		m_message = "Assume Login Fail!";
+		setMessage(m_message);
 	}
 	public void OnisLoggingInClicked()
 	{
@@ -280,7 +281,7 @@ public class gameservicedemoscript : MonoBehaviour
 		m_isLogin = !(_success == GSCode.SUCCESS);
 		if (m_isLogin)
 		{
-			m_uiLogin.text = "Login";
+			m_uiLogin.text = "Logout";
 		}
 
 	}
