@@ -493,7 +493,7 @@ public class BannerData
 	{
 		get
 		{
-			return m_androidId;
+			return (Application.platform == RuntimePlatform.IPhonePlayer) ? m_iOSId : m_androidId;
 		}
 	}
 
@@ -514,7 +514,7 @@ public class InterstitialData
 	{
 		get
 		{
-			return m_androidId;
+			return (Application.platform == RuntimePlatform.IPhonePlayer) ? m_iOSId : m_androidId;
 		}
 	}
 }
@@ -529,7 +529,7 @@ public class VideoAdData
 	{
 		get
 		{
-			return m_androidId;
+			return (Application.platform == RuntimePlatform.IPhonePlayer) ? m_iOSId : m_androidId;
 		}
 	}
 }

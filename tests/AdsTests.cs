@@ -33,6 +33,19 @@ public class AdsTests : GameTest
 	}
 
 	[Fact]
+	public void IOSAdsAskForTheIOSAdUnits()
+	{
+		Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+		try
+		{
+			Assert.Equal("ios-banner-default", GoogleAdsSettings.getBannerDataByName("Default").AdId);
+			Assert.Equal("ios-interstitial-default", GoogleAdsSettings.getInterstitialIdByName("Default"));
+			Assert.Equal("ios-video", GoogleAdsSettings.getVideoId());
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_PLATFORM", null); }
+	}
+
+	[Fact]
 	public void AgentsDoNothingOffMobile()
 	{
 		Environment.SetEnvironmentVariable("GAME_PLATFORM", "WindowsPlayer");
