@@ -697,8 +697,9 @@ public class PFAgent : MonoBehaviour {
 			PFCode _code = checkTaskComplete(tsk, out _errorMsg);
 			if( _code == PFCode.SUCCESS )
 			{
-				// remove them all
+				// remove them all, from the prefs too
 				m_setting = new PFSetting();
+				m_setting.Save();
 			}
 			if( _callback != null ) { _callback(_code, _errorMsg); _callback=null; }
 		}

@@ -969,12 +969,13 @@ public class ParseAgent : MonoBehaviour {
 						_error = _content["message"].ToString();
 					}else{
 						_code = PFCode.CLOUDFUNC_ERROR;
-						_parseErrCode = (ParseException.ErrorCode)_content["status"];
+						_parseErrCode = (ParseException.ErrorCode)(long)_content["status"];
 						_error = _content["message"].ToString();
 					}
 				}
 
-				_callback(_code, _parseErrCode, _error);
+				if(_callback != null)
+					_callback(_code, _parseErrCode, _error);
 			}
 		));
 	}
@@ -1010,7 +1011,7 @@ public class ParseAgent : MonoBehaviour {
 
 					}else{
 						_code = PFCode.CLOUDFUNC_ERROR;
-						_parseErrCode = (ParseException.ErrorCode)_content["status"];
+						_parseErrCode = (ParseException.ErrorCode)(long)_content["status"];
 						_error = _content["message"].ToString();
 					}
 				}
@@ -1182,7 +1183,8 @@ public class ParseAgent : MonoBehaviour {
 					ParseException.ErrorCode _exCode = ParseException.ErrorCode.OtherCause;
 					PFCode _code = checkTaskComplete(tsk, out _exCode, out _error);
 
-					_callback(_code, _exCode, _error);
+					if(_callback != null)
+						_callback(_code, _exCode, _error);
 				}
 			);
 		}catch(Exception ex){

@@ -146,6 +146,13 @@ public class BackendTests : GameTest
 	}
 
 	[Fact]
+	public void CloudFunctionErrorStatusReachesTheCaller()
+	{
+		var linkage = Cloud<string[]>(cb => Agent.checkAccountLinkage("nobody", cb));
+		Assert.Equal((PFCode.CLOUDFUNC_ERROR, ErrorCode.ObjectNotFound), (linkage.Item1, linkage.Item2));
+	}
+
+	[Fact]
 	public void OfflineCallsFail()
 	{
 		Environment.SetEnvironmentVariable("GAME_NETWORK", "NotReachable");
@@ -190,5 +197,14 @@ public class BackendTests : GameTest
 		Assert.Equal((user, string.Empty, "fb5"), (agent.UserObjId, agent.SessionToken, agent.FacebookId));
 		Assert.Equal(PFCode.SUCCESS, Said(agent.DeleteCurrentUser).Item1);
 		Assert.False(agent.IsCurrentUserAvailable);
+	}
+
+	[Fact]
+	public void OlderAgentForgetsADeletedUserNextRun()
+	{
+		Assert.Equal(PFCode.SUCCESS, Said(cb => PFAgent.Instance.SignInAsAnonymous(cb)).Item1);
+		Assert.Equal(PFCode.SUCCESS, Said(PFAgent.Instance.DeleteCurrentUser).Item1);
+		Restart();
+		Assert.Equal("0;;;", PFAgent.Instance.LoginData);
 	}
 }
