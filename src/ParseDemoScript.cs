@@ -118,8 +118,8 @@ public class ParseDemoScript : MonoBehaviour
 
     /// <summary>
     /// Sign-up, login and logout change the current user, so both the login panel and the data are
-    /// refreshed. Link and unlink refresh only the panel, sync refreshes only the data, and save
-    /// refreshes neither.
+    /// refreshed. Link and unlink refresh only the panel, a successful sync refreshes only the data,
+    /// and save refreshes neither.
     /// </summary>
     void onSignUpDone(PFCode _result, Parse.ParseException.ErrorCode _parseErrorCode, string _msg)
     {
@@ -146,7 +146,10 @@ public class ParseDemoScript : MonoBehaviour
     void onSyncUserDone(PFCode _result, Parse.ParseException.ErrorCode _parseErrorCode, string _msg)
     {
         msg = "SyncUser Result: " + _result + ", Parse Err Code: " + _parseErrorCode + ", message: " + _msg;
-        m_needFetchData = true;
+        if (_result == PFCode.SUCCESS)
+        {
+            m_needFetchData = true;
+        }
     }
 
     void onSaveDataDone(PFCode _result, Parse.ParseException.ErrorCode _parseErrorCode, string _msg)
@@ -532,8 +535,8 @@ public class ParseDemoScript : MonoBehaviour
             }
             else
             {
-                // No cached data yet. onSyncUserDone sets m_needFetchData, so the next FixedUpdate
-                // runs this method again and reads the synced values.
+                // No cached data yet. A successful sync sets m_needFetchData, so the next
+                // FixedUpdate runs this method again and reads the synced values.
                 ParseAgent.Instance.syncCurrentUser(onSyncUserDone);
                 _msgTmp = "Sync User Before Get Data";
             }
