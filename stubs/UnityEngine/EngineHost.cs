@@ -324,7 +324,7 @@ namespace UnityEngine
 				IEnumerator top = co.m_stack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); more = false; co.m_stack.Clear(); }
+				catch (Exception e) { Debug.LogException(e); co.m_stack.Clear(); break; }
 				if (co.m_done) return;
 				if (!more) { co.m_stack.Pop(); continue; }
 				object y = top.Current;
