@@ -1,7 +1,7 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using EvmeVanLitJson;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
