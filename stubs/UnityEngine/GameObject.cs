@@ -48,8 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public void SetActive(bool value)
 		{
 			if (m_activeSelf == value) return;
@@ -72,7 +70,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour) InitSerialized(c);
 			AttachSilently(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+				foreach (var need in new[] { r.m_Type0, r.m_Type1 })
 					if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
 			if (activeInHierarchy) EngineHost.Wake(c);
 			return c;
