@@ -36,7 +36,6 @@ namespace GoogleMobileAds.Api
 	{
 		protected string m_adUnitId;
 		public bool Loaded { get; protected set; }
-		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
 		protected void Load(string adUnitId)
@@ -47,7 +46,6 @@ namespace GoogleMobileAds.Api
 			{
 				if (Application.internetReachability == NetworkReachability.NotReachable) return;
 				Loaded = true;
-				if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
 			});
 		}
 
