@@ -38,7 +38,7 @@ public class GameAgent : MonoBehaviour {
 	protected int m_loginAction;
 	protected string m_leaderboardId;
 	protected int m_cloudKey;
-	protected byte[] tempData;
+	protected byte[] m_pendingSaveData;
 	protected float m_playtimeSaved;
 
 	#endregion
@@ -64,13 +64,13 @@ public class GameAgent : MonoBehaviour {
 		// An existing "Plugins" object is reused if one is found. DontDestroyOnLoad in init keeps
 		// the component alive across scene loads.
 		if ( null == m_instance ) {
-			GameObject obj				= GameObject.Find("Plugins");
+			GameObject pluginsObject	= GameObject.Find("Plugins");
 
-			if ( null == obj ) {
-				obj						= new GameObject("Plugins");
+			if ( null == pluginsObject ) {
+				pluginsObject			= new GameObject("Plugins");
 			}
 
-			m_instance					= obj.AddComponent<GameAgent>();
+			m_instance					= pluginsObject.AddComponent<GameAgent>();
 			m_instance.init();
 		}
 	}
@@ -319,7 +319,7 @@ public class GameAgent : MonoBehaviour {
 		});
 	}
 
-	public void submitIncrementAchievement(string _achievementId, float _var1) {
+	public void submitIncrementAchievement(string _achievementId, float _steps) {
 
 		if ( !m_runnable ||
 			!Social.Active.localUser.authenticated ) {
@@ -328,10 +328,10 @@ public class GameAgent : MonoBehaviour {
 
 		// The cast truncates toward zero, so 2.9 sends 2 steps. Anything below 1 sends nothing and
 		// raises no callback.
-		int _userVar1				= (int)_var1;
+		int _stepCount				= (int)_steps;
 
-		if ( _userVar1 > 0 ) {
-			PlayGamesPlatform.Instance.IncrementAchievement(_achievementId, _userVar1, (bool success) => {
+		if ( _stepCount > 0 ) {
+			PlayGamesPlatform.Instance.IncrementAchievement(_achievementId, _stepCount, (bool success) => {
 				if ( null != m_achievementCallback ) {
 					if ( success ) {
 						onSubmitAchievement(string.Format("{0}|{1}|{2}", "0", string.Empty, _achievementId));
@@ -368,7 +368,7 @@ public class GameAgent : MonoBehaviour {
 
 		if ( m_logging ) { Debug.Log("saveCloudData Key: " + _key + ", data: " + _data); }
 		// The bytes are held in a field until the open callback commits them.
-		tempData					= GetBytes(_data);
+		m_pendingSaveData			= GetBytes(_data);
 		ISavedGameClient _savedGame	= PlayGamesPlatform.Instance.SavedGame;
 
 		_savedGame.OpenWithManualConflictResolution(
@@ -388,8 +388,8 @@ public class GameAgent : MonoBehaviour {
 					// the last save is added. A stored 1h plus 600 s since then gives 1h10m.
 					_totalPlaytime				= _totalPlaytime.Add(TimeSpan.FromSeconds( Time.time - m_playtimeSaved));
 					m_playtimeSaved				= Time.time;
-					SaveGame(game, tempData, _totalPlaytime);
-					tempData					= null;
+					SaveGame(game, m_pendingSaveData, _totalPlaytime);
+					m_pendingSaveData			= null;
 				}
 				else {
 					m_savingFile				= false;
@@ -583,11 +583,11 @@ public class GameAgent : MonoBehaviour {
 	}
 
 	void onSubmitScore(string _data) {
-		string[] _datas					= _data.Split('|');
-		bool _success					= ( _datas[0] == "0" );
-		string _reason					= _datas[1];
-		string _key						= _datas[2];
-		Int64 _userScore				= Int64.Parse(_datas[3]);
+		string[] _fields				= _data.Split('|');
+		bool _success					= ( _fields[0] == "0" );
+		string _reason					= _fields[1];
+		string _key						= _fields[2];
+		Int64 _userScore				= Int64.Parse(_fields[3]);
 
 		if ( m_logging ) { Debug.Log(string.Format("Submit {0} to {1} is {2} for reason {3}", _userScore, _key, _success, _reason)); }
 
@@ -597,10 +597,10 @@ public class GameAgent : MonoBehaviour {
 	}
 
 	void onSubmitAchievement(string _data) {
-		string[] _datas					= _data.Split('|');
-		bool _success					= ( _datas[0] == "0" );
-		string _reason					= _datas[1];
-		string _achievementId			= _datas[2];
+		string[] _fields				= _data.Split('|');
+		bool _success					= ( _fields[0] == "0" );
+		string _reason					= _fields[1];
+		string _achievementId			= _fields[2];
 
 		if ( m_logging ) { Debug.Log(string.Format("Report Achievement {0} : {1} - {2}", _achievementId, _success, _reason)); }
 
