@@ -310,8 +310,8 @@ public class FBAgent : MonoBehaviour {
             if (_result.To == null) {
                 this.returnAppInviteCallback(false, 0);
             } else {
-                var result = new List<string>(_result.To);
-                this.returnAppInviteCallback(true, result.Count);
+                var recipients = new List<string>(_result.To);
+                this.returnAppInviteCallback(true, recipients.Count);
             }
         } else {
             this.returnAppInviteCallback(false, 0);
@@ -396,15 +396,15 @@ public class FBAgent : MonoBehaviour {
         var dict = _rawResult.dictionaryFromJson();
         if (dict.ContainsKey("data")) {
             // Json -> Dictionary -> Array
-            var team = dict["data"] as Prime31.JsonArray;
-            for (int i = 0; i < team.Count; i++) {
-                var fd = team[i] as Prime31.JsonObject;
+            var friends = dict["data"] as Prime31.JsonArray;
+            for (int i = 0; i < friends.Count; i++) {
+                var friend = friends[i] as Prime31.JsonObject;
                 // Ids already held are skipped, so the player added by GetMe and repeats across
                 // pages are never added twice. The list and the dictionary always gain the same
                 // ids together.
-                if (!this.m_friendListIncludeMe.ContainsKey(fd["id"].ToString())) {
-                    this.m_friendListIncludeMe.Add(fd["id"].ToString(), new fbUser(fd["id"].ToString(), fd["name"].ToString(), this.m_profileMat));
-                    this.m_friendListIdsIncludeMe.Add(fd["id"].ToString());
+                if (!this.m_friendListIncludeMe.ContainsKey(friend["id"].ToString())) {
+                    this.m_friendListIncludeMe.Add(friend["id"].ToString(), new fbUser(friend["id"].ToString(), friend["name"].ToString(), this.m_profileMat));
+                    this.m_friendListIdsIncludeMe.Add(friend["id"].ToString());
                 }
             }
             // Check Pageing
