@@ -189,9 +189,9 @@ public class GoogleAdsAgent
 			Debug.Log("deleteAllBanner");
 		}
 
-		foreach(var v in m_banners)
+		foreach(var banner in m_banners)
 		{
-			v.Value.Destroy();
+			banner.Value.Destroy();
 		}
 		m_banners.Clear();
 	}
@@ -445,7 +445,7 @@ public class GoogleAdsAgent
 		}
 	}
 
-	private void Chartboost_didDismissMoreApps (ChartboostSDK.CBLocation obj)
+	private void Chartboost_didDismissMoreApps (ChartboostSDK.CBLocation _location)
 	{
 		if(GoogleAdsSettings.isLogging)
 		{
@@ -453,7 +453,7 @@ public class GoogleAdsAgent
 		}
 		
 		// Refill the cache for the dismissed location so the next showMoreApps finds content.
-		ChartboostSDK.Chartboost.cacheMoreApps(obj);
+		ChartboostSDK.Chartboost.cacheMoreApps(_location);
 	}
 	
 	// Show more apps ( enhanced ad chartboost )

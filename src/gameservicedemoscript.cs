@@ -73,11 +73,11 @@ public class gameservicedemoscript : MonoBehaviour
 	}
 
 	//achievement data is loaded by getAchievements
-	void onAchievementLoaded(IAchievement[] obj)
+	void onAchievementLoaded(IAchievement[] _achievements)
 	{
 		string str = "Achievement Loaded: \n";
-		for (int i = 0; i < obj.Length; ++i)
-			str += obj[i].id + " => Completed : " + obj[i].percentCompleted + "\n";
+		for (int i = 0; i < _achievements.Length; ++i)
+			str += _achievements[i].id + " => Completed : " + _achievements[i].percentCompleted + "\n";
 
 		Debug.Log(str);
 		setMessage(str);
