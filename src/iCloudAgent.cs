@@ -20,16 +20,16 @@ public class iCloudDataChanged
 
     public override string ToString()
     {
-        string s = string.Empty;
+        string values = string.Empty;
         for (int i = 0; i < ChangedValues.Length; i++)
         {
-            s += ChangedValues[i].ToString();
+            values += ChangedValues[i].ToString();
             if (i < ChangedValues.Length - 1)
-                s += "\n";
+                values += "\n";
         }
 
         return string.Format("[iCloudDataChanged]\nReason: {0}\nChangedValues: {1}",
-                             Reason, s);
+                             Reason, values);
     }
 }
 
@@ -166,10 +166,10 @@ public class iCloudAgent : MonoBehaviour
             return;
 
         // Parse Serialized Key/Value Store For C#
-        string[] strAry = keyValues.Split(new char[] { '.' });
+        string[] fields = keyValues.Split(new char[] { '.' });
 
-        int changedReason = int.Parse(strAry[0]);
-        int changedCount = int.Parse(strAry[1]);
+        int changedReason = int.Parse(fields[0]);
+        int changedCount = int.Parse(fields[1]);
 
         int[] keyLength = new int[changedCount];
         int[] valueType = new int[changedCount];
@@ -177,17 +177,17 @@ public class iCloudAgent : MonoBehaviour
 
         // index skips the header text plus one separator after each field. For example, "1.2."
         // gives 1+1+2=4.
-        int index = strAry[0].Length + strAry[1].Length + 2;
+        int index = fields[0].Length + fields[1].Length + 2;
 
         for (int i = 0; i < changedCount; i++)
         {
-            keyLength[i] = int.Parse(strAry[i * 3 + 2]);
-            valueType[i] = int.Parse(strAry[i * 3 + 3]);
-            valueLength[i] = int.Parse(strAry[i * 3 + 4]);
+            keyLength[i] = int.Parse(fields[i * 3 + 2]);
+            valueType[i] = int.Parse(fields[i * 3 + 3]);
+            valueLength[i] = int.Parse(fields[i * 3 + 4]);
 
             // Each entry's three length fields and their three dots move index past the header.
             // When the loop ends, index points at the first key.
-            index += strAry[i * 3 + 2].Length + strAry[i * 3 + 3].Length + strAry[i * 3 + 4].Length + 3;
+            index += fields[i * 3 + 2].Length + fields[i * 3 + 3].Length + fields[i * 3 + 4].Length + 3;
         }
 
         var changes = new iCloudKeyValueChange[changedCount];
