@@ -721,7 +721,7 @@ public class PFAgent : MonoBehaviour {
 			yield return null;
 		}
 			
-		Dictionary<string, string> hashT = null;
+		Dictionary<string, string> reply = null;
 		try
 		{
 
@@ -734,13 +734,13 @@ public class PFAgent : MonoBehaviour {
 			
 			// The reply is expected as a flat string map. A missing "sessionToken" or "objectId"
 			// throws in the indexer and ends as TRY_CATCH_ERROR.
-			hashT = Prime31.Json.decode<Dictionary<string, string>>(response);
+			reply = Prime31.Json.decode<Dictionary<string, string>>(response);
 			// repond given error ??? though task is success
-			if(hashT.ContainsKey("error") == false)
+			if(reply.ContainsKey("error") == false)
 			{
 				// response have nothing wrong, get the user's information jobs
-				m_setting.setSecTok( hashT["sessionToken"] );
-				m_setting.setObjId( hashT["objectId"] );
+				m_setting.setSecTok( reply["sessionToken"] );
+				m_setting.setObjId( reply["objectId"] );
 					// re-sync with cloud code
 					// require sync parse user for accessing current login user
 				syncAccountWithSessionToken(SessionToken, _callback);
@@ -749,7 +749,7 @@ public class PFAgent : MonoBehaviour {
 			else
 			{
 				// response error
-				if( _callback != null ) { _callback(PFCode.CLOUDFUNC_ERROR, hashT["error"]); _callback=null; }
+				if( _callback != null ) { _callback(PFCode.CLOUDFUNC_ERROR, reply["error"]); _callback=null; }
 			}
 		}
 		else
@@ -812,7 +812,7 @@ public class PFAgent : MonoBehaviour {
 			yield return null;
 		}
 
-		Dictionary<string, Dictionary<string,string>> hashT = null;
+		Dictionary<string, Dictionary<string,string>> reply = null;
 		try
 		{
 			
@@ -824,14 +824,14 @@ public class PFAgent : MonoBehaviour {
 				string response = tsk.Result;
 				// The reply is expected as a nested string map with the id under "facebook" then
 				// "id".
-				hashT = Prime31.Json.decode<Dictionary<string, Dictionary<string,string>>>(response);
+				reply = Prime31.Json.decode<Dictionary<string, Dictionary<string,string>>>(response);
 
-				if(hashT.ContainsKey("facebook") == true)
+				if(reply.ContainsKey("facebook") == true)
 				{
 					// we got user id from facebook
-					if(hashT["facebook"].ContainsKey("id") == true)
+					if(reply["facebook"].ContainsKey("id") == true)
 					{
-						if( _callback != null ) { _callback(PFCode.SUCCESS, hashT["facebook"]["id"]); _callback=null; }
+						if( _callback != null ) { _callback(PFCode.SUCCESS, reply["facebook"]["id"]); _callback=null; }
 					}
 					else
 					{

@@ -56,14 +56,14 @@ public class PFSetting
 	/// <param name="_data">Data.</param>
 	public void setLoginData(string _data)
 	{
-		string[] splitD = _data.Split(';');
+		string[] fields = _data.Split(';');
 		// Split always yields at least one element, so index 0 is safe. Extra fields are ignored,
 		// and a wrong version or fewer than 4 parts leaves all fields unchanged.
-		if(splitD[0] == VERSION && splitD.Length >= 4)
+		if(fields[0] == VERSION && fields.Length >= 4)
 		{
-			m_secTok = splitD[1];
-			m_objId = splitD[2];
-			m_fbId = splitD[3];
+			m_secTok = fields[1];
+			m_objId = fields[2];
+			m_fbId = fields[3];
 		}
 	}
 

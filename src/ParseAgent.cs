@@ -225,17 +225,17 @@ public class ParseAgent : MonoBehaviour {
 			return;
 		}
 
-		ParseUser _user2 = new ParseUser ();
-		_user2.Username = _user;
-		_user2.Password = _password;
+		ParseUser _newUser = new ParseUser ();
+		_newUser.Username = _user;
+		_newUser.Password = _password;
 		// Email is set only when it is non-empty, so an empty string leaves the field unset rather
 		// than clearing it.
 		if (! string.IsNullOrEmpty (_email)) {
-			_user2.Email = _email;
+			_newUser.Email = _email;
 		}
 
 		try {
-			_user2.SignUpAsync().ContinueWith(
+			_newUser.SignUpAsync().ContinueWith(
 				tsk=>{					
 					string _error = string.Empty;
 					ParseException.ErrorCode _exCode = ParseException.ErrorCode.OtherCause;

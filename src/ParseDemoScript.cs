@@ -180,8 +180,8 @@ public class ParseDemoScript : MonoBehaviour
     {
         // Convert.ToDateTime parses with the current culture and throws FormatException when the
         // text is not a date. A null string gives DateTime.MinValue.
-        System.DateTime _d = System.Convert.ToDateTime(_date);
-        msg = "Server Date Result: " + _result + ", Parse Err Code: " + _parseErrorCode + ", message: " + _msg + ", date: " + _d;
+        System.DateTime _serverDate = System.Convert.ToDateTime(_date);
+        msg = "Server Date Result: " + _result + ", Parse Err Code: " + _parseErrorCode + ", message: " + _msg + ", date: " + _serverDate;
     }
 
     void onServerUserIdDone(PFCode _result, Parse.ParseException.ErrorCode _parseErrorCode, string _msg, string _id)
