@@ -243,9 +243,9 @@ public class GServiceBase
                         // Server values overwrite cached ones here, including values lower than
                         // the cache.
                         if (m_achievementList.ContainsKey(achvs[i].id))
-                            m_achievementList[achvs[i].id] = (double)achvs[i].percentCompleted;
+                            m_achievementList[achvs[i].id] = achvs[i].percentCompleted;
                         else
-                            m_achievementList.Add(achvs[i].id, (double)achvs[i].percentCompleted);
+                            m_achievementList.Add(achvs[i].id, achvs[i].percentCompleted);
                     }
                     invokeAchievementLoaded(achvs);
                 });

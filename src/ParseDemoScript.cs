@@ -71,10 +71,9 @@ public class ParseDemoScript : MonoBehaviour
         // Must run before any ParseAgent.Instance access below.
         ParseAgent.createInstanceIfNeed();
 
-        string[] _arr = System.Enum.GetNames(typeof(LoginMethod));
         // AddOptions appends, so options already set in the editor would shift every index that
         // OnLoginMethodChanged casts.
-        m_loginMethodDropDown.AddOptions(new List<string>(_arr));
+        m_loginMethodDropDown.AddOptions(new List<string>(System.Enum.GetNames(typeof(LoginMethod))));
         m_loginMethodDropDown.onValueChanged.AddListener(OnLoginMethodChanged);
 
         // This matches the option the dropdown shows only if Normal is its first entry. Setting
