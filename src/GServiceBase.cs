@@ -268,9 +268,9 @@ public class GServiceBase
         {
             _percent *= 100;
             Debug.Log("m_achievementList Contains: " + m_achievementList.ContainsKey(_achvId));
-            foreach (var key in m_achievementList)
+            foreach (var entry in m_achievementList)
             {
-                Debug.LogFormat("{0} : {1}", key.Key, key.Value);
+                Debug.LogFormat("{0} : {1}", entry.Key, entry.Value);
             }
 
             if (m_achievementList.ContainsKey(_achvId))
@@ -433,7 +433,7 @@ public class GServiceBase
 
         byte[] buf = null;
         string fileName = EvmevanUtils.make64(LOGIN_ID);
-        string data = string.Empty;
+        string savedId = string.Empty;
 
         if (EvmevanUtils.ReadFromFile(fileName, out buf))
         {
@@ -445,9 +445,9 @@ public class GServiceBase
             else
             {
                 // decrypt
-                if (m_isec.TryDecrypt(buf, out data))
+                if (m_isec.TryDecrypt(buf, out savedId))
                 {
-                    m_isSameAccount = _userID == data;
+                    m_isSameAccount = _userID == savedId;
                 }
                 else
                 {
