@@ -1,5 +1,5 @@
 /// <summary>
-/// Holds version fields; no members read by the shown code.
+/// Holds version fields; nothing in the project reads them.
 /// </summary>
 public class ObmevelConfig
 {
