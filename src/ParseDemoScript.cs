@@ -71,10 +71,9 @@ public class ParseDemoScript : MonoBehaviour
         // Must run before any ParseAgent.Instance access below.
         ParseAgent.createInstanceIfNeed();
 
-        string[] _arr = System.Enum.GetNames(typeof(LoginMethod));
         // AddOptions appends, so options already set in the editor would shift every index that
         // OnLoginMethodChanged casts.
-        m_loginMethodDropDown.AddOptions(new List<string>(_arr));
+        m_loginMethodDropDown.AddOptions(new List<string>(System.Enum.GetNames(typeof(LoginMethod))));
         m_loginMethodDropDown.onValueChanged.AddListener(OnLoginMethodChanged);
 
         // This matches the option the dropdown shows only if Normal is its first entry. Setting
@@ -180,8 +179,8 @@ public class ParseDemoScript : MonoBehaviour
     {
         // Convert.ToDateTime parses with the current culture and throws FormatException when the
         // text is not a date. A null string gives DateTime.MinValue.
-        System.DateTime _d = System.Convert.ToDateTime(_date);
-        msg = "Server Date Result: " + _result + ", Parse Err Code: " + _parseErrorCode + ", message: " + _msg + ", date: " + _d;
+        System.DateTime _serverDate = System.Convert.ToDateTime(_date);
+        msg = "Server Date Result: " + _result + ", Parse Err Code: " + _parseErrorCode + ", message: " + _msg + ", date: " + _serverDate;
     }
 
     void onServerUserIdDone(PFCode _result, Parse.ParseException.ErrorCode _parseErrorCode, string _msg, string _id)
