@@ -14,7 +14,6 @@ public class ComboSystem : MonoBehaviour
 	public void setMultiplierConstant(int _value) { m_multiplierConstant = _value; }
 	public void setExtraMultiplier(int _value) { m_extraMultiplier = _value; }
 
-	// EndGame:
 	/// <summary>
 	/// The round's score multiplier: the combos' multiplier, which starts at 1, with the cards'
 	/// extra multiplier added at the end.

@@ -16,7 +16,7 @@ public class CurrentGameData
 		m_expMultiplier = _mul;
 	}
 
-	// EndGame: what the level records in the round, and its copy into the saved data at its end.
+	// What the level records in the round, and its copy into the saved data at its end.
 	public long GameScoreCurrentGame { get; private set; }
 	public int GoldEarnCurrentGame { get; set; }
 	public int TotalObstacleFishKillCount { get; set; }

@@ -108,7 +108,6 @@ public class FishManager : MonoSingleton<FishManager>
 		return false;
 	}
 
-	// EndGame:
 	private const string ACHIEVEMENT_SENT_KEY = "COLLECTION_ACHIEVEMENT_SENT_";
 
 	/// <summary>

@@ -60,7 +60,6 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 		get { return GET_PIXEL_BY_METER(m_maxMeter); }
 	}
 
-	// Cards:
 	public ComboSystem m_comboSystem;
 
 	/// <summary>
@@ -82,7 +81,6 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 		}
 	}
 
-	// InGame:
 	/// <summary>
 	/// The level's pause button: the round stops under the pause popup (the journey's shows the
 	/// level's goal too). A popup on screen keeps the button from being touched, but the "3, 2, 1"
@@ -98,7 +96,6 @@ public class LevelControlManager : MonoSingleton<LevelControlManager>
 			GlobalDefination.PopInsertType.IMMEDIATE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER);
 	}
 
-	// EndGame:
 	/// <summary>
 	/// The round's record: where the mine turns back up is the depth reached; back at the top, the
 	/// end-of-round screen opens over a map's level, and a journey round's score is kept as its level's

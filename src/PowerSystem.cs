@@ -9,7 +9,7 @@ public class PowerSystem : Singleton<PowerSystem>
 	public Transform m_minePowerContainer;
 	public Transform m_torpedoPowerContainer;
 
-	// Cards: the round's card powers. A streak power goes off at its number of kills in a row, an auto
+	// The round's card powers. A streak power goes off at its number of kills in a row, an auto
 	// power every so many seconds; the level runs them from the values kept here.
 	public CardPassiveAbsorberLight m_absorberLight;
 	public CardPassiveBlade m_engineBladePrefab;
