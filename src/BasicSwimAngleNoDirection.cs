@@ -57,7 +57,7 @@ public class BasicSwimAngleNoDirection : MonoBehaviour
 			m_angle = m_angleRange.getValue;
 		}
         
-		m_angleVec = new Vector3(Mathf.Cos(0.017453292f * m_angle), Mathf.Sin(0.017453292f * m_angle), 0);
+		m_angleVec = new Vector3(Mathf.Cos(Mathf.Deg2Rad * m_angle), Mathf.Sin(Mathf.Deg2Rad * m_angle), 0);
 		// Flips x so horizontal travel always matches the facing direction.
 		if ((m_fishCreature.FaceDirection && m_angleVec.x > 0) || (!m_fishCreature.FaceDirection && m_angleVec.x < 0)) {
 			m_angleVec.x *= -1;

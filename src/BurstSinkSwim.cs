@@ -92,7 +92,7 @@ public class BurstSinkSwim : MonoBehaviour
 			// Randomly mating angle
 			float angle = GetBurstToAngle();
 			
-			m_burstTo = new Vector3(Mathf.Cos(angle * 0.017453292f), Mathf.Sin(angle * 0.017453292f), 0);
+			m_burstTo = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0);
 			if (!m_fishCreature.IsFishWithinBoundary())
 			{
 				//set the burst angle to go towards the new direction
@@ -105,7 +105,7 @@ public class BurstSinkSwim : MonoBehaviour
 					angle = 120 + angle;
 				}
 				
-				m_burstTo = new Vector3(Mathf.Cos(angle * 0.017453292f), Mathf.Sin(angle * 0.017453292f), 0);
+				m_burstTo = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0);
 			}
 			
 			m_burstTo.Normalize();

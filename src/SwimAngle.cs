@@ -98,8 +98,7 @@ public class SwimAngle : MonoBehaviour
 		
 		m_rotateAngle = m_angle;
 			           
-        // 0.017453292 converts degrees to radians.
-        m_angleVec = new Vector3(Mathf.Cos(m_angle * 0.017453292f) * 1, Mathf.Sin(m_angle * 0.017453292f) * 1, 0);
+        m_angleVec = new Vector3(Mathf.Cos(m_angle * Mathf.Deg2Rad), Mathf.Sin(m_angle * Mathf.Deg2Rad), 0);
 		
 		//when outside it will soon be attracted back, this will re-calc the burst angle to mke sure it will go to the lower part of the mating field
 		if (!m_fishCreature.IsFishWithinBoundary())
