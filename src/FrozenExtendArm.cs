@@ -82,7 +82,7 @@ public class FrozenExtendArm : PowerItemBase
 		// In dive mode the arms are upright and the saws are mirrored on Y.
 		m_leftArmSprite.scale = m_leftArmObjSprite.scale = new Vector3(1f, 1f, 1f);
 		m_leftSawObjSprite.transform.localPosition = new Vector3(m_localPosLeftSaw.x, m_localPosLeftSaw.y * -1f, m_localPosLeftSaw.z);
-		m_leftSawSmallObjSprite.transform.localPosition = new Vector3(m_localPosLeftSawSmall.x, m_localPosLeftSawSmall.y * -1f, m_localPosLeftSawSmall.z);;
+		m_leftSawSmallObjSprite.transform.localPosition = new Vector3(m_localPosLeftSawSmall.x, m_localPosLeftSawSmall.y * -1f, m_localPosLeftSawSmall.z);
 		
 		m_rightArmSprite.scale = m_rightArmObjSprite.scale = new Vector3(-1f, 1f, 1f);
 		m_rightSawObjSprite.transform.localPosition =new Vector3(m_localPosRightSaw.x, m_localPosRightSaw.y * -1f, m_localPosRightSaw.z);

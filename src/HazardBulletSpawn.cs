@@ -37,7 +37,7 @@ public class HazardBulletSpawn : PowerItemBase
 			m_hazardBullet[i].transform.localPosition = new Vector3(0f, 0f, 0f);
 
 			// Balls are spread 30 degrees apart, so twelve balls make a full circle.
-			m_hazardBullet[i].transform.localEulerAngles = new Vector3(0f, 0f, (float)(30 * i));
+			m_hazardBullet[i].transform.localEulerAngles = new Vector3(0f, 0f, 30 * i);
 		}
 
 		m_aliveCounter = m_hazardBullet.Length;

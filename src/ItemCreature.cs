@@ -57,7 +57,7 @@ public class ItemCreature : FishCreature
         // finishes; for a map with no case here, no new clip is started.
         m_animator.AnimationCompleted = onAniCompleted;
         
-        this.transform.SetLocalZ(-1 + 0);
+        this.transform.SetLocalZ(-1);
         // Shown at double size during the consume clip; onAniCompleted restores scale 1 before
         // pooling, so the next reuse starts at normal size.
         m_animator.Sprite.scale = Vector3.one * 2;
