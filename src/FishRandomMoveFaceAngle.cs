@@ -7,11 +7,9 @@ public class FishRandomMoveFaceAngle : FishRandomMove {
 
         // Heading is measured toward the target, not along the velocity.
         Vector3 vecSubtract = targetPos - m_fishCreature.m_myTransform.localPosition;
-        float angle = Mathf.Atan2(vecSubtract.y, vecSubtract.x) * Mathf.Rad2Deg;
+        float fixedAngle = Mathf.Atan2(vecSubtract.y, vecSubtract.x) * Mathf.Rad2Deg;
 
         Vector3 facingAngle = m_fishCreature.m_myTransform.localEulerAngles;
-
-        float fixedAngle = angle;
 
         // The 180 degree offset flips with FaceDirection so the sprite's art direction points at
         // the target.

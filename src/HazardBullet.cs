@@ -49,11 +49,9 @@ public class HazardBullet : MonoBehaviour
 					// m_trigger stops movement in FixedUpdate until the ball is returned.
 					m_trigger = true;
 
-					Vector3 _tempPos = m_transform.position;
-					
 					// Radius is 75 scaled by the camera aspect unit, over the creature and
 					// obstacle layers.
-					Collider[] colliderArray = Physics.OverlapSphere(_tempPos, 75f * LevelControlManager.CAMERA_ASPECT_SCALE_UNIT, Singleton<LayerManager>.Instance.Creature | Singleton<LayerManager>.Instance.ObstacleCreature);
+					Collider[] colliderArray = Physics.OverlapSphere(m_transform.position, 75f * LevelControlManager.CAMERA_ASPECT_SCALE_UNIT, Singleton<LayerManager>.Instance.Creature | Singleton<LayerManager>.Instance.ObstacleCreature);
 					
 					foreach (Collider currentCollider in colliderArray)
 					{

@@ -14,11 +14,9 @@ public class ItemCreature : FishCreature
         // hook and other collision checks tell it apart from fish.
         m_identityObj.Identity = ObjectIdentity.ITEM;
 
-        GameObject child = m_mainCollider.gameObject;
-
         int itemLayer = Singleton<LayerManager>.Instance.ItemLayer;
         this.gameObject.layer = itemLayer;
-        child.layer = itemLayer;
+        m_mainCollider.gameObject.layer = itemLayer;
 
 
     }

@@ -9,11 +9,9 @@ public class JourneyItemCreature : FishCreature
     {
         m_identityObj.Identity = ObjectIdentity.ITEM;
 
-        GameObject child = m_mainCollider.gameObject;
-
         int itemLayer = Singleton<LayerManager>.Instance.ItemLayer;
         this.gameObject.layer = itemLayer;
-        child.layer = itemLayer;
+        m_mainCollider.gameObject.layer = itemLayer;
 
 
 

@@ -529,8 +529,7 @@ public class MissionSystem
 	/// </summary>
 	public void AddDailyMission(int m_numNewCount)
 	{
-		DailyMissionRecord _tempData = DailyMissionData;
-		_tempData.m_currentTargetCount += m_numNewCount;
+		DailyMissionData.m_currentTargetCount += m_numNewCount;
 	}
 	
 	/// <summary>
@@ -559,8 +558,7 @@ public class MissionSystem
 	
 	public bool GetIsDailyMissionCompletedOnPreviousGame()
 	{
-		DailyMissionRecord _tempData = DailyMissionData;
-		return _tempData.m_isCompleted;
+		return DailyMissionData.m_isCompleted;
 	}
 
 	public void ShowDailyMissionPopup(bool isRewardType = false, bool showCompleted = true)

@@ -154,8 +154,7 @@ public class NinjaDartBullet : PoolingBullet
 				if(m_transform.localEulerAngles.z < 30)
 				{
 					// Heading near straight up is reversed to a random angle in 40..320.
-					float _angle = Random.Range(180f - 140f, 180f + 140f);
-					m_transform.localEulerAngles = new Vector3(0, 0, _angle);
+					m_transform.localEulerAngles = new Vector3(0, 0, Random.Range(180f - 140f, 180f + 140f));
 				}
 
 				else
