@@ -112,8 +112,8 @@ public class MineSetup : MonoBehaviour {
 		m_bodyHalfSize = new Vector2(m_body.GetBounds().size.x / 2, m_body.GetBounds().size.y / 2);
 	}
 	
-	public void enableCollider(bool _true) {
-		m_collider.enabled = _true;
+	public void enableCollider(bool _enabled) {
+		m_collider.enabled = _enabled;
 	}
 
 	public void applyPunchRotation(GlobalDefination.PlayerPlayMode mode) {

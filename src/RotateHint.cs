@@ -6,12 +6,12 @@ public class RotateHint : MonoBehaviour
 	private float m_updateRate = 0.5f;
 	public tk2dBaseSprite m_sprite;
 	private float m_rotAngle = 15f;
-	private bool m_flag;
+	private bool m_tiltLeft;
 	
 	void Start () 
 	{
 		m_timer = m_updateRate;
-		m_flag = false;
+		m_tiltLeft = false;
 	}
 	
 	void Update () 
@@ -22,7 +22,7 @@ public class RotateHint : MonoBehaviour
 		if ( m_timer > m_updateRate)
 		{
 			Vector3 rot = Vector3.zero;
-			if ( m_flag)
+			if ( m_tiltLeft)
 			{
 				rot.z = m_rotAngle;
 			}
@@ -32,7 +32,7 @@ public class RotateHint : MonoBehaviour
 			}
 		
 			m_sprite.transform.localEulerAngles = rot;
-			m_flag = !m_flag;
+			m_tiltLeft = !m_tiltLeft;
 			m_timer = 0f;			
 		}
 		

@@ -34,11 +34,11 @@ public class SawSetup : MonoBehaviour {
     {
         // Saw scale is the inverse of the player's new size, never below 1: _to 2 gives 1, _to 0.5
         // gives 2.
-        float distance = 1.0f / _to;
-        if (distance < 1)
-            distance = 1;
+        float scale = 1.0f / _to;
+        if (scale < 1)
+            scale = 1;
 
-        HOTween.To(this.m_transform, _time, new TweenParms().Prop("localScale", new Vector3(distance, distance, 1.0f))
+        HOTween.To(this.m_transform, _time, new TweenParms().Prop("localScale", new Vector3(scale, scale, 1.0f))
             .Ease(EaseType.EaseOutExpo)
             .Delay(0.1f));
     }
