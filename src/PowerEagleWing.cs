@@ -112,7 +112,7 @@ public class PowerEagleWing : PowerBase
 
 	public override void initialization ()
 	{
-		m_spawner.Initialization( GetPrefabByPowerLevel(), GetFlySpeedByPowerType(), GetReloadSpeedByPowerType() );
+		m_spawner.Initialization( GetPrefabByPowerLevel(), GetFlySpeedByPowerLevel(), GetReloadSpeedByPowerLevel() );
 	}
 
 	protected override void OnChangedMode( GlobalDefination.PlayerPlayMode mode, bool burstMode )
@@ -153,7 +153,7 @@ public class PowerEagleWing : PowerBase
 	/// <summary>
 	/// Falls by 0.1 per level, from 1.0 at level 1 to 0.6 at level 5. An unlisted level gives 0.
 	/// </summary>
-	private float GetReloadSpeedByPowerType()
+	private float GetReloadSpeedByPowerLevel()
 	{
 		float speed = 0.0f;
 		switch( m_powerLevel )
@@ -186,7 +186,7 @@ public class PowerEagleWing : PowerBase
 	/// <summary>
 	/// Falls by 0.2 per level, from 1.5 at level 1 to 0.7 at level 5.
 	/// </summary>
-	private float GetFlySpeedByPowerType()
+	private float GetFlySpeedByPowerLevel()
 	{
 		float speed = 0.0f;
 		switch( m_powerLevel )
