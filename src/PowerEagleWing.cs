@@ -10,7 +10,7 @@ public class EagleWingController : MonoBehaviour
 {
 	public EagleWingBullet[] m_bullets;
 	
-	protected List<EagleWingBullet> m_aliveCounter;
+	protected List<EagleWingBullet> m_aliveBullets;
 	protected float m_flyUpTime;
 	
 	protected Transform m_transform;
@@ -36,10 +36,10 @@ public class EagleWingController : MonoBehaviour
 	
 	public void deactivate()
 	{
-		// This relies on activate having run first, because m_aliveCounter is only created there.
-		for( int i = 0; i < m_aliveCounter.Count; ++i )
+		// This relies on activate having run first, because m_aliveBullets is only created there.
+		for( int i = 0; i < m_aliveBullets.Count; ++i )
 		{
-			m_aliveCounter[i].destroyOld();
+			m_aliveBullets[i].destroyOld();
 		}
 		
 		// Cancel the pending shot so a deactivated group never fires.
@@ -52,13 +52,13 @@ public class EagleWingController : MonoBehaviour
 	{
 		// A fresh list is built on each activation because onEagleBulletDone removes entries from
 		// it.
-		m_aliveCounter = new List<EagleWingBullet>();
-		m_aliveCounter.AddRange( m_bullets );
+		m_aliveBullets = new List<EagleWingBullet>();
+		m_aliveBullets.AddRange( m_bullets );
 		
-		for( int i = 0 ; i < m_aliveCounter.Count; ++i )
+		for( int i = 0 ; i < m_aliveBullets.Count; ++i )
 		{
-			m_aliveCounter[i].init( onEagleBulletDone );
-			m_aliveCounter[i].startSpawn();
+			m_aliveBullets[i].init( onEagleBulletDone );
+			m_aliveBullets[i].startSpawn();
 		}
 
 		if( !IsInvoking( "onShoot" ) ) Invoke( "onShoot", m_flyUpTime );
@@ -70,9 +70,9 @@ public class EagleWingController : MonoBehaviour
 		// Detach so the bullets stop following the parent once they shoot.
 		m_transform.parent = null;
 		
-		for( int i = 0 ; i < m_aliveCounter.Count; ++i )
+		for( int i = 0 ; i < m_aliveBullets.Count; ++i )
 		{
-			m_aliveCounter[i].startShoot();
+			m_aliveBullets[i].startShoot();
 		}
 
 		
@@ -85,9 +85,9 @@ public class EagleWingController : MonoBehaviour
 	
 	private void onEagleBulletDone( EagleWingBullet _bullet )
 	{
-		m_aliveCounter.Remove( _bullet );
+		m_aliveBullets.Remove( _bullet );
 
-		if( m_aliveCounter.Count == 0 )
+		if( m_aliveBullets.Count == 0 )
 		{
 			m_transform.parent = null;
 			gameObject.SetActive( false );
