@@ -499,9 +499,9 @@ public class MissionSystem
 	/// <summary>
 	/// The default of -1 starts the chain again at quest 0.
 	/// </summary>
-	public void GenerateNewDailyMission(int _currentStar = -1)
+	public void GenerateNewDailyMission(int _currentCount = -1)
 	{
-        DailyMissionData = GenerateDailyMission(_currentStar);
+        DailyMissionData = GenerateDailyMission(_currentCount);
     }
 	
 	/// <summary>
@@ -511,14 +511,14 @@ public class MissionSystem
 	/// </summary>
 	public DailyMissionRecord GetDailyMission()
 	{
-		DailyMissionRecord _tempData = DailyMissionData;
-		if (_tempData.m_type == GlobalDefination.DailyMissionType.NONE)
+		DailyMissionRecord _dailyMission = DailyMissionData;
+		if (_dailyMission.m_type == GlobalDefination.DailyMissionType.NONE)
 		{
 			DailyMissionData = GenerateDailyMission(-1);
 		}
-		else if (_tempData.m_isCompleted && _tempData.m_questCount < 3) 
+		else if (_dailyMission.m_isCompleted && _dailyMission.m_questCount < 3) 
 		{
-			DailyMissionData = GenerateDailyMission(_tempData.m_questCount);
+			DailyMissionData = GenerateDailyMission(_dailyMission.m_questCount);
 		}
 
 		return DailyMissionData;
@@ -527,9 +527,9 @@ public class MissionSystem
 	/// <summary>
 	/// Progress is not capped, so it can exceed the target.
 	/// </summary>
-	public void AddDailyMission(int m_numNewCount)
+	public void AddDailyMission(int _amount)
 	{
-		DailyMissionData.m_currentTargetCount += m_numNewCount;
+		DailyMissionData.m_currentTargetCount += _amount;
 	}
 	
 	/// <summary>
@@ -537,16 +537,16 @@ public class MissionSystem
 	/// </summary>
 	public bool GetIsDailyMissionDone()
 	{
-		DailyMissionRecord _tempData = DailyMissionData;
-		if (_tempData.m_currentTargetCount >= _tempData.m_killTargetCount)
+		DailyMissionRecord _dailyMission = DailyMissionData;
+		if (_dailyMission.m_currentTargetCount >= _dailyMission.m_killTargetCount)
 		{
-			_tempData.m_isCompleted = true;
+			_dailyMission.m_isCompleted = true;
 			// Moving from 2 to 3 ends the chain: GetDailyMission only regenerates while the count
 			// is below 3. The check is on equality, so repeated calls never increment it more than
 			// once.
-			if (_tempData.m_questCount == 2)
+			if (_dailyMission.m_questCount == 2)
 			{
-				_tempData.m_questCount++;
+				_dailyMission.m_questCount++;
 			}
 			return true;
 		}
