@@ -153,11 +153,11 @@ public class BurstSinkSwim : MonoBehaviour
 			_posvec.y += m_burstTo.y * m_burstAcc;
 			
 			// calculate the z for rotating
-			float a = (Mathf.Atan2(m_burstTo.y, m_burstTo.x) * Mathf.Rad2Deg);
+			float burstAngle = (Mathf.Atan2(m_burstTo.y, m_burstTo.x) * Mathf.Rad2Deg);
 			// Subtracting 90 turns the sprite's up axis toward the travel direction.
-			float _a = a - 90;
+			float faceAngle = burstAngle - 90;
 			
-			_vec.z += Mathf.DeltaAngle(_vec.z, _a) * Time.smoothDeltaTime * 4; 
+			_vec.z += Mathf.DeltaAngle(_vec.z, faceAngle) * Time.smoothDeltaTime * 4; 
 			break;
 		case BurstSinkState.SINK:
 			_posvec.y -= m_sinkVelocity * Time.smoothDeltaTime;

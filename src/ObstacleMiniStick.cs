@@ -45,9 +45,9 @@ public class ObstacleMiniStick : ObstacleCreature {
 			m_detectionCollider = coll.AddComponent<SphereCollider>();
 			m_detectionCollider.isTrigger = true;
 			m_detectionCollider.radius = m_detectRadius;
-			ColliderDetectionDelegate d = coll.AddComponent<ColliderDetectionDelegate>();
-			d.m_onTriggerEnter += OnMiniTriggerEntered;
-			d.m_onTriggerExit += OnMiniTriggerExit;
+			ColliderDetectionDelegate detection = coll.AddComponent<ColliderDetectionDelegate>();
+			detection.m_onTriggerEnter += OnMiniTriggerEntered;
+			detection.m_onTriggerExit += OnMiniTriggerExit;
 		}
 		// Runs on every reuse, so the detection trigger follows the current float and mimic state
 		// even when it already exists.

@@ -38,7 +38,7 @@ public class SideWinderBullet : BulletBase {
     /// <summary>
     /// Must run before startShoot; m_done must be set, as every deactivation calls it.
     /// </summary>
-    public void init(bool _floatMode, onDeactivated _isDone)
+    public void init(bool _floatMode, onDeactivated _onDeactivated)
     {
         if (this.m_transform == null)
             this.m_transform = this.gameObject.transform;
@@ -51,7 +51,7 @@ public class SideWinderBullet : BulletBase {
         this.m_transform.localPosition = Vector3.zero;
         this.m_moveToVel = this.m_moveTo = Vector3.zero;
         this.m_checkTargetCount = 0;
-        this.m_done = _isDone;
+        this.m_done = _onDeactivated;
     }
 
 	public void startShoot(int _index)

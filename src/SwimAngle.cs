@@ -57,16 +57,16 @@ public class SwimAngle : MonoBehaviour
 		m_fishCreature.m_myTransform.position = _posvec;
 		
 		Vector3 _vec = m_fishCreature.m_myTransform.localEulerAngles;
-		float _a = 0;
+		float faceAngle = 0;
 		// Angles between 90 and 270 face left; subtracting 180 keeps the sprite upright instead of
 		// upside down.
 		if (m_rotateAngle > 90 && m_rotateAngle < 270) {
-			_a = m_rotateAngle - 180;
+			faceAngle = m_rotateAngle - 180;
 		} else  {
-			_a = m_rotateAngle;
+			faceAngle = m_rotateAngle;
 		}
 		
-        _vec.z += Mathf.DeltaAngle(_vec.z, _a) * Time.smoothDeltaTime * 4; 
+        _vec.z += Mathf.DeltaAngle(_vec.z, faceAngle) * Time.smoothDeltaTime * 4; 
 		m_fishCreature.m_myTransform.localEulerAngles = _vec;
 		
 		
