@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class WaterWaveControl : Singleton<WaterWaveControl> 
 {
-	/// <summary>
-	/// These fields are declared here but not used by any method shown.
-	/// </summary>
 	private float[] newHeight;
 	private float[] velocity;
 	private Vector2[] vertex;
