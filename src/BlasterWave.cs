@@ -12,7 +12,7 @@ public class BlasterWave : MonoBehaviour {
 	public string m_reviveSpriteName;
 	public string m_blasterSpriteName;
 	protected Transform m_transform;
-	protected bool m_killCount = true;
+	protected bool m_killStreak = true;
 	// Use this for initialization
 	void Awake(){
 		m_transform = transform;
@@ -22,7 +22,7 @@ public class BlasterWave : MonoBehaviour {
 		// A wave already running ignores new calls; it deactivates itself in onCompletelyDone when
 		// the scale tween ends.
 		if(gameObject.activeSelf) return;
-		m_killCount = _killStreakCount;
+		m_killStreak = _killStreakCount;
 		
 		gameObject.SetActive(true);
 		m_transform.position = _pos;
@@ -70,7 +70,7 @@ public class BlasterWave : MonoBehaviour {
 		if(fish != null){
 			// Items are never killed by the wave.
 			if(fish.m_fishCreature.m_identityObj.Identity == ObjectIdentity.ITEM) return;
-			fish.m_fishCreature.Dead(m_killCount);
+			fish.m_fishCreature.Dead(m_killStreak);
 		  }
 	}
 }

@@ -64,11 +64,11 @@ public class FishRandomMove : MonoBehaviour {
     }
 
     protected virtual void updateBehaviourFunc() {
-        Vector3 vecSum = targetPos - m_fishCreature.m_myTransform.localPosition;
-        vecSum.Normalize();
+        Vector3 toTarget = targetPos - m_fishCreature.m_myTransform.localPosition;
+        toTarget.Normalize();
         // Acceleration is added to velocity rather than replacing it, so the creature curves
         // toward new targets.
-        targetVel += vecSum * speed;
+        targetVel += toTarget * speed;
 
         targetVel.z = 0f;
 

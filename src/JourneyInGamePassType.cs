@@ -81,11 +81,11 @@ public class JourneyInGamePassType : MonoBehaviour
 	/// Each text mesh is optional; null ones are skipped. The amount uses "N0", so 12000 shows with
 	/// group separators.
 	/// </summary>
-	private void setInfo(string _initial, string _name, int _targetAmount)
+	private void setInfo(string _label, string _name, int _targetAmount)
 	{
 		if(this.m_txtPassLabel != null)
 		{
-			Util.Settk2dTextMesh(this.m_txtPassLabel, _initial);
+			Util.Settk2dTextMesh(this.m_txtPassLabel, _label);
 		}
 
 		if(this.m_txtPassName != null)
