@@ -62,8 +62,7 @@ public class WaterVertexModTest : MonoBehaviour {
 				deltaTimeMul = 1.0f;
 
 			newHeight[i] += (velocity[i] * deltaTimeMul);
-			Vector2 vert = new Vector2(vertex[i].x,newHeight[i]);
-			vertex[i] = vert;
+			vertex[i] = new Vector2(vertex[i].x,newHeight[i]);
 		}
 		
 		for(int i=0; i < vertex.Length; i ++)
