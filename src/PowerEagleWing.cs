@@ -10,7 +10,7 @@ public class EagleWingController : MonoBehaviour
 {
 	public EagleWingBullet[] m_bullets;
 	
-	protected List<EagleWingBullet> m_aliveCounter;
+	protected List<EagleWingBullet> m_aliveBullets;
 	protected float m_flyUpTime;
 	
 	protected Transform m_transform;
@@ -36,10 +36,10 @@ public class EagleWingController : MonoBehaviour
 	
 	public void deactivate()
 	{
-		// This relies on activate having run first, because m_aliveCounter is only created there.
-		for( int i = 0; i < m_aliveCounter.Count; ++i )
+		// This relies on activate having run first, because m_aliveBullets is only created there.
+		for( int i = 0; i < m_aliveBullets.Count; ++i )
 		{
-			m_aliveCounter[i].destroyOld();
+			m_aliveBullets[i].destroyOld();
 		}
 		
 		// Cancel the pending shot so a deactivated group never fires.
@@ -52,13 +52,13 @@ public class EagleWingController : MonoBehaviour
 	{
 		// A fresh list is built on each activation because onEagleBulletDone removes entries from
 		// it.
-		m_aliveCounter = new List<EagleWingBullet>();
-		m_aliveCounter.AddRange( m_bullets );
+		m_aliveBullets = new List<EagleWingBullet>();
+		m_aliveBullets.AddRange( m_bullets );
 		
-		for( int i = 0 ; i < m_aliveCounter.Count; ++i )
+		for( int i = 0 ; i < m_aliveBullets.Count; ++i )
 		{
-			m_aliveCounter[i].init( onEagleBulletDone );
-			m_aliveCounter[i].startSpawn();
+			m_aliveBullets[i].init( onEagleBulletDone );
+			m_aliveBullets[i].startSpawn();
 		}
 
 		if( !IsInvoking( "onShoot" ) ) Invoke( "onShoot", m_flyUpTime );
@@ -70,9 +70,9 @@ public class EagleWingController : MonoBehaviour
 		// Detach so the bullets stop following the parent once they shoot.
 		m_transform.parent = null;
 		
-		for( int i = 0 ; i < m_aliveCounter.Count; ++i )
+		for( int i = 0 ; i < m_aliveBullets.Count; ++i )
 		{
-			m_aliveCounter[i].startShoot();
+			m_aliveBullets[i].startShoot();
 		}
 
 		
@@ -85,9 +85,9 @@ public class EagleWingController : MonoBehaviour
 	
 	private void onEagleBulletDone( EagleWingBullet _bullet )
 	{
-		m_aliveCounter.Remove( _bullet );
+		m_aliveBullets.Remove( _bullet );
 
-		if( m_aliveCounter.Count == 0 )
+		if( m_aliveBullets.Count == 0 )
 		{
 			m_transform.parent = null;
 			gameObject.SetActive( false );
@@ -112,7 +112,7 @@ public class PowerEagleWing : PowerBase
 
 	public override void initialization ()
 	{
-		m_spawner.Initialization( GetPrefabByPowerLevel(), GetFlySpeedByPowerType(), GetReloadSpeedByPowerType() );
+		m_spawner.Initialization( GetPrefabByPowerLevel(), GetFlySpeedByPowerLevel(), GetReloadSpeedByPowerLevel() );
 	}
 
 	protected override void OnChangedMode( GlobalDefination.PlayerPlayMode mode, bool burstMode )
@@ -153,7 +153,7 @@ public class PowerEagleWing : PowerBase
 	/// <summary>
 	/// Falls by 0.1 per level, from 1.0 at level 1 to 0.6 at level 5. An unlisted level gives 0.
 	/// </summary>
-	private float GetReloadSpeedByPowerType()
+	private float GetReloadSpeedByPowerLevel()
 	{
 		float speed = 0.0f;
 		switch( m_powerLevel )
@@ -186,7 +186,7 @@ public class PowerEagleWing : PowerBase
 	/// <summary>
 	/// Falls by 0.2 per level, from 1.5 at level 1 to 0.7 at level 5.
 	/// </summary>
-	private float GetFlySpeedByPowerType()
+	private float GetFlySpeedByPowerLevel()
 	{
 		float speed = 0.0f;
 		switch( m_powerLevel )
