@@ -43,31 +43,31 @@ public class EffectSystem : Singleton<EffectSystem>
     /// </summary>
     public void CreateFishDie(Vector3 vec,bool _withCoin,int size)
     {
-        GameObject test;
+        GameObject effect;
         if (_withCoin)
         {
-            test = CFX_SpawnSystem.GetNextObject(m_fishDieCoins[size]);
+            effect = CFX_SpawnSystem.GetNextObject(m_fishDieCoins[size]);
         }
         else
         {
-            test = CFX_SpawnSystem.GetNextObject(m_fishDies[size]);
+            effect = CFX_SpawnSystem.GetNextObject(m_fishDies[size]);
         }
 
         // Each spawned effect is moved one unit toward the camera along z, so it sits in front of
         // the object it comes from.
         vec.z--;
-        test.transform.position = vec;
+        effect.transform.position = vec;
         // The parent is set after the world position, so the effect keeps the position it was
         // given.
-        test.transform.parent = m_transform;
+        effect.transform.parent = m_transform;
     }
 
     public void CreateObstacleBreak(Vector3 vec, int size)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_obstacleBreaks[size]);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_obstacleBreaks[size]);
         vec.z--;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
     }
 
     /// <summary>
@@ -75,18 +75,18 @@ public class EffectSystem : Singleton<EffectSystem>
     /// </summary>
     public void CreateFishDieGem(Vector3 vec, int size)
     {
-        GameObject test;
+        GameObject effect;
         if (size == 1)
         {
-            test = CFX_SpawnSystem.GetNextObject(m_fishDieGem_1);
+            effect = CFX_SpawnSystem.GetNextObject(m_fishDieGem_1);
         }
         else
         {
-            test = CFX_SpawnSystem.GetNextObject(m_fishDieGem_3);
+            effect = CFX_SpawnSystem.GetNextObject(m_fishDieGem_3);
         }
         vec.z--;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
     }
 
     /// <summary>
@@ -94,66 +94,66 @@ public class EffectSystem : Singleton<EffectSystem>
     /// </summary>
     public void CreateFishDieCard(Vector3 vec, int size)
     {
-        GameObject test;
+        GameObject effect;
         if (size == 1)
         {
-            test = CFX_SpawnSystem.GetNextObject(m_fishDieCard_1);
+            effect = CFX_SpawnSystem.GetNextObject(m_fishDieCard_1);
         }
         else
         {
-            test = CFX_SpawnSystem.GetNextObject(m_fishDieCard_2);
+            effect = CFX_SpawnSystem.GetNextObject(m_fishDieCard_2);
         }
         vec.z--;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
     }
 
 
     public void CreateFishEletricEffect(Vector3 vec,float size)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_fishEletric);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_fishEletric);
         // The particle size scales linearly with size, e.g. a size of 2 gives 1.6.
-        test.GetComponent<ParticleSystem>().startSize = 0.8f * size;
+        effect.GetComponent<ParticleSystem>().startSize = 0.8f * size;
         vec.z--;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
     }
 
     public void CreateBabyRescueEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_rescueEffect);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_rescueEffect);
         vec.z--;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
     }
 
     public void CreateObstacleChangeFish(Vector3 vec, float size)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_changeFishEffect);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_changeFishEffect);
         // A size of 1 gives a particle size of 3.
-        test.GetComponent<ParticleSystem>().startSize = 3.0f * size;
+        effect.GetComponent<ParticleSystem>().startSize = 3.0f * size;
         vec.z--;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
     }
 
     public void CreatePlayerDropWaterEffect(GameObject go)
     {
         Vector3 vec = go.transform.position;
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_playerDropWaterEffect);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_playerDropWaterEffect);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
         // Local z is reset after parenting, so the effect takes the depth of this object rather
         // than the depth of go.
-        test.transform.SetLocalZ(0.0f);
+        effect.transform.SetLocalZ(0.0f);
     }
 
     public void CreateRocketExplosionEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_rocketExplosionEffect);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
-        test.transform.SetLocalZ(0.0f);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_rocketExplosionEffect);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
+        effect.transform.SetLocalZ(0.0f);
     }
 
     /// <summary>
@@ -162,69 +162,69 @@ public class EffectSystem : Singleton<EffectSystem>
     /// </summary>
     public void CreateCreatureExplosionPointEffect(Transform _parent,bool face, float size)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_creatureThrowExplosionPoint);
-        test.GetComponent<ParticleSystem>().startSize = 0.8f * size;
-        test.transform.parent = _parent;
-        test.transform.localPosition = Vector3.zero;
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_creatureThrowExplosionPoint);
+        effect.GetComponent<ParticleSystem>().startSize = 0.8f * size;
+        effect.transform.parent = _parent;
+        effect.transform.localPosition = Vector3.zero;
         if (face)
         {
-            test.transform.SetLocalZ(-0.5f);
+            effect.transform.SetLocalZ(-0.5f);
         }
         else
         {
-            test.transform.SetLocalZ(0.5f);
+            effect.transform.SetLocalZ(0.5f);
         }
     }
 
     public void CreateCreatureExplosionEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_creatureExplosionEffect);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
-        test.transform.SetLocalZ(0.0f);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_creatureExplosionEffect);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
+        effect.transform.SetLocalZ(0.0f);
     }
 
     public void CreateOnTransformTorpedoEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_onTransformTorpedo);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_onTransformTorpedo);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
         // This has the same effect as SetLocalZ(0) in the other explosion methods.
-        test.transform.localPosition = new Vector3(test.transform.localPosition.x, test.transform.localPosition.y, 0.0f);
+        effect.transform.localPosition = new Vector3(effect.transform.localPosition.x, effect.transform.localPosition.y, 0.0f);
     }
 
     public void CreatePreTransformTorpedoEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_preTransformTorpedo);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
-        test.transform.localPosition = new Vector3(test.transform.localPosition.x, test.transform.localPosition.y, 0.0f);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_preTransformTorpedo);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
+        effect.transform.localPosition = new Vector3(effect.transform.localPosition.x, effect.transform.localPosition.y, 0.0f);
     }
 
     public void CreateMortarExplosionEffect(Vector3 vec, float radius)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_mortarExplosionEffect);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_mortarExplosionEffect);
         // The particle size is three times the radius, e.g. a radius of 2 gives 6.
-        test.GetComponent<ParticleSystem>().startSize = radius * 3.0f;
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
-        test.transform.SetLocalZ(0.0f);
+        effect.GetComponent<ParticleSystem>().startSize = radius * 3.0f;
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
+        effect.transform.SetLocalZ(0.0f);
     }
 
     public void CreateMedusaExplosionEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_medusaExplosionEffect);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
-        test.transform.SetLocalZ(0.0f);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_medusaExplosionEffect);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
+        effect.transform.SetLocalZ(0.0f);
     }
 
     public void CreateFireballExplosionEffect(Vector3 vec)
     {
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_fireballExplosionEffect);
-        test.transform.position = vec;
-        test.transform.parent = m_transform;
-        test.transform.SetLocalZ(0.0f);
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_fireballExplosionEffect);
+        effect.transform.position = vec;
+        effect.transform.parent = m_transform;
+        effect.transform.SetLocalZ(0.0f);
     }
 
     /// <summary>
@@ -282,13 +282,13 @@ public class EffectSystem : Singleton<EffectSystem>
         _from = m_uiCamera.ScreenToWorldPoint(_from);
         _to = m_uiCamera.ScreenToWorldPoint(_to);
         _from.z = _to.z = -48.0f;
-        GameObject test = CFX_SpawnSystem.GetNextObject(m_fuelConsumeEffect, false);
-        test.transform.position = _from;
+        GameObject effect = CFX_SpawnSystem.GetNextObject(m_fuelConsumeEffect, false);
+        effect.transform.position = _from;
         float time = Mathf.Abs(Vector3.Distance(_from, _to)) * 0.05f;
-        HOTween.To(test.transform, time, "position", _to);
+        HOTween.To(effect.transform, time, "position", _to);
         // The deactivate time is the tween length plus 0.2 seconds, the same rule as the reward
         // effect, but nothing is returned here.
-        test.GetComponent<ParticleAnimatorAutoDeactivateDuration>().m_time = time + 0.2f;
-        test.SetActive(true);
+        effect.GetComponent<ParticleAnimatorAutoDeactivateDuration>().m_time = time + 0.2f;
+        effect.SetActive(true);
     }
 }
