@@ -354,7 +354,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
             if (_useNew)
             {
                 m_currentActiveId = active.id;
-                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(600).Ticks;
+                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(GlobalDefination.ACTIVE_CARD_TIMER).Ticks;
                 deductCardAmount(m_currentActiveId, 1);
                 if (m_cardUsedCounts.ContainsKey(m_currentActiveId))
                 {
@@ -376,7 +376,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
                 // Old Card not exist, just treat this as new!
                 Debug.LogWarning("Active Power up seems like got problem! " + ids[0]);
                 m_currentActiveId = active.id;
-                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(600).Ticks;
+                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(GlobalDefination.ACTIVE_CARD_TIMER).Ticks;
                 deductCardAmount(m_currentActiveId, 1);
                 if (m_cardUsedCounts.ContainsKey(m_currentActiveId))
                 {
@@ -645,9 +645,9 @@ public class CardSystem : MonoSingleton<CardSystem> {
         {
             m_cardAmounts[id] += _amount;
             // Adding to an existing stack clamps it at 99, for example 97 + 5 gives 99.
-            if (m_cardAmounts[id] > 99)
+            if (m_cardAmounts[id] > GlobalDefination.MAX_CARD_CAP)
             {
-                m_cardAmounts[id] = 99;
+                m_cardAmounts[id] = GlobalDefination.MAX_CARD_CAP;
             }
         }
         else

@@ -13,7 +13,7 @@ public class LifeToolkit : MonoBehaviour
     public GameObject m_refillEnergyEffect;
 
     private int m_lifeMaxCapNumber = 2;
-    private float m_timeRegenerateInSeconds = 360; //into seconds, 6 mins
+    private float m_timeRegenerateInSeconds = GlobalDefination.LIFE_REGENERATION_TIME_IN_SECONDS; //into seconds, 6 mins
     private int m_currentLifeNumber = 0;
 
     private TimerCountDown m_timerCountDown;
@@ -118,9 +118,9 @@ public class LifeToolkit : MonoBehaviour
     public void upgradeLifeMaxCap()
     {
         //warning this current max cap hard code
-        if (m_lifeMaxCapNumber == 5)
+        if (m_lifeMaxCapNumber == GlobalDefination.LIFE_DEDAULT_CAP)
         {
-            m_lifeMaxCapNumber = 10;
+            m_lifeMaxCapNumber = GlobalDefination.LIFE_MAX_CAP;
             GameDataManager.PlayerGameLife.MaxNumberOfLife = m_lifeMaxCapNumber;
             m_currentLifeNumber = m_lifeMaxCapNumber;
 

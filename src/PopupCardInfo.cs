@@ -36,10 +36,10 @@ public class PopupCardInfo : PopupBase {
 	/// Price is 10 per grade, tripled for active cards: grade 4 active sells for 120.
 	/// </summary>
 	private void updateSellPrice() {
-		m_sellPrice = 10;
+		m_sellPrice = GlobalDefination.SELL_BASIC_PRICE;
 		m_sellPrice *= m_cardData.grade;
 		if (m_cardData.active) {
-			m_sellPrice *= 3;
+			m_sellPrice *= GlobalDefination.SELL_ACTIVE_MUL;
 		}
 		m_txtSellPrice.text = m_sellPrice.ToString("N0");
 	}
