@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// Singleton holding the card catalogue, the player's card stock and the powers of the current
@@ -1304,9 +1303,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
     /// In play the zone comes from the map. Otherwise it comes from player level: 12 or lower gives
     /// 1, 24 or lower gives 2, higher gives 3. Example: level 13 gives 2.
     /// </summary>
-    private int getCurrentZone(
-        [Optional, DefaultParameterValue(false)] bool _ingame,
-        [Optional, DefaultParameterValue(GlobalDefination.GameMap.CORALBAY)] GlobalDefination.GameMap _mapId)
+    private int getCurrentZone(bool _ingame = false, GlobalDefination.GameMap _mapId = GlobalDefination.GameMap.CORALBAY)
     {
         if (_ingame)
         {
