@@ -51,7 +51,7 @@ public class EndUICollectionButton : MonoBehaviour
 			return;
 		}
 		m_textMesh.text = $"{m_startNum}/{m_totalNum}";
-		m_progressBar.ClipRect = new Rect(0f, 0f, (float)m_startNum / (float)m_totalNum, 1f);
+		m_progressBar.ClipRect = new Rect(0f, 0f, (float)m_startNum / m_totalNum, 1f);
 	}
 
 	public void addNewFishTypeCount(GlobalDefination.onVoidFunction _func)
@@ -71,31 +71,31 @@ public class EndUICollectionButton : MonoBehaviour
 
 	private IEnumerator runNumber()
 	{
-		Rect _percent = new Rect(0f, 0f, (float)m_startNum / (float)m_totalNum, 1f);
+		Rect _percent = new Rect(0f, 0f, (float)m_startNum / m_totalNum, 1f);
 		int _num = m_endNum - m_startNum;
 		float _interval = 1f;
 		// Reduces to 1/m_totalNum, the bar width for one fish type; also used as the delay per
 		// step.
-		float _floatDividen = (float)_num / (float)m_totalNum / (float)_num;
+		float _floatDividen = (float)_num / m_totalNum / _num;
 		// With 50 or more types, the step is clamped to 0.02, so fewer steps each count several
 		// fish. Example: total 100, from 10 to 30: step 0.02, _interval 2, _num 10, and the text
 		// goes 12, 14 … 30.
 		if (_floatDividen <= 0.02f)
 		{
 			_floatDividen = 0.02f;
-			_interval = (float)_num / ((float)_num / (float)m_totalNum / _floatDividen);
-			_num = (int)((float)_num / (float)m_totalNum / _floatDividen);
+			_interval = _num / ((float)_num / m_totalNum / _floatDividen);
+			_num = (int)((float)_num / m_totalNum / _floatDividen);
 		}
 		for (int i = 1; i <= _num; i++)
 		{
 			yield return new WaitForSeconds(_floatDividen);
-			m_textMesh.text = $"{m_startNum + (int)((float)i * _interval)}/{m_totalNum}";
+			m_textMesh.text = $"{m_startNum + (int)(i * _interval)}/{m_totalNum}";
 			_percent.width += _floatDividen;
 			m_progressBar.ClipRect = _percent;
 		}
 		// Clamped steps can stop short of the end count, so the text and bar finish on it.
 		m_textMesh.text = $"{m_endNum}/{m_totalNum}";
-		_percent.width = (float)m_endNum / (float)m_totalNum;
+		_percent.width = (float)m_endNum / m_totalNum;
 		m_progressBar.ClipRect = _percent;
 		onPercentRun();
 	}
