@@ -23,14 +23,14 @@ public class BackgroundColorControl : Singleton<BackgroundColorControl> {
 		// Player depth as a fraction of the colour range; the integer part chooses the colour pair
 		// and the fraction blends within it. Example: with a range of 1000, y = -2500 gives pair 2
 		// at a 0.5 blend.
-		float nearestTransform = Mathf.Abs(MonoSingleton<PlayerControlSystem>.Instance.m_transform.localPosition.y / bgColorRange);
-		int bgLoopCount = (int) (nearestTransform / 1f);
-		nearestTransform = (nearestTransform % 1f);
+		float depthRatio = Mathf.Abs(MonoSingleton<PlayerControlSystem>.Instance.m_transform.localPosition.y / bgColorRange);
+		int bgLoopCount = (int) (depthRatio / 1f);
+		depthRatio = (depthRatio % 1f);
 		if (bgLoopCount != bgIndex){
 			setBgIndex(bgLoopCount);
 		}
 		
-		Color updateColor = m_fromColor + (m_toColor - m_fromColor) * nearestTransform;
+		Color updateColor = m_fromColor + (m_toColor - m_fromColor) * depthRatio;
 		// Forced opaque so the blend never fades the background.
 		updateColor.a = 1f;
 		SetColorGradient(updateColor);

@@ -834,12 +834,12 @@ public class CardSystem : MonoSingleton<CardSystem> {
     public string convertToActiveCard(int card1Grade, int card2Grade, int card3Grade)
     {
         // Get Info
-        CardExchangeType x = getExchangeTypeFromCardsGrade(card1Grade, card2Grade, card3Grade);
+        CardExchangeType exchangeType = getExchangeTypeFromCardsGrade(card1Grade, card2Grade, card3Grade);
         // Exchanges always use the zone from player level, never the current map.
         int zone = getCurrentZone(false, GlobalDefination.GameMap.CORALBAY);
         // Get Rate
         int[] rates;
-        switch (x)
+        switch (exchangeType)
         {
             case CardExchangeType.AAA:
                 rates = new int[3] { 90, 10, 0 };

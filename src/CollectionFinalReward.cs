@@ -28,18 +28,18 @@ public class CollectionFinalReward : MonoBehaviour
 		// _PDESC entries.
 		Util.Settk2dTextMesh(m_titleText, Language.Get(m_mapId.ToString() + "_PNAME"));
 		Util.Settk2dTextMesh(m_descText, Language.Get(m_mapId.ToString() + "_PDESC"));
-        string _common = string.Empty;
+        string _status = string.Empty;
 		// Only the locked branch changes the shine effect; unlocking leaves it in its current
 		// state.
 		if(FishManager.Instance.isFishSetComplete(m_mapId))
 		{
-			_common = Language.Get("COLLECT_P_UNLOCK");
+			_status = Language.Get("COLLECT_P_UNLOCK");
 		}
 		else
 		{
 			m_shineEffect.SetActive(false);
-			_common = Language.Get("COLLECT_P_LOCK");
+			_status = Language.Get("COLLECT_P_LOCK");
 		}
-		Util.Settk2dTextMesh(m_statusText, _common);
+		Util.Settk2dTextMesh(m_statusText, _status);
 	}
 }

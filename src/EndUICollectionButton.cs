@@ -28,8 +28,8 @@ public class EndUICollectionButton : MonoBehaviour
 	public void init(GlobalDefination.GameMap _mapId)
 	{
 		m_mapId = _mapId;
-		PowerItemData powerItemDataFromMap = FishManager.Instance.getPowerItemDataFromMap(m_mapId);
-		m_rewardItems.Play(powerItemDataFromMap.ani_name);
+		PowerItemData powerItem = FishManager.Instance.getPowerItemDataFromMap(m_mapId);
+		m_rewardItems.Play(powerItem.ani_name);
 		setButtonEnabled(false);
 	}
 
@@ -76,21 +76,21 @@ public class EndUICollectionButton : MonoBehaviour
 		float _interval = 1f;
 		// Reduces to 1/m_totalNum, the bar width for one fish type; also used as the delay per
 		// step.
-		float _floatDividen = (float)_num / m_totalNum / _num;
+		float _step = (float)_num / m_totalNum / _num;
 		// With 50 or more types, the step is clamped to 0.02, so fewer steps each count several
 		// fish. Example: total 100, from 10 to 30: step 0.02, _interval 2, _num 10, and the text
 		// goes 12, 14 … 30.
-		if (_floatDividen <= 0.02f)
+		if (_step <= 0.02f)
 		{
-			_floatDividen = 0.02f;
-			_interval = _num / ((float)_num / m_totalNum / _floatDividen);
-			_num = (int)((float)_num / m_totalNum / _floatDividen);
+			_step = 0.02f;
+			_interval = _num / ((float)_num / m_totalNum / _step);
+			_num = (int)((float)_num / m_totalNum / _step);
 		}
 		for (int i = 1; i <= _num; i++)
 		{
-			yield return new WaitForSeconds(_floatDividen);
+			yield return new WaitForSeconds(_step);
 			m_textMesh.text = $"{m_startNum + (int)(i * _interval)}/{m_totalNum}";
-			_percent.width += _floatDividen;
+			_percent.width += _step;
 			m_progressBar.ClipRect = _percent;
 		}
 		// Clamped steps can stop short of the end count, so the text and bar finish on it.
@@ -145,7 +145,7 @@ public class EndUICollectionButton : MonoBehaviour
 	protected void onFinalCollectionRewardClicked()
 	{
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_BUTTON_CLICK);
-		UnlockFinalCollectionInfo component = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_COLLECTION_INFO, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockFinalCollectionInfo;
-		component.setMapId(m_mapId);
+		UnlockFinalCollectionInfo infoPop = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_COLLECTION_INFO, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockFinalCollectionInfo;
+		infoPop.setMapId(m_mapId);
 	}
 }
