@@ -28,8 +28,7 @@ public class EndUICollectionButton : MonoBehaviour
 	public void init(GlobalDefination.GameMap _mapId)
 	{
 		m_mapId = _mapId;
-		PowerItemData powerItem = FishManager.Instance.getPowerItemDataFromMap(m_mapId);
-		m_rewardItems.Play(powerItem.ani_name);
+		m_rewardItems.Play(FishManager.Instance.getPowerItemDataFromMap(m_mapId).ani_name);
 		setButtonEnabled(false);
 	}
 

@@ -46,8 +46,7 @@ public class LifeToolkit : MonoBehaviour
 
         // The anchor is moved only by whole periods, so partial progress toward the next unit
         // survives a restart.
-        string newRecordTime = _calLastTimerRecord.ToBinary().ToString();
-        GameDataManager.PlayerGameLife.LastTimerRecord = newRecordTime;
+        GameDataManager.PlayerGameLife.LastTimerRecord = _calLastTimerRecord.ToBinary().ToString();
         m_refillEnergyEffect.SetActive(false);
     }
 
@@ -166,8 +165,7 @@ public class LifeToolkit : MonoBehaviour
     private void SaveLifeAndLastRecordTime(DateTime now)
     {
         GameDataManager.PlayerGameLife.NumberOfLife = m_currentLifeNumber;
-        var s = now.ToBinary().ToString();
-        GameDataManager.PlayerGameLife.LastTimerRecord = s;
+        GameDataManager.PlayerGameLife.LastTimerRecord = now.ToBinary().ToString();
     }
 
     private bool IsFullLife()
@@ -229,9 +227,7 @@ public class LifeToolkit : MonoBehaviour
         int min = Mathf.Max(0, Mathf.FloorToInt(minute));
         int sec = Mathf.Max(0, Mathf.FloorToInt(seconds));
         
-        string data = string.Format("{0:00}:{1:00}", Mathf.Floor(min), Mathf.Floor(sec));
-
-        Util.Settk2dTextMesh(m_timerText, data);
+        Util.Settk2dTextMesh(m_timerText, string.Format("{0:00}:{1:00}", Mathf.Floor(min), Mathf.Floor(sec)));
 
         int timeInSec = min * 60 + sec;
         // E.g. 04:30 gives 270 / 360 = 0.75 and a clip width of 0.25.
