@@ -24,7 +24,7 @@ public class BackgroundColorControl : Singleton<BackgroundColorControl> {
 		// and the fraction blends within it. Example: with a range of 1000, y = -2500 gives pair 2
 		// at a 0.5 blend.
 		float depthRatio = Mathf.Abs(MonoSingleton<PlayerControlSystem>.Instance.m_transform.localPosition.y / bgColorRange);
-		int bgLoopCount = (int) (depthRatio / 1f);
+		int bgLoopCount = (int)depthRatio;
 		depthRatio = (depthRatio % 1f);
 		if (bgLoopCount != bgIndex){
 			setBgIndex(bgLoopCount);

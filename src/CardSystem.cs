@@ -1169,7 +1169,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
             }
         });
 
-        return result.ToArray(); ;
+        return result.ToArray();
     }
 
     /// <summary>

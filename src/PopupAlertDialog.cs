@@ -7,13 +7,13 @@ public class PopupAlertDialog : PopupBase {
 	public System.Action<int> m_OnButtonClicked;
 
 	public void SetTitle( string title ){
-		m_title.text = title.ToString();
+		m_title.text = title;
 		// maxChars follows the string length so the whole title shows; a null title throws here.
 		m_title.maxChars = title.Length;
 	}
 
 	public void SetBody( string body ){
-		m_body.text = body.ToString();
+		m_body.text = body;
 		m_body.maxChars = body.Length;
 	}
 
@@ -23,11 +23,11 @@ public class PopupAlertDialog : PopupBase {
 			// Any index other than 1 falls through to the first button.
 			default:
 			case 0:
-				m_btn1Text.text = btnText.ToString();
+				m_btn1Text.text = btnText;
 				m_btn1Text.maxChars = btnText.Length;
 				break;
 			case 1:
-				m_btn2Text.text = btnText.ToString();
+				m_btn2Text.text = btnText;
 				m_btn2Text.maxChars = btnText.Length;
 				break;
 		}
