@@ -33,17 +33,17 @@ public class GameDataManager
 		public int m_totalPlayCount;
 		public bool[] m_freeGoldGiven = new bool[Enum.GetValues(typeof(GlobalDefination.FreeGoldType)).Length];
 		public LifeData m_life = new LifeData();
-		// Shop: each utility's level bought, in ShopUtility's order.
+		// Each utility's level bought, in ShopUtility's order.
 		public GlobalDefination.PowerLevel[] m_shopUtilityLevels = { GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE, GlobalDefination.PowerLevel.NONE };
-		// Collection: the player's kills of each fish found, and the maps whose completed set was shown.
+		// The player's kills of each fish found, and the maps whose completed set was shown.
 		public System.Collections.Generic.List<FishCollection> m_fishKills = new System.Collections.Generic.List<FishCollection>();
 		public bool[] m_collectionCompleteShown = new bool[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
-		// Journey: the level chosen, and each level's best score by level (from 1).
+		// The journey level chosen, and each level's best score by level (from 1).
 		public int m_journeyLevel = 1;
 		public BestScoreStruct[] m_journeyBestScores = new BestScoreStruct[0];
-		// Cards: CardSystem's save record as JSON text, as JsonUtility keeps no dictionaries.
+		// CardSystem's save record as JSON text, as JsonUtility keeps no dictionaries.
 		public string m_cards = string.Empty;
-		// EndGame: each map's best score and depth, the maps a level-up opened (NEW), the premium
+		// Each map's best score and depth, the maps a level-up opened (NEW), the premium
 		// double coin bought.
 		public BestScoreStruct[] m_bestZoneScores = new BestScoreStruct[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
 		public int[] m_bestDepths = new int[Enum.GetValues(typeof(GlobalDefination.GameMap)).Length];
@@ -143,7 +143,6 @@ public class GameDataManager
 		return Data.m_totalPlayCount;
 	}
 
-	// Shop:
 	public static GlobalDefination.PowerLevel getShopUtilityLevel(GlobalDefination.ShopUtility _type)
 	{
 		return Data.m_shopUtilityLevels[(int)_type];
@@ -154,7 +153,6 @@ public class GameDataManager
 		Data.m_shopUtilityLevels[(int)_type] = _level;
 	}
 
-	// Collection:
 	/// <summary>
 	/// The fish of the map that the player has killed, by name; the records are the saved ones.
 	/// </summary>
@@ -198,7 +196,6 @@ public class GameDataManager
 		Data.m_collectionCompleteShown[(int)_map] = true;
 	}
 
-	// Journey:
 	public static int JourneyLevel
 	{
 		get { return Data.m_journeyLevel; }
@@ -227,7 +224,6 @@ public class GameDataManager
 		Data.m_journeyBestScores[_level - 1] = _score;
 	}
 
-	// Cards:
 	public static CurrentGameData DataCurrentGame { get; set; } = new CurrentGameData();
 
 	public static void saveCards()
@@ -258,7 +254,7 @@ public class GameDataManager
 		}
 	}
 
-	// InGame: the saved record as text, for the copies kept with the player's accounts.
+	// The saved record as text, for the copies kept with the player's accounts.
 	public static string getSaveText()
 	{
 		saveCards();
@@ -275,7 +271,6 @@ public class GameDataManager
 		loadCards();
 	}
 
-	// EndGame:
 	public static GlobalDefination.PremiumRewardDoubleCoin PremiumDoubleCoin
 	{
 		get { return Data.m_premiumDoubleCoin; }

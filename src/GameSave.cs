@@ -15,7 +15,7 @@ public class GameSave
 		uploadSynced();
 	}
 
-	// InGame: copies of the player's data kept with the Play Games account (a saved game) and with the
+	// Copies of the player's data kept with the Play Games account (a saved game) and with the
 	// game account that a Facebook login signs in to. A copy there that this device did not put and
 	// that is not the data here is offered, through SetFoundNewDataDialog, to load instead.
 	private const int CLOUD_KEY = 0;
@@ -137,7 +137,6 @@ public class GameSave
 		GameSystem.Instance.LoadScene(GameSystem.Instance.CurrentScene);
 	}
 
-	// EndGame:
 	/// <summary>
 	/// SaveGame as a coroutine, for a caller that waits on it.
 	/// </summary>

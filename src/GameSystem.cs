@@ -229,7 +229,6 @@ public class GameSystem : MonoSingleton<GameSystem>
 		ShowUIBlockProcessingLayer(false);
 	}
 
-	// Shop:
 	public static string getPriceIconNameFromType(GlobalDefination.MissionRewardType _type)
 	{
 		switch(_type)
@@ -289,7 +288,6 @@ public class GameSystem : MonoSingleton<GameSystem>
 		GameSave.SaveGame();
 	}
 
-	// Collection:
 	/// <summary>
 	/// The mine's sprite with the weapon on it: "mine_spin_blade" for SPIN_BLADE.
 	/// </summary>
@@ -298,7 +296,6 @@ public class GameSystem : MonoSingleton<GameSystem>
 		return "mine_" + _type.ToString().ToLowerInvariant();
 	}
 
-	// EndGame:
 	public int m_gameCount;
 	public bool m_holdMasterHunter;
 	public bool m_rateUs;

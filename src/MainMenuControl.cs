@@ -8,7 +8,7 @@ public class MainMenuControl : MonoSingleton<MainMenuControl>
 	public CardInventory m_cardInventory;
 	public MainMenuBgController m_bgController;
 
-	// InGame: the menu's settings and Google Play buttons.
+	// The menu's settings and Google Play buttons.
 	public void onSettingsClicked()
 	{
 		PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.SETTINGS, GlobalDefination.PopInsertType.IMMEDIATE, GlobalDefination.PopUpMethod.MOVE_TOP_CENTER);

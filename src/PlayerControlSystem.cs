@@ -95,10 +95,9 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 		}
 	}
 
-	// Popups:
 	public PlayerCharacter m_playerChar;
 
-	// Cards: the round's card powers, kept where the level reads them.
+	// The round's card powers, kept where the level reads them.
 	public const float MINE_SIZE_TIME = 1f;
 	public int m_shield;
 	public float m_blasterRangeSize;
@@ -153,10 +152,9 @@ public class PlayerControlSystem : MonoSingleton<PlayerControlSystem>
 		m_transform.GetComponent<MineSetup>().SetBodySprite(_name);
 	}
 
-	// InGame: the mark that shows where the mine is while the "3, 2, 1" counts down after a pause or a
+	// The mark that shows where the mine is while the "3, 2, 1" counts down after a pause or a
 	// revive.
 	public GameObject m_mineIndicator;
-	// EndGame:
 	public int m_reviveCount;
 
 	/// <summary>
