@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Game-wide enums, delegates and constants. Constants are copied into callers at compile time, so
-/// changing one needs every using assembly rebuilt; static fields are read at run time.
+/// Game-wide enums, delegates and constants.
 /// </summary>
 public class GlobalDefination
 {
@@ -39,9 +38,6 @@ public class GlobalDefination
 		NINJA_DART,
 		WING_BOOM,
 		SAW,
-		/// <summary>
-		/// NONE comes after the nine power types, so its value is 9.
-		/// </summary>
 		NONE
 	}
 
@@ -68,9 +64,6 @@ public class GlobalDefination
 		TAIL_5,
 		TAIL_6,
 		TAIL_7,
-		/// <summary>
-		/// TAIL_n has value n - 1; NONE is 7.
-		/// </summary>
 		NONE
 	}
 
@@ -127,9 +120,6 @@ public class GlobalDefination
 	{
 		GEM,
 		COIN,
-		/// <summary>
-		/// NONE sits between COIN and WEAPON, so WEAPON is 3 and UTILITY 4.
-		/// </summary>
 		NONE,
 		WEAPON,
 		UTILITY
@@ -286,9 +276,6 @@ public class GlobalDefination
 
 	public const int REVIVE_MAX_GEM = 10;
 
-	/// <summary>
-	/// Below int.MaxValue (2147483647), so the cap fits an int.
-	/// </summary>
 	public const int MAX_COIN = 999999999;
 
 	public const int MAX_GEM = 9999;
@@ -297,9 +284,6 @@ public class GlobalDefination
 
 	public const int SCORE_RANK_MUL = 10;
 
-	/// <summary>
-	/// Fifteen digits, well inside long but beyond int.
-	/// </summary>
 	public const long MAX_SCORE = 999999999999999L;
 
 	public const float DAILY_MISSION_PROB_WEAPON = 0.5f;
@@ -392,9 +376,6 @@ public class GlobalDefination
 
 	public const int FREE_LIFE_REFILL_LIMIT = 1;
 
-	/// <summary>
-	/// Not const, so it can change at run time and readers see the current value.
-	/// </summary>
 	public static int FREE_GOLD_RATE = 5000;
 
 	public const int MAX_CARD_CAP = 99;
@@ -409,9 +390,6 @@ public class GlobalDefination
 
 	public const int CARD_ACTIVATE_RANK = 3;
 
-	/// <summary>
-	/// Entry i is 500 + 100 * i, from 500 at index 0 to 3000 at index 25.
-	/// </summary>
 	public static readonly int[] ROBOT_GOLD_REWARDS = new int[26]
 	{
 		500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400,
@@ -506,9 +484,6 @@ public class GlobalDefination
 
 	public const string CLASSNAME_SCORE_APPEND = "_SCORE";
 
-	/// <summary>
-	/// {0} is a string.Format slot.
-	/// </summary>
 	public const string ASSET_PREFAB_FISH_PATH = "Prefab/InGame/Fish/FishJourney/{0}";
 
 	public const string ASSET_PREFAB_OBSTACLE_PATH = "Prefab/InGame/Obstacle/{0}";
