@@ -894,10 +894,10 @@ public class CardSystem : MonoSingleton<CardSystem> {
         {
             rates[1] = 0;
         }
-        int rt = Util.Choose(rates);
-        if (cardSorted[rt].Count > 0)
+        int pool = Util.Choose(rates);
+        if (cardSorted[pool].Count > 0)
         {
-            return cardSorted[rt][UnityEngine.Random.Range(0, cardSorted[rt].Count)];
+            return cardSorted[pool][UnityEngine.Random.Range(0, cardSorted[pool].Count)];
         }
         else
         {
@@ -992,9 +992,9 @@ public class CardSystem : MonoSingleton<CardSystem> {
                 break;
         }
 
-        int rt = Util.Choose(rates);
+        int pattern = Util.Choose(rates);
         cards = new string[3];
-        switch (rt)
+        switch (pattern)
         {
             case 0:
                 for (int i = 0; i < cards.Length; i++)
