@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// Singleton holding the card catalogue, the player's card stock and the powers of the current
@@ -354,7 +353,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
             if (_useNew)
             {
                 m_currentActiveId = active.id;
-                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(600).Ticks;
+                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(GlobalDefination.ACTIVE_CARD_TIMER).Ticks;
                 deductCardAmount(m_currentActiveId, 1);
                 if (m_cardUsedCounts.ContainsKey(m_currentActiveId))
                 {
@@ -376,7 +375,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
                 // Old Card not exist, just treat this as new!
                 Debug.LogWarning("Active Power up seems like got problem! " + ids[0]);
                 m_currentActiveId = active.id;
-                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(600).Ticks;
+                m_currentActiveTimer = DateTime.UtcNow.AddSeconds(GlobalDefination.ACTIVE_CARD_TIMER).Ticks;
                 deductCardAmount(m_currentActiveId, 1);
                 if (m_cardUsedCounts.ContainsKey(m_currentActiveId))
                 {
@@ -645,9 +644,9 @@ public class CardSystem : MonoSingleton<CardSystem> {
         {
             m_cardAmounts[id] += _amount;
             // Adding to an existing stack clamps it at 99, for example 97 + 5 gives 99.
-            if (m_cardAmounts[id] > 99)
+            if (m_cardAmounts[id] > GlobalDefination.MAX_CARD_CAP)
             {
-                m_cardAmounts[id] = 99;
+                m_cardAmounts[id] = GlobalDefination.MAX_CARD_CAP;
             }
         }
         else
@@ -835,12 +834,12 @@ public class CardSystem : MonoSingleton<CardSystem> {
     public string convertToActiveCard(int card1Grade, int card2Grade, int card3Grade)
     {
         // Get Info
-        CardExchangeType x = getExchangeTypeFromCardsGrade(card1Grade, card2Grade, card3Grade);
+        CardExchangeType exchangeType = getExchangeTypeFromCardsGrade(card1Grade, card2Grade, card3Grade);
         // Exchanges always use the zone from player level, never the current map.
         int zone = getCurrentZone(false, GlobalDefination.GameMap.CORALBAY);
         // Get Rate
         int[] rates;
-        switch (x)
+        switch (exchangeType)
         {
             case CardExchangeType.AAA:
                 rates = new int[3] { 90, 10, 0 };
@@ -895,10 +894,10 @@ public class CardSystem : MonoSingleton<CardSystem> {
         {
             rates[1] = 0;
         }
-        int rt = Util.Choose(rates);
-        if (cardSorted[rt].Count > 0)
+        int pool = Util.Choose(rates);
+        if (cardSorted[pool].Count > 0)
         {
-            return cardSorted[rt][UnityEngine.Random.Range(0, cardSorted[rt].Count)];
+            return cardSorted[pool][UnityEngine.Random.Range(0, cardSorted[pool].Count)];
         }
         else
         {
@@ -993,9 +992,9 @@ public class CardSystem : MonoSingleton<CardSystem> {
                 break;
         }
 
-        int rt = Util.Choose(rates);
+        int pattern = Util.Choose(rates);
         cards = new string[3];
-        switch (rt)
+        switch (pattern)
         {
             case 0:
                 for (int i = 0; i < cards.Length; i++)
@@ -1170,7 +1169,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
             }
         });
 
-        return result.ToArray(); ;
+        return result.ToArray();
     }
 
     /// <summary>
@@ -1304,9 +1303,7 @@ public class CardSystem : MonoSingleton<CardSystem> {
     /// In play the zone comes from the map. Otherwise it comes from player level: 12 or lower gives
     /// 1, 24 or lower gives 2, higher gives 3. Example: level 13 gives 2.
     /// </summary>
-    private int getCurrentZone(
-        [Optional, DefaultParameterValue(false)] bool _ingame,
-        [Optional, DefaultParameterValue(GlobalDefination.GameMap.CORALBAY)] GlobalDefination.GameMap _mapId)
+    private int getCurrentZone(bool _ingame = false, GlobalDefination.GameMap _mapId = GlobalDefination.GameMap.CORALBAY)
     {
         if (_ingame)
         {
