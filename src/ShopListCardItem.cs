@@ -23,7 +23,6 @@ public class ShopListCardItem : ShopListInGameItem
 			updatePriceText(0, m_data.price);
 	}
 
-	// Cards:
 	/// <summary>
 	/// Buys the pack; its cards join the player's stock.
 	/// </summary>

@@ -179,7 +179,6 @@ public class ShopSystem : MonoSingleton<ShopSystem>
 		MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_IAP_SUCCESS);
 	}
 
-	// Cards:
 	/// <summary>
 	/// Buys a card pack with the bank and shows its cards, drawn with the pack's ranges of actives and
 	/// of grade A and B cards; null, with nothing drawn, when the bank is short. The buyer keeps them.
@@ -198,7 +197,6 @@ public class ShopSystem : MonoSingleton<ShopSystem>
 		return cards;
 	}
 
-	// EndGame:
 	private ShopWeaponData[] m_weaponDatas;
 
 	/// <summary>

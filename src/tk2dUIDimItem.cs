@@ -19,7 +19,6 @@ public class tk2dUIDimItem : tk2dUIDimItemMobile
 		enabled = true;
 	}
 
-	// Cards:
 	public void setLocalScale(Vector3 _scale)
 	{
 		transform.localScale = _scale;
