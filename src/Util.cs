@@ -37,7 +37,6 @@ public class Util
 	{
 		// decryptInt undoes this: 5 becomes ~15 = -16, and ~(-16) - 10 gives 5. Unchecked overflow
 		// wraps both ways, so every int round-trips.
-		// Reversed by decryptInt: 7 maps to ~17 = -18, and ~(-18) - 10 gives 7 again.
 		return ~(_input + 10);
 	}
 
@@ -123,8 +122,6 @@ public class Util
 		float num2 = num / m_fishMainSprite.GetUntrimmedBounds().size.x;
 		Vector3 one = Vector3.one;
 		// Only shrinks: a width of 5.6 with r 2.8 gives 0.5, and widths up to r keep scale one.
-		// Downscale only: a sprite 5.6 wide gives 0.5 with r = 2.8; a zero width gives infinity
-		// and keeps scale one.
 		if (num2 < 1f)
 		{
 			one = new Vector3(num2, num2, 1f);
@@ -213,7 +210,6 @@ public class Util
 		T[] result = null;
 		try
 		{
-			// Only JsonException is caught, and then null is returned.
 			result = JsonMapper.ToObject<T[]>(_json);
 		}
 		catch (JsonException ex)
