@@ -99,46 +99,44 @@ public class Util
 
 	public static float FloatUpdate(float currentValue, float targetValue, float speed)
 	{
-		float num = targetValue - currentValue;
+		float gap = targetValue - currentValue;
 		// Each call closes a speed * deltaTime share of the gap; once that share reaches 1 the
 		// value overshoots.
-		currentValue += num * speed * Time.deltaTime;
+		currentValue += gap * speed * Time.deltaTime;
 		return currentValue;
 	}
 
 	public static long LongUpdate(long currentValue, long targetValue, float speed)
 	{
-		long num = (long)((float)(targetValue - currentValue) * Time.deltaTime * speed);
+		long step = (long)((targetValue - currentValue) * Time.deltaTime * speed);
 		// Truncation toward zero can give 0, e.g. a gap of 30 with deltaTime 0.016 and speed 2
 		// gives 0.96; the step is then one unit toward the target, and none at the target.
-		num = ((num != 0) ? num : Math.Sign(targetValue - currentValue));
-		currentValue += num;
+		step = ((step != 0) ? step : Math.Sign(targetValue - currentValue));
+		currentValue += step;
 		return currentValue;
 	}
 
-	public static Vector3 FishSpriteScaleRatio(tk2dBaseSprite m_fishMainSprite, float r = 2.8f)
+	public static Vector3 FishSpriteScaleRatio(tk2dBaseSprite sprite, float r = 2.8f)
 	{
-		float num = r;
-		float num2 = num / m_fishMainSprite.GetUntrimmedBounds().size.x;
-		Vector3 one = Vector3.one;
+		float ratio = r / sprite.GetUntrimmedBounds().size.x;
+		Vector3 scale = Vector3.one;
 		// Only shrinks: a width of 5.6 with r 2.8 gives 0.5, and widths up to r keep scale one.
-		if (num2 < 1f)
+		if (ratio < 1f)
 		{
-			one = new Vector3(num2, num2, 1f);
+			scale = new Vector3(ratio, ratio, 1f);
 		}
-		return one;
+		return scale;
 	}
 
-	public static Vector3 FishSpriteScaleRatioY(tk2dBaseSprite m_fishMainSprite, float r = 2f)
+	public static Vector3 FishSpriteScaleRatioY(tk2dBaseSprite sprite, float r = 2f)
 	{
-		float num = r;
-		float num2 = num / m_fishMainSprite.GetBounds().size.y;
-		Vector3 one = Vector3.one;
-		if (num2 < 1f)
+		float ratio = r / sprite.GetBounds().size.y;
+		Vector3 scale = Vector3.one;
+		if (ratio < 1f)
 		{
-			one = new Vector3(num2, num2, 1f);
+			scale = new Vector3(ratio, ratio, 1f);
 		}
-		return one;
+		return scale;
 	}
 
 	public static void RemoveAt<T>(ref T[] arr, int index)
@@ -153,20 +151,20 @@ public class Util
 
 	public static int Choose(float[] probs)
 	{
-		float num = 0f;
-		foreach (float num2 in probs)
+		float total = 0f;
+		foreach (float weight in probs)
 		{
-			num += num2;
+			total += weight;
 		}
 		// Weights need not sum to 1: {1, 3} picks index 0 a quarter of the time.
-		float num3 = UnityEngine.Random.value * num;
+		float roll = UnityEngine.Random.value * total;
 		for (int j = 0; j < probs.Length; j++)
 		{
-			if (num3 < probs[j])
+			if (roll < probs[j])
 			{
 				return j;
 			}
-			num3 -= probs[j];
+			roll -= probs[j];
 		}
 		// Reached when Random.value is exactly 1; an empty array returns -1.
 		return probs.Length - 1;
@@ -174,21 +172,21 @@ public class Util
 
 	public static int Choose(int[] probs)
 	{
-		int num = 0;
-		foreach (int num2 in probs)
+		int total = 0;
+		foreach (int weight in probs)
 		{
-			num += num2;
+			total += weight;
 		}
 		// Weights {2, 3} give rolls 0 to 4, plus 5 when Random.value is 1, which falls through to
 		// the last index.
-		int num3 = (int)(UnityEngine.Random.value * (float)num);
+		int roll = (int)(UnityEngine.Random.value * total);
 		for (int j = 0; j < probs.Length; j++)
 		{
-			if (num3 < probs[j])
+			if (roll < probs[j])
 			{
 				return j;
 			}
-			num3 -= probs[j];
+			roll -= probs[j];
 		}
 		return probs.Length - 1;
 	}
@@ -200,8 +198,8 @@ public class Util
 		Console.WriteLine(new string('-', 42));
 		while (jsonReader.Read())
 		{
-			string text = (jsonReader.Value != null) ? jsonReader.Value.GetType().ToString() : string.Empty;
-			Console.WriteLine("{0,14} {1,10} {2,16}", jsonReader.Token, jsonReader.Value, text);
+			string typeName = (jsonReader.Value != null) ? jsonReader.Value.GetType().ToString() : string.Empty;
+			Console.WriteLine("{0,14} {1,10} {2,16}", jsonReader.Token, jsonReader.Value, typeName);
 		}
 	}
 
