@@ -181,23 +181,23 @@ public class PopupEndGame : PopupBase
         // Multiplier
         if (oldLevel > 1)
         {
-            float _rankMul = oldLevel * 10 / 100.0f;
+            float _rankMul = oldLevel * GlobalDefination.SCORE_RANK_MUL / 100.0f;
 
             // The rank bonus factor is the starting level times ten, divided by 100, so level 5
             // gives 0.5. A score of 1000 then earns a rank bonus of 500 and a total of 1500. Level
             // 1 skips this block and gets no rank bonus. The division check clamps the result to
             // 999999999999999 before the multiply could pass that cap.
             if ((1e+15f / _rankMul) < _score)
-                _rankScore = 999999999999999;
+                _rankScore = GlobalDefination.MAX_SCORE;
             else 
                 _rankScore = (long)((_score * _rankMul) + 0.5f);
             
             // This shows the starting level times ten, for example 50 at level 5, which matches
             // the 0.5 factor above.
-            Util.Settk2dTextMesh(m_scoreRankText, string.Format(Language.Get("UI_END_SCORE"), (oldLevel * 10).ToString("N0"))); 
+            Util.Settk2dTextMesh(m_scoreRankText, string.Format(Language.Get("UI_END_SCORE"), (oldLevel * GlobalDefination.SCORE_RANK_MUL).ToString("N0"))); 
 
-            if ((999999999999999 - _rankScore) < _score)
-                _gameScore = 999999999999999;
+            if ((GlobalDefination.MAX_SCORE - _rankScore) < _score)
+                _gameScore = GlobalDefination.MAX_SCORE;
             else 
                 _gameScore = _rankScore + _score;
 
@@ -213,15 +213,15 @@ public class PopupEndGame : PopupBase
             // A combo adds gameScore * (mul - 1), so the total becomes gameScore * mul. With mul 3
             // and 1500 points, 3000 is added, giving 4500. Both the product and the sum are
             // clamped to 999999999999999.
-            if ((999999999999999 / (_mul - 1)) < _gameScore)
-                _mulScore = 999999999999999;
+            if ((GlobalDefination.MAX_SCORE / (_mul - 1)) < _gameScore)
+                _mulScore = GlobalDefination.MAX_SCORE;
             else 
                 _mulScore = _gameScore * (_mul - 1);
 
             GAAgent.Instance.sendEvent("EndGame", "Multiplier", string.Format("x{0}",_mul), 1);
 
-            if ((999999999999999 - _mulScore) < _gameScore)
-                _gameScore = 999999999999999;
+            if ((GlobalDefination.MAX_SCORE - _mulScore) < _gameScore)
+                _gameScore = GlobalDefination.MAX_SCORE;
             else 
                 _gameScore += _mulScore;
         }
@@ -336,7 +336,7 @@ public class PopupEndGame : PopupBase
                 waitTime = EffectSystem.Instance.CreateRewardEffect(m_numNewText.transform.position, m_rewardText.transform.position, GlobalDefination.MissionRewardType.COIN);
             // Each new fish is worth 300 coins and each kill is worth 1. Two new fish and 40 kills
             // give 600 + 40.
-            m_newFishReward = (m_numNewFish * 300);
+            m_newFishReward = (m_numNewFish * GlobalDefination.NEW_SPECIES_FISH_VALUE);
             m_totalRewardEarnThisGame += m_newFishReward; //Fish New Reward
         }
 
@@ -348,7 +348,7 @@ public class PopupEndGame : PopupBase
                 // One wait covers both coin flights by taking the longer of the two effect times.
                 if (waitTime < time) waitTime = time;
             }
-            m_totalKillReward = (m_numTotalKill * 1);
+            m_totalKillReward = (m_numTotalKill * GlobalDefination.NORMAL_FISH_VALUE);
             m_totalRewardEarnThisGame += m_totalKillReward; //Fish Kill Reward
         }
 
@@ -395,7 +395,7 @@ public class PopupEndGame : PopupBase
             m_isLevelUp = true;
 
             // Reaching exactly level 20 queues the master hunter unlock.
-            if (playerLevel == 20)
+            if (playerLevel == GlobalDefination.MASTER_HUNTER_LVL)
                 UnlockSystem.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_MASTER_HUNTER, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER);
 
             //Unlock manager
@@ -539,7 +539,7 @@ public class PopupEndGame : PopupBase
         updateRewardDetailText();
 
         // End-game cards are generated only from level 3 upward.
-        if (GameDataManager.PlayerLevel >= 3)
+        if (GameDataManager.PlayerLevel >= GlobalDefination.CARD_ACTIVATE_RANK)
             CardSystem.Instance.generateEndGameCards();
 
         // This saves after the fish, level-up and premium amounts have been credited.
@@ -563,7 +563,7 @@ public class PopupEndGame : PopupBase
     {
         // Rate-us is offered only from level 6, when the pref key is still 0, the session flag is
         // unset, and this round set a best zone score.
-        m_needToShowRateUs = GameDataManager.PlayerLevel >= 6 && PlayerPrefs.GetInt("R_U_Key", 0) == 0 && !GameSystem.Instance.m_rateUs &&
+        m_needToShowRateUs = GameDataManager.PlayerLevel >= 6 && PlayerPrefs.GetInt(GlobalDefination.RATE_US_PREF_KEY, 0) == 0 && !GameSystem.Instance.m_rateUs &&
                              GameDataManager.DataCurrentGame.BestZoneScore;
     }
 
@@ -802,7 +802,7 @@ public class PopupEndGame : PopupBase
             m_buttonVideoAdsMask.setDim();
             // The video bonus is half the current total, rounded up: 1001 gives 501. It is read
             // after any premium multiply, so a doubled total doubles the bonus too.
-            m_videAdsReward = Mathf.CeilToInt(m_totalRewardEarnThisGame * 0.5f);
+            m_videAdsReward = Mathf.CeilToInt(m_totalRewardEarnThisGame * GlobalDefination.END_ADS_FREE_GOLD_RATE);
             m_totalRewardEarnThisGame += m_videAdsReward;
             StartCoroutine(videoFlyCoin());
         }

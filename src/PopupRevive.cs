@@ -122,10 +122,10 @@ public class PopupRevive : PopupBase {
 	public void SetReviveTime( int _time ){
 		// The price rises by one per earlier revive and is capped at 10: _time 0 costs 1, _time 4
 		// costs 5.
-		m_reviveValue = (_time+1)*1;
+		m_reviveValue = (_time+1)*GlobalDefination.REVIVE_GEM_FACTOR;
 
-		if( m_reviveValue > 10 ){
-			m_reviveValue = 10;
+		if( m_reviveValue > GlobalDefination.REVIVE_MAX_GEM ){
+			m_reviveValue = GlobalDefination.REVIVE_MAX_GEM;
 		}
 
 		Util.Settk2dTextMesh( m_reviveValueText,m_reviveValue.ToString());

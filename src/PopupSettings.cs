@@ -44,11 +44,11 @@ public class PopupSettings : PopupBase
 			m_fbLoginPart.SetActive(true);
 			m_fbLogoutPart.SetActive(false);
 
-			// The badge shows the same 2000 that onFBLoggin grants, so keep the two amounts equal.
+			// The badge shows the bonus that onFBLoggin grants.
 			// Once the bonus is given, the badge is hidden and the login text moves to x 0.
 			if (! GameDataManager.getIsFreeGoldGive(GlobalDefination.FreeGoldType.FB_LOGIN))
 			{
-				Util.Settk2dTextMesh(m_loginFreeGold, 2000.ToString("N0"));
+				Util.Settk2dTextMesh(m_loginFreeGold, GlobalDefination.FREE_GOLD_FB_LOGIN.ToString("N0"));
 			} else {
 				m_loginFreeGoldObj.SetActive(false);
 				m_loginText.SetLocalX(0);
@@ -125,8 +125,8 @@ public class PopupSettings : PopupBase
 		{
 			GameDataManager.setFreeGoldGived(GlobalDefination.FreeGoldType.FB_LOGIN);
 			UnlockIAP pop = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_IAP_MONEY, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockIAP;
-			pop.setMoney(GlobalDefination.MissionRewardType.COIN, 2000);
-			GameSystem.AddGoldToGoldBank(2000, true);
+			pop.setMoney(GlobalDefination.MissionRewardType.COIN, GlobalDefination.FREE_GOLD_FB_LOGIN);
+			GameSystem.AddGoldToGoldBank(GlobalDefination.FREE_GOLD_FB_LOGIN, true);
 		}
 
 		// The refresh waits for the end of the frame. It is shared with logout, so

@@ -10,7 +10,7 @@ public class UnlockRankUp : UnlockBase {
 		
 		// The message shows number × 10 with the culture's group separators, so rank 150 reads as
 		// 1,500 with a comma.
-		Util.Settk2dTextMesh (m_rankTextMsg, string.Format(Language.Get("UI_RANKUP_MSG"), string.Format("{0:N0}",number*10)));
+		Util.Settk2dTextMesh (m_rankTextMsg, string.Format(Language.Get("UI_RANKUP_MSG"), string.Format("{0:N0}",number*GlobalDefination.SCORE_RANK_MUL)));
 
 	}
 	
