@@ -476,7 +476,7 @@ public class PopupEndGame : PopupBase
         {
             if (!m_skipAnimation)
             {
-                GameObject flyStar = GameObject.Instantiate(m_star.gameObject) as GameObject;
+                GameObject flyStar = GameObject.Instantiate(m_star.gameObject);
                 // The star is parented to the reward text, so tweening to local (0,0,-1) flies it
                 // onto the text. It then grows, shrinks to nothing and fades.
                 flyStar.transform.parent = m_rewardText.transform;
@@ -496,17 +496,17 @@ public class PopupEndGame : PopupBase
 
             // The separate rewards are multiplied only for the detail text. The bank is credited
             // through the total below.
-            m_newFishReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
-            m_totalKillReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
-            m_goldfishReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
-            m_levelUpReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_newFishReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_totalKillReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_goldfishReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_levelUpReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
 
             // This adds the total earned so far, before any multiplying, to the bank once more.
             // That extra copy is the premium doubling. It must run before the total is multiplied
             // on the next line. For example, a total of 500 puts another 500 in the bank, and the
             // display shows the multiplied figure.
             GameSystem.AddGoldToGoldBank(m_totalRewardEarnThisGame);
-            m_totalRewardEarnThisGame *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_totalRewardEarnThisGame *= GameSystem.Instance.GetPremiumDoubleCoinValue();
             updateRewardText();
 
             if (!m_skipAnimation)
@@ -656,13 +656,13 @@ public class PopupEndGame : PopupBase
 
             for (int i = 0; i < fishAssetList.Count; i++)
             {
-                GameObject fCard = GameObject.Instantiate(m_prefabCard) as GameObject;
+                GameObject fCard = GameObject.Instantiate(m_prefabCard);
                 fCard.SetActive(true);
                 fCard.transform.localScale = Vector3.one;
                 fCard.transform.parent = m_scrollableArea.contentContainer.transform;
                 // Cards sit 3.84 apart from m_initXPos. With the defaults, card 2 lands at -7.1 +
                 // 7.68 = 0.58.
-                fCard.transform.localPosition = new Vector3(m_initXPos + (((float)i) * diffPos), 0.0f, 0.0f);
+                fCard.transform.localPosition = new Vector3(m_initXPos + (i * diffPos), 0.0f, 0.0f);
                 FishCard _fCardTemp = fCard.GetComponent<FishCard>();
                 _fCardTemp.SetIsNew(fishAssetList[i].locked);
                 _fCardTemp.setRarity((GlobalDefination.FishRarity)fishAssetList[i].type);

@@ -84,7 +84,7 @@ public class PopupPause : PopupSettings {
 				break;
 			
 			case PopupPauseState.RESUME:
-				m_readyCounter = Instantiate(MonoSingleton<PrefabManager>.Instance.m_readyCounter) as GameObject;
+				m_readyCounter = Instantiate(MonoSingleton<PrefabManager>.Instance.m_readyCounter);
 				m_readyCounter.GetComponent<ReadyCounter>().m_onTimeUpCallback += OnCounterTimeUp;
 				MonoSingleton<PlayerControlSystem>.Instance.m_mineIndicator.SetActive(true);
 			break;

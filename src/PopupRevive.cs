@@ -80,7 +80,7 @@ public class PopupRevive : PopupBase {
 	override protected void TerminatePop(){
 		base.TerminatePop();
 		if( m_revive ){
-			m_readyCounter = Instantiate(MonoSingleton<PrefabManager>.Instance.m_readyCounter) as GameObject;
+			m_readyCounter = Instantiate(MonoSingleton<PrefabManager>.Instance.m_readyCounter);
 			m_readyCounter.GetComponent<ReadyCounter>().m_onTimeUpCallback += OnCounterTimeUp;
 			MonoSingleton<PlayerControlSystem>.Instance.m_mineIndicator.SetActive(true);
 		}else{

@@ -144,7 +144,7 @@ public class PopupSystem : MonoBehaviour
 	/// </summary>
 	public PopupBase StackPop(GameObject _popObj)
 	{
-		GameObject _popJustOpen = GameObject.Instantiate(_popObj) as GameObject;
+		GameObject _popJustOpen = GameObject.Instantiate(_popObj);
 		PopupBase _popScript = _popJustOpen.GetComponent<PopupBase> ();
 		_popJustOpen.transform.parent = transform;
 		_popJustOpen.transform.localPosition = Vector3.zero;
@@ -163,7 +163,7 @@ public class PopupSystem : MonoBehaviour
 
 	public PopupBase OpenPop (GameObject _popObj, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod _popMethodType = GlobalDefination.PopUpMethod.DIRECT)
 	{
-		GameObject _popJustOpen = GameObject.Instantiate(_popObj) as GameObject;
+		GameObject _popJustOpen = GameObject.Instantiate(_popObj);
 		PopupBase _popScript = _popJustOpen.GetComponent<PopupBase> ();
 		_popJustOpen.transform.parent = transform;
 		_popJustOpen.transform.localPosition = Vector3.zero;

@@ -126,7 +126,7 @@ public class UnlockCards : UnlockBase {
 		
 		m_cardIds = new List<string>();
 		for ( i=0;i<length;i++) {
-			m_listCards.Add( ((GameObject)Instantiate( m_prefab )).GetComponent<CardItem>() );
+			m_listCards.Add( Instantiate( m_prefab ).GetComponent<CardItem>() );
 			m_listCards[i].setIndex(i);
 			m_listCards[i].gameObject.SetActive(true);
 			m_listCards[i].m_transform.parent = m_cardMain;

@@ -99,7 +99,7 @@ public class UnlockSystem : Singleton<UnlockSystem>
 	/// </summary>
 	public UnlockBase StackPop(GameObject _popObj) 
 	{
-		var _po = (GameObject)GameObject.Instantiate (_popObj);
+		var _po = GameObject.Instantiate (_popObj);
 		var _popComp = _po.GetComponent<UnlockBase>();
 		_po.transform.parent = transform;
 		_po.transform.localPosition = Vector3.zero;
@@ -119,7 +119,7 @@ public class UnlockSystem : Singleton<UnlockSystem>
 	}
 	
 	public UnlockBase OpenPop(GameObject _popObj, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, UnlockPopupMethod _popMethodType = 0) {
-		var _po = (GameObject)GameObject.Instantiate (_popObj);
+		var _po = GameObject.Instantiate (_popObj);
 		var _popComp = _po.GetComponent<UnlockBase>();
 		_po.transform.parent = transform;
 		_po.transform.localPosition = Vector3.zero;

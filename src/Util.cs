@@ -15,12 +15,12 @@ public class Util
 
 	public static void setTexture(ref GameObject obj, string texture_name)
 	{
-		((MeshRenderer)obj.GetComponent(typeof(MeshRenderer))).material.mainTexture = Resources.Load("Texture/" + texture_name) as Texture2D;
+		obj.GetComponent<MeshRenderer>().material.mainTexture = Resources.Load("Texture/" + texture_name) as Texture2D;
 	}
 
 	public static void setTexture(ref GameObject obj, Texture2D texture)
 	{
-		((MeshRenderer)obj.GetComponent(typeof(MeshRenderer))).material.mainTexture = texture;
+		obj.GetComponent<MeshRenderer>().material.mainTexture = texture;
 	}
 
 	public static void setSize(ref GameObject obj, float w, float h)
