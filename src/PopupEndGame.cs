@@ -663,11 +663,11 @@ public class PopupEndGame : PopupBase
                 // Cards sit 3.84 apart from m_initXPos. With the defaults, card 2 lands at -7.1 +
                 // 7.68 = 0.58.
                 fCard.transform.localPosition = new Vector3(m_initXPos + (i * diffPos), 0.0f, 0.0f);
-                FishCard _fCardTemp = fCard.GetComponent<FishCard>();
-                _fCardTemp.SetIsNew(fishAssetList[i].locked);
-                _fCardTemp.setRarity((GlobalDefination.FishRarity)fishAssetList[i].type);
-                _fCardTemp.SetNumFishKilled(fishAssetList[i].numKill);
-                _fCardTemp.SetFishSprite(spriteCollect, fishAssetList[i].spriteName, 2.0f);
+                FishCard fishCard = fCard.GetComponent<FishCard>();
+                fishCard.SetIsNew(fishAssetList[i].locked);
+                fishCard.setRarity((GlobalDefination.FishRarity)fishAssetList[i].type);
+                fishCard.SetNumFishKilled(fishAssetList[i].numKill);
+                fishCard.SetFishSprite(spriteCollect, fishAssetList[i].spriteName, 2.0f);
 
                 m_numTotalKill += fishAssetList[i].numKill;
             }

@@ -23,10 +23,10 @@ public class PopupGooglePlay : PopupBase {
 	}
 
 	/// <summary>
-	/// _true forces the signed-in layout even while getIsAuthenticated is still false.
+	/// _forceSignedIn forces the signed-in layout even while getIsAuthenticated is still false.
 	/// </summary>
-	private void refresh( bool _true = false){
-		if( GameAgent.Instance.getIsAuthenticated() || _true ){
+	private void refresh( bool _forceSignedIn = false){
+		if( GameAgent.Instance.getIsAuthenticated() || _forceSignedIn ){
 			m_achievementBtnDim.releaseDim();
 			m_leaderboardBtnDim.releaseDim();
 			m_achievmeentBtnCollider.enabled = true;

@@ -44,22 +44,22 @@ public class PopupJourneyChipsLock : PopupBase
 			Singleton<PlayerGameInfoUI>.Instance.TweenOut(0.3f, 1f);
 		}
 
-		bool flag;
+		bool isFound;
 		int index = 0;
 		m_applicable = true;
 		int stock;
 		foreach (KeyValuePair<string, int> pair in m_cardPairs) {
-			flag = MonoSingleton<CardSystem>.Instance.getCardIsFound(pair.Key);
+			isFound = MonoSingleton<CardSystem>.Instance.getCardIsFound(pair.Key);
 			stock = MonoSingleton<CardSystem>.Instance.getCardAmount(pair.Key);
 			// Each copy draws from the owned stock, so owning 1 of a card needed twice marks the
 			// first slot owned and the second missing.
 			for(int i = 0; i < pair.Value; i ++) {
 				stock --;
 				if (stock >= 0) {
-					m_chipsLocks[index].setCardId(pair.Key, true, flag);
+					m_chipsLocks[index].setCardId(pair.Key, true, isFound);
 				}
 				else {
-					m_chipsLocks[index].setCardId(pair.Key, false, flag);
+					m_chipsLocks[index].setCardId(pair.Key, false, isFound);
 					if (m_applicable) {
 						m_applicable = false;
 					}

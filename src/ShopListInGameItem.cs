@@ -101,10 +101,10 @@ public class ShopListInGameItem : ShopListItemExtend
                                                     m_descPointer.transform.position.z);
     }
 
-    protected void SetIsNew(bool v)
+    protected void SetIsNew(bool isNew)
     {
         if(m_newTag != null)
-            m_newTag.SetActive(v);
+            m_newTag.SetActive(isNew);
     }
  
 

@@ -62,8 +62,8 @@ public class ShopListScrollItemBase : MonoBehaviour
         // its own position. Example: row at y=0 with height 2 puts the next at y=-2.
         for (int i = 1; i < this.m_shopItem.Count; i++)
         {
-            float num = this.m_shopItem[i - 1].transform.localPosition.y - this.m_shopItem[i - 1].GetComponent<BoxCollider>().size.y;
-            this.m_shopItem[i].transform.localPosition = new Vector3(this.m_shopItem[i].transform.localPosition.x, num, this.m_shopItem[i].transform.localPosition.z);
+            float y = this.m_shopItem[i - 1].transform.localPosition.y - this.m_shopItem[i - 1].GetComponent<BoxCollider>().size.y;
+            this.m_shopItem[i].transform.localPosition = new Vector3(this.m_shopItem[i].transform.localPosition.x, y, this.m_shopItem[i].transform.localPosition.z);
         }
         // Content length must be remeasured after restacking or the scroll range would not match
         // expanded rows.

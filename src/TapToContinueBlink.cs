@@ -14,16 +14,16 @@ public class TapToContinueBlink : MonoBehaviour {
 
 		// Alpha is forced to 1 first so each enable starts the yoyo from fully opaque, fading to
 		// m_alpha and back every 0.5 s.
-		Color temp = m_textMesh.color;
-		temp.a = 1f;
-		m_textMesh.color = temp;
+		Color color = m_textMesh.color;
+		color.a = 1f;
+		m_textMesh.color = color;
 
-		temp.a = m_alpha;
+		color.a = m_alpha;
 
 		m_tweener = HOTween.To (m_textMesh,
 								m_speed,
 								new TweenParms ()
-										.Prop ("color", temp)
+										.Prop ("color", color)
 										.UpdateType (UpdateType.TimeScaleIndependentUpdate)
 										.Loops (-1, LoopType.YoyoInverse)
 										.TimeScale (1)
