@@ -10,13 +10,13 @@ public class ShopListScrollItemPremiumTab : ShopListScrollItemBase
 		base.Init();
 		foreach(ShopPremiumData data in MonoSingleton<ShopSystem>.Instance.PremiumShopItemDatas)
 		{
-			ShopListPremiumItem component = Object.Instantiate(this.m_item) as ShopListPremiumItem;
-			component.transform.parent = this.m_itemParent.transform;
-			component.transform.localPosition = this.m_item.transform.localPosition;
-			component.gameObject.SetActive(true);
-			component.setData(data);
-			component.updateData();
-			this.m_shopItem.Add(component);
+			ShopListPremiumItem row = Object.Instantiate(this.m_item) as ShopListPremiumItem;
+			row.transform.parent = this.m_itemParent.transform;
+			row.transform.localPosition = this.m_item.transform.localPosition;
+			row.gameObject.SetActive(true);
+			row.setData(data);
+			row.updateData();
+			this.m_shopItem.Add(row);
 		}
 		updateContent();
 	}

@@ -10,27 +10,27 @@ public class ShopListScrollItemUtilityTab : ShopListScrollItemBase {
         ShopUtilityData[] shopItemUtilityDatas = MonoSingleton<ShopSystem>.Instance.UtilityShopItemDatas;
         for (int i = 0; i < shopItemUtilityDatas.Length; i++) {
             // Utility rows are cloned from m_item and cast; a prefab of another type yields null.
-            ShopListUtilityItem component = Object.Instantiate(this.m_item) as ShopListUtilityItem;
-            component.transform.parent = this.m_itemParent.transform;
-            component.transform.localPosition = this.m_item.transform.localPosition;
-            component.gameObject.SetActive(true);
-            component.setData(shopItemUtilityDatas[i]);
-            component.updateData();
-            component.m_onClickItemWithState += OnClickShopListItemWithState;
-            this.m_shopItem.Add(component);
+            ShopListUtilityItem row = Object.Instantiate(this.m_item) as ShopListUtilityItem;
+            row.transform.parent = this.m_itemParent.transform;
+            row.transform.localPosition = this.m_item.transform.localPosition;
+            row.gameObject.SetActive(true);
+            row.setData(shopItemUtilityDatas[i]);
+            row.updateData();
+            row.m_onClickItemWithState += OnClickShopListItemWithState;
+            this.m_shopItem.Add(row);
         }
 
         // Card rows are added after all utility rows, so list indexes follow that order.
         ShopCardData[] shopItemCardDatas = MonoSingleton<ShopSystem>.Instance.CardShopItemDatas;
         for (int i = 0; i < shopItemCardDatas.Length; i++) {
-            ShopListCardItem component = Object.Instantiate(this.m_itemPrefabCard);
-            component.transform.parent = this.m_itemParent.transform;
-            component.transform.localPosition = Vector3.zero;
-            component.gameObject.SetActive(true);
-            component.setData(shopItemCardDatas[i]);
-            component.updateData();
-            component.m_onClickItemWithState += OnClickShopListItemWithState;
-            this.m_shopItem.Add(component);
+            ShopListCardItem row = Object.Instantiate(this.m_itemPrefabCard);
+            row.transform.parent = this.m_itemParent.transform;
+            row.transform.localPosition = Vector3.zero;
+            row.gameObject.SetActive(true);
+            row.setData(shopItemCardDatas[i]);
+            row.updateData();
+            row.m_onClickItemWithState += OnClickShopListItemWithState;
+            this.m_shopItem.Add(row);
         }
         // Rows start at the same position and are stacked only here, after all are added.
         updateContent();
