@@ -33,8 +33,8 @@ public class PopupTVUI : PopupBase {
 	protected bool m_isAnimateText;
 	
 	protected float m_nowTime;
-	protected float m_eachCharTime;
-	protected float m_eachYTime;
+	protected float m_charsPerSecond;
+	protected float m_fallSpeed;
 
 	protected GlobalDefination.onVoidFunction m_update;
 	
@@ -54,16 +54,15 @@ public class PopupTVUI : PopupBase {
 		
 		// Fall speed in units per second, chosen so the mine reaches the item height in
 		// m_seaMineTime; e.g. 10 units over 2 s gives 5.
-		m_eachYTime = (m_seaMineOriLocalPosition.y - m_seaMineCollideItemY) / m_seaMineTime;
+		m_fallSpeed = (m_seaMineOriLocalPosition.y - m_seaMineCollideItemY) / m_seaMineTime;
 		
 		// Text duration equals the time the mine takes to fall the text's height, so typing keeps
 		// pace with the drop.
-		m_storyTextTime = bound.size.y / m_eachYTime;
+		m_storyTextTime = bound.size.y / m_fallSpeed;
 		// Typing starts once the mine has fallen 3.5 units.
-		m_storyStartTime = 3.5f / m_eachYTime;
+		m_storyStartTime = 3.5f / m_fallSpeed;
 		
-		// Characters revealed per second; despite the name this is a rate, not a time.
-		m_eachCharTime = (m_storyStr.Length) / m_storyTextTime;
+		m_charsPerSecond = (m_storyStr.Length) / m_storyTextTime;
 
 		m_eelSprite.scale = new Vector3(1.05f, 0.95f, 1f);
 		
@@ -128,7 +127,7 @@ public class PopupTVUI : PopupBase {
 		{
 			// Position comes from total elapsed time, not per-frame steps, so frame hitches do not
 			// build up drift.
-			m_seaMineTransform.localPosition = m_seaMineOriLocalPosition + Vector3.down * m_nowTime * m_eachYTime;
+			m_seaMineTransform.localPosition = m_seaMineOriLocalPosition + Vector3.down * m_nowTime * m_fallSpeed;
 			
 			// Fires once, at half the fall time; the activeSelf check stops it repeating.
 			if((m_nowTime * 2f) > m_seaMineTime && !m_eagleWingBulletParentTransform.gameObject.activeSelf)
@@ -166,7 +165,7 @@ public class PopupTVUI : PopupBase {
 				
 				// Index is truncated with a cast; it stays under the length because the end time
 				// is checked above.
-				m_storyText.text = m_storyStr.Substring(0, (int)((m_nowTime - m_storyStartTime) * m_eachCharTime));
+				m_storyText.text = m_storyStr.Substring(0, (int)((m_nowTime - m_storyStartTime) * m_charsPerSecond));
 			}
 			else
 			{
