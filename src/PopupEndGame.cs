@@ -230,8 +230,7 @@ public class PopupEndGame : PopupBase
         // because they read it back from DataCurrentGame.
         GameDataManager.DataCurrentGame.setGameScoreCurrentGame(_gameScore);
         AchievementSystem.Instance.AddAchievement(AchievementType.MUL_COUNT, _mul, _mul);
-        string _ldrIdentier = GameSystem.Instance.getLeaderboardIdentifier(m_mapId);
-        GameAgent.Instance.submitScore(_ldrIdentier, GameDataManager.DataCurrentGame.GameScoreCurrentGame);
+        GameAgent.Instance.submitScore(GameSystem.Instance.getLeaderboardIdentifier(m_mapId), GameDataManager.DataCurrentGame.GameScoreCurrentGame);
         GameAgent.Instance.submitScore("YOUR_TOTAL_LEADERBOARD_ID", GameDataManager.DataCurrentGame.GameScoreCurrentGame);
 
         GameDataManager.DataCurrentGame.CopyCurrentDataToSaveGameData(m_mapId, GameSystem.Instance.PowerType);
@@ -569,8 +568,7 @@ public class PopupEndGame : PopupBase
 
     protected void updateTotalDepthMeter()
     {
-        int res = GameDataManager.DataCurrentGame.DepthMeterReachCurrentGame;
-        Util.Settk2dTextMesh(m_totalDepthMeterText, string.Format(Language.Get("UI_METERS"), res.ToString("N0")));
+        Util.Settk2dTextMesh(m_totalDepthMeterText, string.Format(Language.Get("UI_METERS"), GameDataManager.DataCurrentGame.DepthMeterReachCurrentGame.ToString("N0")));
     }
 
     protected virtual void updatePremiumIcon()

@@ -157,8 +157,7 @@ public class PopupSystem : MonoBehaviour
 	
 	public PopupBase OpenPop (PopupWindowType _popWindowType, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod _popMethodType = GlobalDefination.PopUpMethod.DIRECT)
 	{
-		GameObject _theGameObject = GetPopupWindowObjectByType(_popWindowType);
-		return OpenPop(_theGameObject, _popInsertType, _popMethodType);
+		return OpenPop(GetPopupWindowObjectByType(_popWindowType), _popInsertType, _popMethodType);
 	}
 
 	public PopupBase OpenPop (GameObject _popObj, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod _popMethodType = GlobalDefination.PopUpMethod.DIRECT)

@@ -42,9 +42,7 @@ public class tk2dTextLongTween : MonoBehaviour
 		{
 			// Shows one more than the current value, so the label reaches the target a step early;
 			// values above the target are never written.
-			string text = (integerValue+1L).ToString("N0");
-				
-			Util.Settk2dTextMesh(m_textMesh, text);
+			Util.Settk2dTextMesh(m_textMesh, (integerValue+1L).ToString("N0"));
 			if((integerValue+1L) < realTargetValue && m_tweenScale)
 			{
 				// Limits the pop to about one per 0.6 to 0.8 seconds; Start sets the timer full so
@@ -66,8 +64,7 @@ public class tk2dTextLongTween : MonoBehaviour
 	public void Commit()
 	{
 		// 코루틴 호출시간(Fixed Update - 이 함수) 중복을 방지하기 위하여 숫자를 바로 셋팅한다.
-		string text = m_toNumber.ToString ("N0");
-		Util.Settk2dTextMesh (m_textMesh, text);
+		Util.Settk2dTextMesh (m_textMesh, m_toNumber.ToString ("N0"));
 	}
 
 }

@@ -36,9 +36,7 @@ public class tk2dTextNumberTween : MonoBehaviour
 		
 		if(integerValue < realTargetValue)
 		{
-			string text = (integerValue+1).ToString("N0");
-				
-			Util.Settk2dTextMesh(m_textMesh, text);
+			Util.Settk2dTextMesh(m_textMesh, (integerValue+1).ToString("N0"));
 			// No pop on the final number, only while still counting.
 			if((integerValue+1) < realTargetValue && m_tweenScale)
 			{
@@ -58,7 +56,6 @@ public class tk2dTextNumberTween : MonoBehaviour
 	public void Commit()
 	{
 		// 코루틴 호출시간(Update - 이 함수) 중복을 방지하기 위하여 숫자를 바로 셋팅한다.
-		string text = ((int)m_toNumber).ToString("N0");
-		Util.Settk2dTextMesh(m_textMesh, text);
+		Util.Settk2dTextMesh(m_textMesh, ((int)m_toNumber).ToString("N0"));
 	}
 }
