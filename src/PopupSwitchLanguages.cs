@@ -36,7 +36,7 @@ public class PopupSwitchLanguages : PopupBase
 	private void onFlagClicked(LanguageCode code)
 	{
 		AudioManager.Instance.PlaySoundEffect(Audio.SFX_BUTTON_CLICK);
-		int index = m_flags.FindIndex((LangFlag ni) => {	return ni.m_code == code;	});
+		int index = m_flags.FindIndex((LangFlag flag) => {	return flag.m_code == code;	});
 		// -1 means the code is not in the list. The same index means nothing changes.
 		if (index == -1 || m_selectedIndex == index)
 			return;

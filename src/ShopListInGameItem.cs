@@ -94,9 +94,9 @@ public class ShopListInGameItem : ShopListItemExtend
 
         // Clamping keeps the index at 0..4, so a locked level (-1) points at the first lamp and
         // level 5 at the last. This needs at least MAX_LEVEL lamps in m_itemLevelIndicator.
-        int _lvl = Mathf.Clamp(m_itemLevel, 0, MAX_LEVEL - 1);
+        int lampIndex = Mathf.Clamp(m_itemLevel, 0, MAX_LEVEL - 1);
         // Only x follows the lamp; the pointer keeps its own y and z.
-        m_descPointer.transform.position = new Vector3(m_itemLevelIndicator[_lvl].transform.position.x,
+        m_descPointer.transform.position = new Vector3(m_itemLevelIndicator[lampIndex].transform.position.x,
                                                     m_descPointer.transform.position.y,
                                                     m_descPointer.transform.position.z);
     }

@@ -83,10 +83,10 @@ public class Util
 		return go.GetComponent<tk2dBaseSprite>().scale;
 	}
 
-	public static void Settk2dTextMesh(tk2dTextMesh t, string v)
+	public static void Settk2dTextMesh(tk2dTextMesh textMesh, string text)
 	{
-		t.text = v;
-		t.maxChars = t.text.Length;
+		textMesh.text = text;
+		textMesh.maxChars = textMesh.text.Length;
 	}
 
 	public static bool IsOnInspectorChangedOnly
