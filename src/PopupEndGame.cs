@@ -181,23 +181,23 @@ public class PopupEndGame : PopupBase
         // Multiplier
         if (oldLevel > 1)
         {
-            float _rankMul = oldLevel * 10 / 100.0f;
+            float _rankMul = oldLevel * GlobalDefination.SCORE_RANK_MUL / 100.0f;
 
             // The rank bonus factor is the starting level times ten, divided by 100, so level 5
             // gives 0.5. A score of 1000 then earns a rank bonus of 500 and a total of 1500. Level
             // 1 skips this block and gets no rank bonus. The division check clamps the result to
             // 999999999999999 before the multiply could pass that cap.
             if ((1e+15f / _rankMul) < _score)
-                _rankScore = 999999999999999;
+                _rankScore = GlobalDefination.MAX_SCORE;
             else 
                 _rankScore = (long)((_score * _rankMul) + 0.5f);
             
             // This shows the starting level times ten, for example 50 at level 5, which matches
             // the 0.5 factor above.
-            Util.Settk2dTextMesh(m_scoreRankText, string.Format(Language.Get("UI_END_SCORE"), (oldLevel * 10).ToString("N0"))); 
+            Util.Settk2dTextMesh(m_scoreRankText, string.Format(Language.Get("UI_END_SCORE"), (oldLevel * GlobalDefination.SCORE_RANK_MUL).ToString("N0"))); 
 
-            if ((999999999999999 - _rankScore) < _score)
-                _gameScore = 999999999999999;
+            if ((GlobalDefination.MAX_SCORE - _rankScore) < _score)
+                _gameScore = GlobalDefination.MAX_SCORE;
             else 
                 _gameScore = _rankScore + _score;
 
@@ -213,15 +213,15 @@ public class PopupEndGame : PopupBase
             // A combo adds gameScore * (mul - 1), so the total becomes gameScore * mul. With mul 3
             // and 1500 points, 3000 is added, giving 4500. Both the product and the sum are
             // clamped to 999999999999999.
-            if ((999999999999999 / (_mul - 1)) < _gameScore)
-                _mulScore = 999999999999999;
+            if ((GlobalDefination.MAX_SCORE / (_mul - 1)) < _gameScore)
+                _mulScore = GlobalDefination.MAX_SCORE;
             else 
                 _mulScore = _gameScore * (_mul - 1);
 
             GAAgent.Instance.sendEvent("EndGame", "Multiplier", string.Format("x{0}",_mul), 1);
 
-            if ((999999999999999 - _mulScore) < _gameScore)
-                _gameScore = 999999999999999;
+            if ((GlobalDefination.MAX_SCORE - _mulScore) < _gameScore)
+                _gameScore = GlobalDefination.MAX_SCORE;
             else 
                 _gameScore += _mulScore;
         }
@@ -230,8 +230,7 @@ public class PopupEndGame : PopupBase
         // because they read it back from DataCurrentGame.
         GameDataManager.DataCurrentGame.setGameScoreCurrentGame(_gameScore);
         AchievementSystem.Instance.AddAchievement(AchievementType.MUL_COUNT, _mul, _mul);
-        string _ldrIdentier = GameSystem.Instance.getLeaderboardIdentifier(m_mapId);
-        GameAgent.Instance.submitScore(_ldrIdentier, GameDataManager.DataCurrentGame.GameScoreCurrentGame);
+        GameAgent.Instance.submitScore(GameSystem.Instance.getLeaderboardIdentifier(m_mapId), GameDataManager.DataCurrentGame.GameScoreCurrentGame);
         GameAgent.Instance.submitScore("YOUR_TOTAL_LEADERBOARD_ID", GameDataManager.DataCurrentGame.GameScoreCurrentGame);
 
         GameDataManager.DataCurrentGame.CopyCurrentDataToSaveGameData(m_mapId, GameSystem.Instance.PowerType);
@@ -336,7 +335,7 @@ public class PopupEndGame : PopupBase
                 waitTime = EffectSystem.Instance.CreateRewardEffect(m_numNewText.transform.position, m_rewardText.transform.position, GlobalDefination.MissionRewardType.COIN);
             // Each new fish is worth 300 coins and each kill is worth 1. Two new fish and 40 kills
             // give 600 + 40.
-            m_newFishReward = (m_numNewFish * 300);
+            m_newFishReward = (m_numNewFish * GlobalDefination.NEW_SPECIES_FISH_VALUE);
             m_totalRewardEarnThisGame += m_newFishReward; //Fish New Reward
         }
 
@@ -348,7 +347,7 @@ public class PopupEndGame : PopupBase
                 // One wait covers both coin flights by taking the longer of the two effect times.
                 if (waitTime < time) waitTime = time;
             }
-            m_totalKillReward = (m_numTotalKill * 1);
+            m_totalKillReward = (m_numTotalKill * GlobalDefination.NORMAL_FISH_VALUE);
             m_totalRewardEarnThisGame += m_totalKillReward; //Fish Kill Reward
         }
 
@@ -395,7 +394,7 @@ public class PopupEndGame : PopupBase
             m_isLevelUp = true;
 
             // Reaching exactly level 20 queues the master hunter unlock.
-            if (playerLevel == 20)
+            if (playerLevel == GlobalDefination.MASTER_HUNTER_LVL)
                 UnlockSystem.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_MASTER_HUNTER, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER);
 
             //Unlock manager
@@ -476,7 +475,7 @@ public class PopupEndGame : PopupBase
         {
             if (!m_skipAnimation)
             {
-                GameObject flyStar = GameObject.Instantiate(m_star.gameObject) as GameObject;
+                GameObject flyStar = GameObject.Instantiate(m_star.gameObject);
                 // The star is parented to the reward text, so tweening to local (0,0,-1) flies it
                 // onto the text. It then grows, shrinks to nothing and fades.
                 flyStar.transform.parent = m_rewardText.transform;
@@ -496,17 +495,17 @@ public class PopupEndGame : PopupBase
 
             // The separate rewards are multiplied only for the detail text. The bank is credited
             // through the total below.
-            m_newFishReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
-            m_totalKillReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
-            m_goldfishReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
-            m_levelUpReward *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_newFishReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_totalKillReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_goldfishReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_levelUpReward *= GameSystem.Instance.GetPremiumDoubleCoinValue();
 
             // This adds the total earned so far, before any multiplying, to the bank once more.
             // That extra copy is the premium doubling. It must run before the total is multiplied
             // on the next line. For example, a total of 500 puts another 500 in the bank, and the
             // display shows the multiplied figure.
             GameSystem.AddGoldToGoldBank(m_totalRewardEarnThisGame);
-            m_totalRewardEarnThisGame *= (int)GameSystem.Instance.GetPremiumDoubleCoinValue();
+            m_totalRewardEarnThisGame *= GameSystem.Instance.GetPremiumDoubleCoinValue();
             updateRewardText();
 
             if (!m_skipAnimation)
@@ -539,7 +538,7 @@ public class PopupEndGame : PopupBase
         updateRewardDetailText();
 
         // End-game cards are generated only from level 3 upward.
-        if (GameDataManager.PlayerLevel >= 3)
+        if (GameDataManager.PlayerLevel >= GlobalDefination.CARD_ACTIVATE_RANK)
             CardSystem.Instance.generateEndGameCards();
 
         // This saves after the fish, level-up and premium amounts have been credited.
@@ -563,14 +562,13 @@ public class PopupEndGame : PopupBase
     {
         // Rate-us is offered only from level 6, when the pref key is still 0, the session flag is
         // unset, and this round set a best zone score.
-        m_needToShowRateUs = GameDataManager.PlayerLevel >= 6 && PlayerPrefs.GetInt("R_U_Key", 0) == 0 && !GameSystem.Instance.m_rateUs &&
+        m_needToShowRateUs = GameDataManager.PlayerLevel >= 6 && PlayerPrefs.GetInt(GlobalDefination.RATE_US_PREF_KEY, 0) == 0 && !GameSystem.Instance.m_rateUs &&
                              GameDataManager.DataCurrentGame.BestZoneScore;
     }
 
     protected void updateTotalDepthMeter()
     {
-        int res = GameDataManager.DataCurrentGame.DepthMeterReachCurrentGame;
-        Util.Settk2dTextMesh(m_totalDepthMeterText, string.Format(Language.Get("UI_METERS"), res.ToString("N0")));
+        Util.Settk2dTextMesh(m_totalDepthMeterText, string.Format(Language.Get("UI_METERS"), GameDataManager.DataCurrentGame.DepthMeterReachCurrentGame.ToString("N0")));
     }
 
     protected virtual void updatePremiumIcon()
@@ -656,18 +654,18 @@ public class PopupEndGame : PopupBase
 
             for (int i = 0; i < fishAssetList.Count; i++)
             {
-                GameObject fCard = GameObject.Instantiate(m_prefabCard) as GameObject;
+                GameObject fCard = GameObject.Instantiate(m_prefabCard);
                 fCard.SetActive(true);
                 fCard.transform.localScale = Vector3.one;
                 fCard.transform.parent = m_scrollableArea.contentContainer.transform;
                 // Cards sit 3.84 apart from m_initXPos. With the defaults, card 2 lands at -7.1 +
                 // 7.68 = 0.58.
-                fCard.transform.localPosition = new Vector3(m_initXPos + (((float)i) * diffPos), 0.0f, 0.0f);
-                FishCard _fCardTemp = fCard.GetComponent<FishCard>();
-                _fCardTemp.SetIsNew(fishAssetList[i].locked);
-                _fCardTemp.setRarity((GlobalDefination.FishRarity)fishAssetList[i].type);
-                _fCardTemp.SetNumFishKilled(fishAssetList[i].numKill);
-                _fCardTemp.SetFishSprite(spriteCollect, fishAssetList[i].spriteName, 2.0f);
+                fCard.transform.localPosition = new Vector3(m_initXPos + (i * diffPos), 0.0f, 0.0f);
+                FishCard fishCard = fCard.GetComponent<FishCard>();
+                fishCard.SetIsNew(fishAssetList[i].locked);
+                fishCard.setRarity((GlobalDefination.FishRarity)fishAssetList[i].type);
+                fishCard.SetNumFishKilled(fishAssetList[i].numKill);
+                fishCard.SetFishSprite(spriteCollect, fishAssetList[i].spriteName, 2.0f);
 
                 m_numTotalKill += fishAssetList[i].numKill;
             }
@@ -802,7 +800,7 @@ public class PopupEndGame : PopupBase
             m_buttonVideoAdsMask.setDim();
             // The video bonus is half the current total, rounded up: 1001 gives 501. It is read
             // after any premium multiply, so a doubled total doubles the bonus too.
-            m_videAdsReward = Mathf.CeilToInt(m_totalRewardEarnThisGame * 0.5f);
+            m_videAdsReward = Mathf.CeilToInt(m_totalRewardEarnThisGame * GlobalDefination.END_ADS_FREE_GOLD_RATE);
             m_totalRewardEarnThisGame += m_videAdsReward;
             StartCoroutine(videoFlyCoin());
         }

@@ -144,7 +144,7 @@ public class PopupSystem : MonoBehaviour
 	/// </summary>
 	public PopupBase StackPop(GameObject _popObj)
 	{
-		GameObject _popJustOpen = GameObject.Instantiate(_popObj) as GameObject;
+		GameObject _popJustOpen = GameObject.Instantiate(_popObj);
 		PopupBase _popScript = _popJustOpen.GetComponent<PopupBase> ();
 		_popJustOpen.transform.parent = transform;
 		_popJustOpen.transform.localPosition = Vector3.zero;
@@ -157,13 +157,12 @@ public class PopupSystem : MonoBehaviour
 	
 	public PopupBase OpenPop (PopupWindowType _popWindowType, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod _popMethodType = GlobalDefination.PopUpMethod.DIRECT)
 	{
-		GameObject _theGameObject = GetPopupWindowObjectByType(_popWindowType);
-		return OpenPop(_theGameObject, _popInsertType, _popMethodType);
+		return OpenPop(GetPopupWindowObjectByType(_popWindowType), _popInsertType, _popMethodType);
 	}
 
 	public PopupBase OpenPop (GameObject _popObj, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod _popMethodType = GlobalDefination.PopUpMethod.DIRECT)
 	{
-		GameObject _popJustOpen = GameObject.Instantiate(_popObj) as GameObject;
+		GameObject _popJustOpen = GameObject.Instantiate(_popObj);
 		PopupBase _popScript = _popJustOpen.GetComponent<PopupBase> ();
 		_popJustOpen.transform.parent = transform;
 		_popJustOpen.transform.localPosition = Vector3.zero;
