@@ -47,16 +47,16 @@ public class Util
 
 	public static string getMd5Hash(string input)
 	{
-		using MD5 mD = new MD5CryptoServiceProvider();
+		using MD5 md5 = new MD5CryptoServiceProvider();
 		// The bytes come from the platform's default encoding, so non-ASCII input can hash
 		// differently across platforms.
-		byte[] array = mD.ComputeHash(Encoding.Default.GetBytes(input));
+		byte[] hash = md5.ComputeHash(Encoding.Default.GetBytes(input));
 		StringBuilder stringBuilder = new StringBuilder();
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < hash.Length; i++)
 		{
 			// Two lowercase hex digits per byte give 32 characters; verifyMd5Hash ignores case
 			// when comparing.
-			stringBuilder.Append(array[i].ToString("x2"));
+			stringBuilder.Append(hash[i].ToString("x2"));
 		}
 		return stringBuilder.ToString();
 	}
