@@ -62,7 +62,7 @@ namespace Player
 				PopButton(u, u.m_videoBtn.AddComponent<tk2dUIItem>(), "VideoButton", "VideoAds", Vector3.zero).text = "+1";
 				u.m_videoBtn.SetActive(false);
 				// The card's info over the cards; a tap puts it away.
-				u.m_cardInfoObj.transform.SetParent(Main(u), false);
+				u.m_cardInfoObj.transform.SetParent(PopMain(u), false);
 				tk2dUIItem info = u.m_cardInfoObj.AddComponent<tk2dUIItem>();
 				info.sendMessageTarget = u.gameObject;
 				info.SendMessageOnClickMethodName = "onCardInfoClicked";

@@ -27,7 +27,7 @@ namespace Player
 		// along the bottom.
 		static void EndGame(PopupEndGame e)
 		{
-			Transform l1 = At(e.m_layer1, Main(e), 0f, 0f).transform, l2 = At(e.m_layer2, Main(e), 0f, 0f).transform, l3 = At(e.m_layer3, Main(e), 0f, 0f).transform, l4 = At(e.m_layer4, Main(e), 0f, 0f).transform;
+			Transform l1 = At(e.m_layer1, PopMain(e), 0f, 0f).transform, l2 = At(e.m_layer2, PopMain(e), 0f, 0f).transform, l3 = At(e.m_layer3, PopMain(e), 0f, 0f).transform, l4 = At(e.m_layer4, PopMain(e), 0f, 0f).transform;
 			At(e.m_totalScoreText, l1, 0f, 0f);
 			Say(e.m_totalScoreText, 3.9f, "0").scale = new Vector3(0.5f, 0.5f, 1f);
 			UnityEngine.Object.DestroyImmediate(e.m_totalScoreTextTween.gameObject);

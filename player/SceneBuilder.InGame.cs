@@ -36,7 +36,7 @@ namespace Player
 		{
 			return Popup<PopUpNoEnough>(name, n =>
 			{
-				Say(Message(Main(n)), 1.6f, title);
+				Say(Message(PopMain(n)), 1.6f, title);
 				n.m_consumableType = packs;
 				n.m_items = new ShopListPremiumItem[packs.Length];
 				for (int i = 0; i < packs.Length; i++)
@@ -58,7 +58,7 @@ namespace Player
 						buy.gameObject.AddComponent<tk2dSprite>().SetSprite("ui_btn_buy");
 						buy.gameObject.AddComponent<BoxCollider>();
 						tk2dUIItemHelper.FixColliderBounds(buy);
-					}, Main(n));
+					}, PopMain(n));
 				PopButton(n, null, "NoEnoughCloseButton", "CloseThePop", new Vector3(0f, -1.8f, 0f)).text = "Close";
 			}).gameObject;
 		}
@@ -98,7 +98,7 @@ namespace Player
 			{
 				CardItem card = CardItemPrefab();
 				card.name = "RoundCard" + i;
-				card.transform.SetParent(Main(s), false);
+				card.transform.SetParent(PopMain(s), false);
 				card.transform.localPosition = new Vector3(-2f + 1f * i, 1.4f, 0f);
 				card.transform.localScale = new Vector3(0.3f, 0.3f, 1f);
 				s.m_inUsedPowerCards[i] = card;
@@ -106,7 +106,7 @@ namespace Player
 			PopButton(s, null, "ResumeButton", "Resume", new Vector3(1f, -1.2f, 0f)).text = "Resume";
 			s.m_homeBtnCollider = DimButton(s, s.m_homeBtnDimItem, s.m_homeBtnCollider, "HomeButton", "Restart", new Vector3(-1f, -1.2f, 0f), "Home");
 			Object.DestroyImmediate(s.m_journeyGameInfo.gameObject);
-			s.m_journeyGameInfo = journey ? Blanks.Object<JourneyInGameInfo>("PauseGoalPanel", GoalPanel, Main(s)) : null;
+			s.m_journeyGameInfo = journey ? Blanks.Object<JourneyInGameInfo>("PauseGoalPanel", GoalPanel, PopMain(s)) : null;
 		}
 
 		// The price in gems, revive, the video's free revive (shown when a video is ready) and cancel.
@@ -114,7 +114,7 @@ namespace Player
 		{
 			r.m_popUpBackground.SetSprite("ui_popup_panel");
 			r.m_popUpBackground.dimensions = new Vector2(535f, 300f);
-			Say(Message(Main(r)), 1f, "Revive?");
+			Say(Message(PopMain(r)), 1f, "Revive?");
 			Say(r.m_reviveValueText, 0.4f);
 			PopButton(r, r.m_reviveButton, "ReviveButton", "ReviveNow", new Vector3(-1f, -0.6f, 0f)).text = "Revive";
 			PopButton(r, r.m_videoButton, "ReviveVideoButton", "VideoNow", new Vector3(-1f, -1.3f, 0f)).text = "Watch a video";
@@ -139,7 +139,7 @@ namespace Player
 		// A slot for each card that the lock asks for (five at most), unlock and close.
 		static void ChipsLock(PopupJourneyChipsLock c)
 		{
-			Say(Message(Main(c)), 1.4f, "Unlock with cards");
+			Say(Message(PopMain(c)), 1.4f, "Unlock with cards");
 			c.m_chipsLocks = new ChipsLock[5];
 			for (int i = 0; i < 5; i++)
 				c.m_chipsLocks[i] = Blanks.Object<ChipsLock>("Chip" + i, l =>
@@ -147,7 +147,7 @@ namespace Player
 					l.transform.localPosition = new Vector3(-2f + 1f * i, 0.4f, 0f);
 					l.m_missingMark.AddComponent<tk2dSprite>().SetSprite("ui_chip_missing");
 					l.m_missingMark.SetActive(false);
-				}, Main(c));
+				}, PopMain(c));
 			PopButton(c, null, "UnlockChipsButton", "OnButtonClicked", new Vector3(-1f, -1f, 0f)).text = "Unlock";
 			PopButton(c, null, "ChipsCloseButton", "CloseThePop", new Vector3(1f, -1f, 0f)).text = "Close";
 		}
@@ -169,7 +169,7 @@ namespace Player
 			s.m_loginFreeGold.transform.SetParent(s.m_loginFreeGoldObj.transform, false);
 			Say(s.m_loginFreeGold, -0.25f);
 			PopButton(s, null, "FacebookLogoutButton", "onFBLogoutClicked", Vector3.zero).text = "Logout";
-			Main(s).Find("FacebookLogoutButton").SetParent(logout, false);
+			PopMain(s).Find("FacebookLogoutButton").SetParent(logout, false);
 			string[] buttons = { "Share", "onShareButtonClicked", "Language", "SwitchLanguage", "Restore", "RestorePurchase", "Leaderboard", "Leaderboard",
 				"Achievement", "Achievement", "MoreGames", "MoreGames", "Credit", "Credit", "Done", "Done" };
 			// Two columns, from the row of Facebook's part (which takes the second place) down.
@@ -180,7 +180,7 @@ namespace Player
 		// Achievements and leaderboard, dimmed until signed in, and the sign in/out button.
 		static void GooglePlay(PopupGooglePlay g)
 		{
-			Say(Message(Main(g)), 1.4f, "Google Play Games");
+			Say(Message(PopMain(g)), 1.4f, "Google Play Games");
 			g.m_achievmeentBtnCollider = DimButton(g, g.m_achievementBtnDim, g.m_achievmeentBtnCollider, "GPAchievementButton", "onAchievementClicked", new Vector3(-1f, 0.4f, 0f), "Achievements");
 			g.m_leaderboardBtnCollider = DimButton(g, g.m_leaderboardBtnDim, g.m_leaderboardBtnCollider, "GPLeaderboardButton", "onLeaderboardClicked", new Vector3(1f, 0.4f, 0f), "Leaderboard");
 			PopButton(g, null, "GooglePlaySignButton", "onGooglePlayClicked", new Vector3(0f, -0.4f, 0f), g.m_gplayText);

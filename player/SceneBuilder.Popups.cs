@@ -30,13 +30,13 @@ namespace Player
 				}).gameObject;
 				p.m_popupJourneyEndGate = Popup<PopupJourneyEndGate>("PopupJourneyEndGate", g =>
 				{
-					Say(Message(Main(g)), 1f, "Thanks for playing! More levels are coming.");
+					Say(Message(PopMain(g)), 1f, "Thanks for playing! More levels are coming.");
 					PopButton(g, null, "FeedbackButton", "onFeedbackClick", new Vector3(-1f, -1f, 0f)).text = "Feedback";
 					PopButton(g, null, "CloseButton", "CloseThePop", new Vector3(1f, -1f, 0f)).text = "Close";
 				}).gameObject;
 				p.m_popupRemoveActive = Popup<PopupRemoveActive>("PopupRemoveActive", r =>
 				{
-					Say(Message(Main(r)), 1f, "Remove the active card?");
+					Say(Message(PopMain(r)), 1f, "Remove the active card?");
 					YesNo(r);
 				}).gameObject;
 				p.m_popupSwitchLanguage = Popup<PopupSwitchLanguages>("PopupSwitchLanguages", SwitchLanguages).gameObject;
@@ -62,7 +62,7 @@ namespace Player
 					Say(r.m_rankTextMsg, -0.6f);
 				}).gameObject;
 				unlock.m_unlockMasterHunter = Popup<UnlockMaster>("UnlockMaster", m =>
-					Say(Message(Main(m)), 0f, "You are a master hunter!")).gameObject;
+					Say(Message(PopMain(m)), 0f, "You are a master hunter!")).gameObject;
 				// The purchases' screens: the item's icon over its name or the amount bought.
 				unlock.m_unlockIAPMoney = UnlockIAP("UnlockIAPMoney", "ui_icon_coin", null);
 				unlock.m_unlockIAPDoubleCoin = UnlockIAP("UnlockIAPDoubleCoin", "ui_icon_double_coin", "Double coins!");
@@ -88,7 +88,7 @@ namespace Player
 		static T Popup<T>(string name, Action<T> set) where T : Component
 		{
 			T c = Blanks.Prefab<T>(name);
-			Transform main = Main(c);
+			Transform main = PopMain(c);
 			main.gameObject.AddComponent<tk2dSprite>().SetSprite("ui_popup_panel");
 			var black = (tk2dBaseSprite)typeof(T).GetField("m_popBlackBg").GetValue(c);
 			black.SetSprite("ui_black");
@@ -102,7 +102,7 @@ namespace Player
 
 		static tk2dTextMesh Message(Transform panel) { return Part<tk2dTextMesh>("Message", panel, Vector3.zero, t => { }); }
 
-		static Transform Main(Component popup) { return ((GameObject)popup.GetType().GetField("m_popMain").GetValue(popup)).transform; }
+		static Transform PopMain(Component popup) { return ((GameObject)popup.GetType().GetField("m_popMain").GetValue(popup)).transform; }
 
 		// A centred text of the panel.
 		static tk2dTextMesh Say(tk2dTextMesh t, float y, string text = null)
@@ -118,9 +118,9 @@ namespace Player
 		// A button on the panel that sends the popup's method when tapped; gives its label.
 		static tk2dTextMesh PopButton(Component popup, tk2dUIItem item, string name, string method, Vector3 position, tk2dTextMesh label = null)
 		{
-			if (item == null) item = Part<tk2dUIItem>(name, Main(popup), position, i => { });
+			if (item == null) item = Part<tk2dUIItem>(name, PopMain(popup), position, i => { });
 			item.name = name;
-			item.transform.SetParent(Main(popup), false);
+			item.transform.SetParent(PopMain(popup), false);
 			item.transform.localPosition = position;
 			item.sendMessageTarget = popup.gameObject;
 			item.SendMessageOnClickMethodName = method;
@@ -159,7 +159,7 @@ namespace Player
 		{
 			s.m_highlight.gameObject.AddComponent<tk2dSprite>().SetSprite("ui_lang_highlight");
 			LanguageCode[] codes = (LanguageCode[])Enum.GetValues(typeof(LanguageCode));
-			s.m_flags = codes.Select((code, i) => Part<LangFlag>("Flag" + code, Main(s), new Vector3((i - (codes.Length - 1) / 2f) * 1.2f, 0.5f, 0f), f =>
+			s.m_flags = codes.Select((code, i) => Part<LangFlag>("Flag" + code, PopMain(s), new Vector3((i - (codes.Length - 1) / 2f) * 1.2f, 0.5f, 0f), f =>
 			{
 				f.m_code = code;
 				f.m_transform = f.transform;
