@@ -95,15 +95,15 @@ public class PowerMoonBlade : PowerBase
 		{
 		case GlobalDefination.PowerLevel.LEVEL_1: 
 		default:
-			return GameObject.Instantiate( m_prefabs[0] ) as GameObject;
+			return GameObject.Instantiate( m_prefabs[0] );
 		case GlobalDefination.PowerLevel.LEVEL_2:
-			return GameObject.Instantiate( m_prefabs[1] ) as GameObject;
+			return GameObject.Instantiate( m_prefabs[1] );
 		case GlobalDefination.PowerLevel.LEVEL_3:
-			return GameObject.Instantiate( m_prefabs[2] ) as GameObject;
+			return GameObject.Instantiate( m_prefabs[2] );
 		case GlobalDefination.PowerLevel.LEVEL_4:
-			return GameObject.Instantiate( m_prefabs[3] ) as GameObject;
+			return GameObject.Instantiate( m_prefabs[3] );
 		case GlobalDefination.PowerLevel.LEVEL_5:
-			return GameObject.Instantiate( m_prefabs[4] ) as GameObject;
+			return GameObject.Instantiate( m_prefabs[4] );
 		}
 	}
 }
